@@ -64,3 +64,9 @@ namespace Heteroptera
         }
     }
 }
+
+namespace Heteroptera.Components.Vectors.A_Vectors
+{
+    // The component files name the base as if it stood here.
+    public abstract class Heteroptera_Component(string nickname, string descripton) : Heteroptera.Heteroptera_Component(nickname, descripton);
+}

@@ -43,7 +43,7 @@ namespace Heteroptera
     /// <summary>
     /// The list is changed in place and returned.
     /// </summary>
-    public static List<double> Normalize(List<double> n)
+    public static List<double> Normalize(this List<double> n)
     {
       var o = new Interval(n.Min(), n.Max());
       for (var i = 0; i < n.Count; i++)
@@ -52,7 +52,7 @@ namespace Heteroptera
       return n;
     }
 
-    public static List<double> Normalize(List<double> n, double min, double max)
+    public static List<double> Normalize(this List<double> n, double min, double max)
     {
       var o = new Interval(min, max);
       for (var i = 0; i < n.Count; i++)

@@ -1,0 +1,212 @@
+// A definition file: the objects to place and wire, the literal data of their inputs, their stored
+// values, how many solutions to run and which canvas actions to take; then every output is printed.
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using Grasshopper;
+using Grasshopper.Kernel;
+using Grasshopper.Kernel.Data;
+using Grasshopper.Kernel.Types;
+using Newtonsoft.Json.Linq;
+using Rhino.Geometry;
+
+namespace Example
+{
+    public class Definition
+    {
+        private const int ScheduledCap = 50;
+        private readonly JObject _json;
+        private readonly string _dir;
+        private readonly List<KeyValuePair<IGH_Param, JArray>> _each = new List<KeyValuePair<IGH_Param, JArray>>();
+
+        public GH_Document Document { get; } = new GH_Document();
+        public Dictionary<string, IGH_DocumentObject> Objects { get; } = new Dictionary<string, IGH_DocumentObject>();
+
+        public Definition(string json, string dir = ".")
+        {
+            _json = JObject.Parse(json);
+            _dir = dir;
+            var placed = new List<KeyValuePair<IGH_DocumentObject, JObject>>();
+            foreach (JObject o in _json["objects"] ?? new JArray())
+            {
+                var obj = Instances.ComponentServer.EmitObject(Find((string)o["type"]).ComponentGuid);
+                obj.Attributes.Pivot = new PointF(200 * placed.Count, 0);
+                Document.AddObject(obj, false);
+                Objects[(string)o["id"]] = obj;
+                placed.Add(new KeyValuePair<IGH_DocumentObject, JObject>(obj, o));
+                foreach (var v in (JObject)o["values"] ?? new JObject()) SetValue((GH_DocumentObject)obj, v.Key, v.Value);
+            }
+            foreach (var kv in placed)
+            foreach (var input in (JObject)kv.Value["inputs"] ?? new JObject())
+            {
+                var param = Input(kv.Key, input.Key);
+                if (input.Value is JObject link && link["from"] != null) param.AddSource(Output((string)link["from"]));
+                else if (input.Value is JObject each && each["each"] is JArray values)
+                {
+                    _each.Add(new KeyValuePair<IGH_Param, JArray>(param, values));
+                    SetPersistent(param, values[0]);
+                }
+                else SetPersistent(param, input.Value);
+            }
+        }
+
+        /// <summary>Finds an object type by Name, then NickName, then guid.</summary>
+        private static IGH_DocumentObject Find(string type)
+        {
+            var all = Instances.ComponentServer.ObjectProxies;
+            return all.LastOrDefault(o => o.Name == type) ?? all.LastOrDefault(o => o.NickName == type)
+                   ?? all.FirstOrDefault(o => o.ComponentGuid.ToString() == type.Trim('{', '}').ToLowerInvariant())
+                   ?? throw new DefinitionException("unknown type: " + type);
+        }
+
+        private static IEnumerable<IGH_Param> Inputs(IGH_DocumentObject o) =>
+            o is IGH_Component c ? c.Params.Input : o is IGH_Param p ? new[] { p } : Enumerable.Empty<IGH_Param>();
+
+        private static IEnumerable<IGH_Param> Outputs(IGH_DocumentObject o) =>
+            o is IGH_Component c ? c.Params.Output : o is IGH_Param p ? new[] { p } : Enumerable.Empty<IGH_Param>();
+
+        private static IGH_Param ByName(IEnumerable<IGH_Param> side, string name, string what) =>
+            side.FirstOrDefault(p => p.Name == name) ?? side.FirstOrDefault(p => p.NickName == name)
+            ?? throw new DefinitionException($"unknown {what}: {name}");
+
+        private static IGH_Param Input(IGH_DocumentObject o, string name) => ByName(Inputs(o), name, "input of " + o.Name);
+
+        private IGH_Param Output(string reference)
+        {
+            var dot = reference.IndexOf('.');
+            if (dot < 0 || !Objects.TryGetValue(reference.Substring(0, dot), out var o))
+                throw new DefinitionException("unknown output: " + reference);
+            return ByName(Outputs(o), reference.Substring(dot + 1), "output");
+        }
+
+        private static void SetValue(GH_DocumentObject o, string key, JToken v)
+        {
+            switch (v.Type)
+            {
+                case JTokenType.Boolean: o.SetValue(key, (bool)v); break;
+                case JTokenType.Integer: o.SetValue(key, (int)v); break;
+                case JTokenType.Float: o.SetValue(key, (double)v); break;
+                default: o.SetValue(key, (string)v); break;
+            }
+        }
+
+        /// <summary>Puts literal data into a parameter: one value, a list (one branch) or a tree keyed by paths.</summary>
+        private void SetPersistent(IGH_Param p, JToken token)
+        {
+            var data = p.GetType().GetProperty("PersistentData")?.GetValue(p)
+                       ?? throw new DefinitionException($"{p.Name} takes no literal data");
+            var t = data.GetType();
+            t.GetMethod("Clear").Invoke(data, null);
+            var branches = token is JObject tree && tree.Properties().All(x => x.Name.StartsWith("{"))
+                ? tree.Properties().Select(x => new KeyValuePair<string, JToken>(x.Name, x.Value))
+                : new[] { new KeyValuePair<string, JToken>("{0}", token) };
+            foreach (var b in branches)
+            {
+                if (!GH_Path.TryParse(b.Key, out var path)) throw new DefinitionException("bad path: " + b.Key);
+                t.GetMethod("EnsurePath", new[] { typeof(GH_Path) }).Invoke(data, new object[] { path });
+                var items = b.Value is JArray a ? a.ToList() : new List<JToken> { b.Value };
+                foreach (var item in items)
+                    t.GetMethod("Append", new[] { p.Type, typeof(GH_Path) }).Invoke(data, new object[] { ToGoo(p, Literal(item)), path });
+            }
+        }
+
+        private static IGH_Goo ToGoo(IGH_Param p, object value)
+        {
+            if (value == null) return null;
+            if (p.Type == typeof(IGH_Goo)) return GH_Convert.ToGoo(value);
+            if (p.Type == typeof(IGH_GeometricGoo)) return GH_Convert.ToGeometricGoo(value);
+            var goo = (IGH_Goo)Activator.CreateInstance(p.Type);
+            if (!goo.CastFrom(value)) throw new DefinitionException($"{p.Name} can't take {value}");
+            return goo;
+        }
+
+        private static Point3d P(JToken t) => new Point3d((double)t[0], (double)t[1], t.Count() > 2 ? (double)t[2] : 0);
+        private static Vector3d V(JToken t) => new Vector3d(P(t));
+
+        /// <summary>Turns a literal of the definition format into a value.</summary>
+        public object Literal(JToken t)
+        {
+            switch (t.Type)
+            {
+                case JTokenType.Integer: return (int)t;
+                case JTokenType.Float: return (double)t;
+                case JTokenType.Boolean: return (bool)t;
+                case JTokenType.String: return (string)t;
+                case JTokenType.Null: return null;
+            }
+            if (!(t is JObject o) || o.Count != 1) throw new DefinitionException("bad literal: " + t.ToString(Newtonsoft.Json.Formatting.None));
+            var kind = o.Properties().First().Name;
+            var v = o[kind];
+            switch (kind)
+            {
+                case "point": return P(v);
+                case "vector": return V(v);
+                case "line": return new Line(P(v[0]), P(v[1]));
+                case "polyline": return new Polyline(v.Select(P));
+                case "curve": return Curve.CreateControlPointCurve(v["points"].Select(P), (int)v["degree"]);
+                case "circle": return new Circle(P(v["center"]), (double)v["radius"]);
+                case "rectangle": return new Rectangle3d(Plane.WorldXY, new Point3d((double)v[0], (double)v[1], 0), new Point3d((double)v[2], (double)v[3], 0));
+                case "interval": return new Interval((double)v[0], (double)v[1]);
+                case "plane": return new Plane(P(v["origin"]), V(v["x"]), V(v["y"]));
+                case "box": return new Box(new BoundingBox(P(v[0]), P(v[1])));
+                case "surface": return NurbsSurface.CreateRuledSurface(new LineCurve(P(v[0]), P(v[1])), new LineCurve(P(v[3]), P(v[2])));
+                case "colour": return Color.FromArgb((int)v[0], (int)v[1], (int)v[2]);
+                case "path": return GH_Path.TryParse((string)v, out var path) ? path : throw new DefinitionException("bad path: " + v);
+                case "mesh":
+                    var mesh = new Mesh();
+                    foreach (var p in v["vertices"]) mesh.Vertices.Add(P(p));
+                    foreach (var f in v["faces"])
+                        if (f.Count() == 4) mesh.Faces.AddFace((int)f[0], (int)f[1], (int)f[2], (int)f[3]);
+                        else mesh.Faces.AddFace((int)f[0], (int)f[1], (int)f[2]);
+                    mesh.Normals.ComputeNormals();
+                    return mesh;
+            }
+            throw new DefinitionException("unknown literal: " + kind);
+        }
+
+        /// <summary>Runs the solutions, the scheduled ones after each, then the actions, and prints the outputs.</summary>
+        public void Run(TextWriter w)
+        {
+            var solutions = (int?)_json["solutions"] ?? 1;
+            for (var k = 0; k < solutions; k++)
+            {
+                foreach (var e in _each) SetPersistent(e.Key, e.Value[Math.Min(k, e.Value.Count - 1)]);
+                Document.NewSolution(k > 0);
+                RunScheduled();
+            }
+            Print(w);
+        }
+
+        private void RunScheduled()
+        {
+            for (var i = 0; i < ScheduledCap && Document.RunScheduledSolution(); i++) { }
+        }
+
+        private static void Messages(TextWriter w, string name, IGH_DocumentObject o)
+        {
+            if (o is IGH_ActiveObject a)
+                foreach (var level in new[] { GH_RuntimeMessageLevel.Error, GH_RuntimeMessageLevel.Warning, GH_RuntimeMessageLevel.Remark })
+                foreach (var m in a.RuntimeMessages(level))
+                    w.WriteLine($"{name} {level}: {m}");
+        }
+
+        public void Print(TextWriter w)
+        {
+            foreach (var kv in Objects)
+            {
+                if (kv.Value is IGH_Component c && !string.IsNullOrEmpty(c.Message)) w.WriteLine($"{kv.Key} Message: {c.Message}");
+                Messages(w, kv.Key, kv.Value);
+                foreach (var p in Inputs(kv.Value).Where(p => p != kv.Value)) Messages(w, kv.Key + "." + p.Name, p);
+                foreach (var p in Outputs(kv.Value))
+                foreach (var path in p.VolatileData.Paths)
+                {
+                    var branch = p.VolatileData.get_Branch(path);
+                    for (var i = 0; i < branch.Count; i++)
+                        w.WriteLine($"{kv.Key}.{p.Name} {path} [{i}] {branch[i]?.ToString() ?? "<null>"}");
+                }
+            }
+        }
+    }
+}

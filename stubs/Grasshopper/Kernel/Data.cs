@@ -1,0 +1,234 @@
+// Stand-in for Grasshopper's data trees: GH_Path, GH_Structure<T> and DataTree<T>.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using Grasshopper.Kernel.Types;
+
+namespace Grasshopper.Kernel.Data
+{
+    public class GH_Path : IComparable<GH_Path>
+    {
+        private readonly int[] _indices;
+
+        public GH_Path() : this(0) { }
+        public GH_Path(params int[] indices) { _indices = indices == null ? new int[0] : (int[])indices.Clone(); }
+        public GH_Path(GH_Path other) : this(other._indices) { }
+
+        public int[] Indices => (int[])_indices.Clone();
+        public int Length => _indices.Length;
+        public int this[int index] => _indices[index];
+
+        public GH_Path AppendElement(int element) => new GH_Path(_indices.Concat(new[] { element }).ToArray());
+        public GH_Path PrependElement(int element) => new GH_Path(new[] { element }.Concat(_indices).ToArray());
+        public GH_Path CullElement() => new GH_Path(_indices.Take(Math.Max(0, _indices.Length - 1)).ToArray());
+
+        /// <summary>True when this path starts with the other one and is longer by `generations` (0: any).</summary>
+        public bool IsAncestor(GH_Path descendant, int generations)
+        {
+            if (descendant.Length <= Length) return false;
+            if (generations > 0 && descendant.Length - Length != generations) return false;
+            for (var i = 0; i < Length; i++)
+                if (_indices[i] != descendant._indices[i]) return false;
+            return true;
+        }
+
+        public int CompareTo(GH_Path other)
+        {
+            for (var i = 0; i < Math.Min(Length, other.Length); i++)
+                if (_indices[i] != other._indices[i]) return _indices[i].CompareTo(other._indices[i]);
+            return Length.CompareTo(other.Length);
+        }
+
+        public override bool Equals(object obj) => obj is GH_Path p && CompareTo(p) == 0;
+        public override int GetHashCode() => _indices.Aggregate(17, (h, i) => h * 31 + i);
+        public override string ToString() => "{" + string.Join(";", _indices) + "}";
+
+        public static bool TryParse(string text, out GH_Path path)
+        {
+            path = null;
+            var inner = text.Trim().TrimStart('{').TrimEnd('}');
+            var parts = inner.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
+            var ids = new int[parts.Length];
+            for (var i = 0; i < parts.Length; i++)
+                if (!int.TryParse(parts[i].Trim(), out ids[i])) return false;
+            path = new GH_Path(ids);
+            return true;
+        }
+    }
+
+    public interface IGH_Structure
+    {
+        IList<GH_Path> Paths { get; }
+        int PathCount { get; }
+        int DataCount { get; }
+        bool IsEmpty { get; }
+        IList get_Branch(GH_Path path);
+        IList get_Branch(int index);
+        IEnumerable<IGH_Goo> AllData(bool skipNulls);
+        void Clear();
+    }
+
+    public class GH_Structure<T> : IGH_Structure, IEnumerable<T> where T : IGH_Goo
+    {
+        private readonly SortedList<GH_Path, List<T>> _data = new SortedList<GH_Path, List<T>>();
+
+        public GH_Structure() { }
+        public GH_Structure(GH_Structure<T> other, bool shallowCopy)
+        {
+            foreach (var kv in other._data)
+                _data.Add(kv.Key, kv.Value.Select(x => shallowCopy || x == null ? x : (T)x.Duplicate()).ToList());
+        }
+
+        public IList<GH_Path> Paths => _data.Keys;
+        public IList<List<T>> Branches => _data.Values;
+        public int PathCount => _data.Count;
+        public int DataCount => _data.Values.Sum(b => b.Count);
+        public bool IsEmpty => DataCount == 0;
+
+        public List<T> this[GH_Path path] => get_Branch(path) as List<T>;
+        public IList get_Branch(GH_Path path) => _data.TryGetValue(path, out var b) ? b : null;
+        public IList get_Branch(int index) => _data.Values[index];
+        public GH_Path get_Path(int index) => _data.Keys[index];
+        public T get_DataItem(GH_Path path, int index) => _data[path][index];
+        public T get_FirstItem(bool skipNulls) => AllData(skipNulls).Cast<T>().FirstOrDefault();
+        public bool PathExists(GH_Path path) => _data.ContainsKey(path);
+
+        public List<T> EnsurePath(GH_Path path)
+        {
+            if (!_data.TryGetValue(path, out var b)) _data.Add(path, b = new List<T>());
+            return b;
+        }
+        public List<T> EnsurePath(params int[] indices) => EnsurePath(new GH_Path(indices));
+
+        public void Append(T data) => Append(data, new GH_Path(0));
+        public void Append(T data, GH_Path path) => EnsurePath(path).Add(data);
+        public void AppendRange(IEnumerable<T> data) => AppendRange(data, new GH_Path(0));
+        public void AppendRange(IEnumerable<T> data, GH_Path path) => EnsurePath(path).AddRange(data);
+        public void Insert(T data, GH_Path path, int index) => EnsurePath(path).Insert(index, data);
+        public bool RemovePath(GH_Path path) => _data.Remove(path);
+        public void Clear() => _data.Clear();
+
+        public void MergeStructure(GH_Structure<T> other)
+        {
+            foreach (var kv in other._data) AppendRange(kv.Value, kv.Key);
+        }
+
+        public GH_Structure<T> Duplicate() => new GH_Structure<T>(this, false);
+        public GH_Structure<T> ShallowDuplicate() => new GH_Structure<T>(this, true);
+
+        public List<T> FlattenData() => _data.Values.SelectMany(b => b).ToList();
+        public IEnumerable<IGH_Goo> AllData(bool skipNulls) => FlattenData().Where(x => !skipNulls || x != null).Cast<IGH_Goo>();
+
+        public void Flatten() => Flatten(new GH_Path(0));
+        public void Flatten(GH_Path path)
+        {
+            var all = FlattenData();
+            _data.Clear();
+            AppendRange(all, path);
+        }
+
+        public void Graft(bool ignoreEmptyBranches)
+        {
+            var old = _data.ToList();
+            _data.Clear();
+            foreach (var kv in old)
+            {
+                if (kv.Value.Count == 0 && !ignoreEmptyBranches) EnsurePath(kv.Key);
+                for (var i = 0; i < kv.Value.Count; i++) Append(kv.Value[i], kv.Key.AppendElement(i));
+            }
+        }
+
+        /// <summary>Drops the leading indices that every path shares, keeping at least one.</summary>
+        public void Simplify()
+        {
+            if (PathCount < 2) return;
+            var old = _data.ToList();
+            var shared = 0;
+            var min = old.Min(kv => kv.Key.Length);
+            while (shared < min - 1 && old.All(kv => kv.Key[shared] == old[0].Key[shared])) shared++;
+            if (shared == 0) return;
+            _data.Clear();
+            foreach (var kv in old) _data.Add(new GH_Path(kv.Key.Indices.Skip(shared).ToArray()), kv.Value);
+        }
+
+        public IEnumerator<T> GetEnumerator() => FlattenData().GetEnumerator();
+        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+
+        public override string ToString() => $"{PathCount} branches, {DataCount} items";
+    }
+}
+
+namespace Grasshopper
+{
+    using Grasshopper.Kernel.Data;
+
+    public interface IGH_DataTree
+    {
+        IList<GH_Path> Paths { get; }
+        IList Branch(int index);
+    }
+
+    /// <summary>A tree of plain values.</summary>
+    public class DataTree<T> : IGH_DataTree
+    {
+        private readonly SortedList<GH_Path, List<T>> _data = new SortedList<GH_Path, List<T>>();
+
+        public DataTree() { }
+        public DataTree(IEnumerable<T> data, GH_Path path) { AddRange(data, path); }
+
+        public IList<GH_Path> Paths => _data.Keys;
+        public List<List<T>> Branches => _data.Values.ToList();
+        public int BranchCount => _data.Count;
+        public int DataCount => _data.Values.Sum(b => b.Count);
+
+        public List<T> Branch(GH_Path path) => _data.TryGetValue(path, out var b) ? b : null;
+        public List<T> Branch(params int[] path) => Branch(new GH_Path(path));
+        public List<T> Branch(int index) => _data.Values[index];
+        IList IGH_DataTree.Branch(int index) => Branch(index);
+        public GH_Path Path(int index) => _data.Keys[index];
+        public bool PathExists(GH_Path path) => _data.ContainsKey(path);
+        public bool PathExists(params int[] path) => PathExists(new GH_Path(path));
+
+        public T this[GH_Path path, int index]
+        {
+            get => _data[path][index];
+            set => _data[path][index] = value;
+        }
+
+        public List<T> EnsurePath(GH_Path path)
+        {
+            if (!_data.TryGetValue(path, out var b)) _data.Add(path, b = new List<T>());
+            return b;
+        }
+        public List<T> EnsurePath(params int[] path) => EnsurePath(new GH_Path(path));
+
+        public void Add(T data) => Add(data, new GH_Path(0));
+        public void Add(T data, GH_Path path) => EnsurePath(path).Add(data);
+        public void AddRange(IEnumerable<T> data) => AddRange(data, new GH_Path(0));
+        public void AddRange(IEnumerable<T> data, GH_Path path) => EnsurePath(path).AddRange(data);
+        public void Insert(T data, GH_Path path, int index) => EnsurePath(path).Insert(index, data);
+        public bool RemovePath(GH_Path path) => _data.Remove(path);
+        public void Clear() => _data.Clear();
+
+        public List<T> AllData() => _data.Values.SelectMany(b => b).ToList();
+
+        public void Flatten() => Flatten(new GH_Path(0));
+        public void Flatten(GH_Path path)
+        {
+            var all = AllData();
+            _data.Clear();
+            AddRange(all, path);
+        }
+
+        public void Graft(bool ignoreEmptyBranches)
+        {
+            var old = _data.ToList();
+            _data.Clear();
+            foreach (var kv in old)
+                for (var i = 0; i < kv.Value.Count; i++) Add(kv.Value[i], kv.Key.AppendElement(i));
+        }
+
+        public override string ToString() => $"Tree (Branches: {BranchCount})";
+    }
+}

@@ -1,0 +1,5 @@
+// Stand-in for Grasshopper namespaces that the plug-in's using directives name but whose types it
+// does not call: each holds one internal marker so that the namespace exists.
+namespace Grasshopper.Kernel.Expressions { internal static class NamespaceMarker { } }
+namespace Grasshopper.GUI.Canvas.Interaction { internal static class NamespaceMarker { } }
+namespace Grasshopper.Kernel.Undo { internal static class NamespaceMarker { } }
