@@ -3,13 +3,20 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
+using System.Windows.Forms;
+using System.Xml.Linq;
+using GH_IO.Serialization;
 using Grasshopper;
+using Grasshopper.GUI;
+using Grasshopper.GUI.Canvas;
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Data;
 using Grasshopper.Kernel.Types;
 using Newtonsoft.Json.Linq;
+using Rhino.Display;
 using Rhino.Geometry;
 
 namespace Example
@@ -21,22 +28,34 @@ namespace Example
         private readonly string _dir;
         private readonly List<KeyValuePair<IGH_Param, JArray>> _each = new List<KeyValuePair<IGH_Param, JArray>>();
 
-        public GH_Document Document { get; } = new GH_Document();
+        public GH_Document Document { get; private set; }
         public Dictionary<string, IGH_DocumentObject> Objects { get; } = new Dictionary<string, IGH_DocumentObject>();
 
         public Definition(string json, string dir = ".")
         {
             _json = JObject.Parse(json);
             _dir = dir;
+            Build(null);
+        }
+
+        /// <summary>Places the objects (reading each one's saved state from the archive, if any), then wires and fills their inputs.</summary>
+        private void Build(GH_Chunk archive)
+        {
+            Document = new GH_Document();
+            Instances.ActiveCanvas = new GH_Canvas(Document, null);
+            Objects.Clear();
+            _each.Clear();
             var placed = new List<KeyValuePair<IGH_DocumentObject, JObject>>();
             foreach (JObject o in _json["objects"] ?? new JArray())
             {
+                var id = (string)o["id"];
                 var obj = Instances.ComponentServer.EmitObject(Find((string)o["type"]).ComponentGuid);
                 obj.Attributes.Pivot = new PointF(200 * placed.Count, 0);
-                Document.AddObject(obj, false);
-                Objects[(string)o["id"]] = obj;
-                placed.Add(new KeyValuePair<IGH_DocumentObject, JObject>(obj, o));
                 foreach (var v in (JObject)o["values"] ?? new JObject()) SetValue((GH_DocumentObject)obj, v.Key, v.Value);
+                if (archive?.FindChunk(id) is GH_IReader saved) obj.Read(saved);
+                Document.AddObject(obj, false);
+                Objects[id] = obj;
+                placed.Add(new KeyValuePair<IGH_DocumentObject, JObject>(obj, o));
             }
             foreach (var kv in placed)
             foreach (var input in (JObject)kv.Value["inputs"] ?? new JObject())
@@ -166,14 +185,28 @@ namespace Example
             throw new DefinitionException("unknown literal: " + kind);
         }
 
-        /// <summary>Runs the solutions, the scheduled ones after each, then the actions, and prints the outputs.</summary>
+        /// <summary>
+        /// Runs the solutions, the scheduled ones after each, then the actions (each followed by the
+        /// solutions it triggers), and prints the outputs. A later solution first applies the next
+        /// `each` values, which expire their objects as a changed input does; without them it
+        /// recomputes everything.
+        /// </summary>
         public void Run(TextWriter w)
         {
             var solutions = (int?)_json["solutions"] ?? 1;
             for (var k = 0; k < solutions; k++)
             {
-                foreach (var e in _each) SetPersistent(e.Key, e.Value[Math.Min(k, e.Value.Count - 1)]);
-                Document.NewSolution(k > 0);
+                foreach (var e in _each)
+                {
+                    SetPersistent(e.Key, e.Value[Math.Min(k, e.Value.Count - 1)]);
+                    if (k > 0) e.Key.ExpireSolution(false);
+                }
+                Document.NewSolution(k > 0 && _each.Count == 0);
+                RunScheduled();
+            }
+            foreach (JObject action in _json["actions"] ?? new JArray())
+            {
+                Act(action, w);
                 RunScheduled();
             }
             Print(w);
@@ -184,6 +217,98 @@ namespace Example
             for (var i = 0; i < ScheduledCap && Document.RunScheduledSolution(); i++) { }
         }
 
+        private IGH_DocumentObject Obj(JToken id) =>
+            Objects.TryGetValue((string)id, out var o) ? o : throw new DefinitionException("unknown object: " + id);
+
+        /// <summary>A point relative to the object's pivot, or else its button's centre (when it has one) or its pivot.</summary>
+        private static PointF At(IGH_DocumentObject o, JObject action, bool button)
+        {
+            var a = o.Attributes;
+            a.PerformLayout();
+            if (action["x"] != null || action["y"] != null)
+                return new PointF(a.Pivot.X + ((float?)action["x"] ?? 0), a.Pivot.Y + ((float?)action["y"] ?? 0));
+            var field = a.GetType().GetField("ButtonBounds");
+            if (button && field?.GetValue(a) is Rectangle r)
+                return new PointF(r.X + r.Width / 2f, r.Y + r.Height / 2f);
+            return a.Pivot;
+        }
+
+        private static ToolStripItem FindItem(ToolStripItemCollection items, string text)
+        {
+            foreach (ToolStripItem i in items)
+            {
+                if (i.Text == text) return i;
+                if (i is ToolStripMenuItem m && FindItem(m.DropDownItems, text) is ToolStripItem inner) return inner;
+            }
+            return null;
+        }
+
+        private void Act(JObject action, TextWriter w)
+        {
+            var canvas = Instances.ActiveCanvas;
+            var kind = action.Properties().First().Name;
+            var target = action.Properties().First().Value;
+            switch (kind)
+            {
+                case "menu":
+                    var menu = new ToolStripDropDown();
+                    Obj(target).AppendMenuItems(menu);
+                    var item = FindItem(menu.Items, (string)action["item"]) ?? throw new DefinitionException($"no menu item '{action["item"]}' on {target}");
+                    item.PerformClick();
+                    break;
+                case "click":
+                    var down = new GH_CanvasMouseEvent(At(Obj(target), action, true), MouseButtons.Left);
+                    Obj(target).Attributes.RespondToMouseDown(canvas, down);
+                    Obj(target).Attributes.RespondToMouseUp(canvas, down);
+                    break;
+                case "doubleclick":
+                    Obj(target).Attributes.RespondToMouseDoubleClick(canvas, new GH_CanvasMouseEvent(At(Obj(target), action, false), MouseButtons.Left));
+                    break;
+                case "render":
+                    var file = Path.Combine(_dir, (string)action["file"]);
+                    var size = Render(Obj(target), file);
+                    w.WriteLine($"{target} render: {action["file"]} {size.Width}x{size.Height}");
+                    break;
+                case "preview":
+                    var pipeline = new DisplayPipeline();
+                    var preview = (IGH_PreviewObject)Obj(target);
+                    preview.DrawViewportWires(new GH_PreviewArgs(pipeline));
+                    preview.DrawViewportMeshes(new GH_PreviewArgs(pipeline));
+                    foreach (var call in pipeline.Calls) w.WriteLine($"{target} preview: {call}");
+                    break;
+                case "save":
+                    var root = new GH_Chunk("Definition");
+                    foreach (var kv in Objects) kv.Value.Write(root.CreateChunk(kv.Key));
+                    root.ToXml().Save(Path.Combine(_dir, (string)target));
+                    break;
+                case "open":
+                    Build(GH_Chunk.FromXml(XElement.Load(Path.Combine(_dir, (string)target))));
+                    Document.NewSolution(false);
+                    break;
+                default:
+                    throw new DefinitionException("unknown action: " + kind);
+            }
+        }
+
+        /// <summary>Draws an object's attributes, channel by channel, into a PNG of its size.</summary>
+        private Size Render(IGH_DocumentObject o, string file)
+        {
+            o.Attributes.PerformLayout();
+            var b = o.Attributes.Bounds;
+            var size = new Size((int)Math.Ceiling(b.Width) + 20, (int)Math.Ceiling(b.Height) + 20);
+            using (var bitmap = new Bitmap(size.Width, size.Height))
+            using (var g = Graphics.FromImage(bitmap))
+            {
+                g.Clear(Color.White);
+                g.TranslateTransform(10 - b.X, 10 - b.Y);
+                var canvas = new GH_Canvas(Document, g);
+                foreach (GH_CanvasChannel channel in Enum.GetValues(typeof(GH_CanvasChannel)))
+                    o.Attributes.RenderToCanvas(canvas, channel);
+                bitmap.Save(file, ImageFormat.Png);
+            }
+            return size;
+        }
+
         private static void Messages(TextWriter w, string name, IGH_DocumentObject o)
         {
             if (o is IGH_ActiveObject a)
@@ -192,19 +317,22 @@ namespace Example
                     w.WriteLine($"{name} {level}: {m}");
         }
 
+        /// <summary>Prints every object's message, runtime messages and outputs; objects that components placed are named docN.</summary>
         public void Print(TextWriter w)
         {
-            foreach (var kv in Objects)
+            for (var n = 0; n < Document.ObjectCount; n++)
             {
-                if (kv.Value is IGH_Component c && !string.IsNullOrEmpty(c.Message)) w.WriteLine($"{kv.Key} Message: {c.Message}");
-                Messages(w, kv.Key, kv.Value);
-                foreach (var p in Inputs(kv.Value).Where(p => p != kv.Value)) Messages(w, kv.Key + "." + p.Name, p);
-                foreach (var p in Outputs(kv.Value))
+                var o = Document.Objects[n];
+                var id = Objects.FirstOrDefault(kv => kv.Value == o).Key ?? "doc" + n;
+                if (o is IGH_Component c && !string.IsNullOrEmpty(c.Message)) w.WriteLine($"{id} Message: {c.Message}");
+                Messages(w, id, o);
+                foreach (var p in Inputs(o).Where(p => p != o)) Messages(w, id + "." + p.Name, p);
+                foreach (var p in Outputs(o))
                 foreach (var path in p.VolatileData.Paths)
                 {
                     var branch = p.VolatileData.get_Branch(path);
                     for (var i = 0; i < branch.Count; i++)
-                        w.WriteLine($"{kv.Key}.{p.Name} {path} [{i}] {branch[i]?.ToString() ?? "<null>"}");
+                        w.WriteLine($"{id}.{p.Name} {path} [{i}] {branch[i]?.ToString() ?? "<null>"}");
                 }
             }
         }

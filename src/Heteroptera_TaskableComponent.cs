@@ -1,11 +1,10 @@
 using Grasshopper.Kernel;
-using Heteroptera.Components.Geometry.B.Fast_Sweep;
 using System;
 using System.Linq;
 
 namespace Heteroptera
 {
-    public abstract class Heteroptera_TaskableComponent<T> : GH_TaskCapableComponent<Components.Geometry.B.Fast_Sweep.SolveResult>
+    public abstract class Heteroptera_TaskableComponent<T> : GH_TaskCapableComponent<T>
     {
         public Heteroptera_TaskableComponent(string nickname, string descripton) :
             base("Heteroptera", nickname, descripton, "Heteroptera", "NAN")

@@ -75,7 +75,7 @@ namespace Grasshopper.Kernel
 
     internal interface IGH_ParamKindSetter { void SetKind(GH_ParamKind kind); }
 
-    public abstract class GH_Component : GH_ActiveObject, IGH_Component
+    public abstract class GH_Component : GH_ActiveObject, IGH_Component, IGH_PreviewObject
     {
         protected GH_Component(string name, string nickname, string description, string category, string subCategory)
             : base(name, nickname, description, category, subCategory)
@@ -95,6 +95,34 @@ namespace Grasshopper.Kernel
         protected virtual void AfterSolveInstance() { }
 
         public override void CreateAttributes() => m_attributes = new GH_ComponentAttributes(this);
+
+        // Preview: by default the geometry in the outputs.
+        public bool Hidden { get; set; }
+        private IEnumerable<IGH_GeometricGoo> PreviewData =>
+            Params.Output.Where(p => !((IGH_PreviewObject)p).Hidden).SelectMany(p => p.VolatileData.AllData(true)).OfType<IGH_GeometricGoo>();
+        public virtual bool IsPreviewCapable => PreviewData.Any();
+        public virtual BoundingBox ClippingBox
+        {
+            get
+            {
+                var box = BoundingBox.Empty;
+                foreach (var g in PreviewData) box.Union(g.Boundingbox);
+                return box;
+            }
+        }
+
+        public virtual void DrawViewportWires(IGH_PreviewArgs args)
+        {
+            if (Hidden) return;
+            var data = PreviewData.ToList();
+            var points = data.OfType<GH_Point>().Select(g => g.Value).ToList();
+            if (points.Count > 0) args.Display.DrawPoints(points, Rhino.Display.PointStyle.X, 2, args.WireColour);
+            var lines = data.OfType<GH_Line>().Select(g => g.Value).ToList();
+            if (lines.Count > 0) args.Display.DrawLines(lines, args.WireColour, 1);
+            foreach (var c in data.OfType<GH_Curve>()) args.Display.DrawCurve(c.Value, args.WireColour, 1);
+        }
+
+        public virtual void DrawViewportMeshes(IGH_PreviewArgs args) { }
 
         public override void AppendAdditionalMenuItems(ToolStripDropDown menu) => AppendAdditionalComponentMenuItems(menu);
         protected virtual void AppendAdditionalComponentMenuItems(ToolStripDropDown menu) { }
@@ -117,6 +145,7 @@ namespace Grasshopper.Kernel
         public override void ComputeData()
         {
             foreach (var p in Params.Output) p.ClearData();
+            var mark = ClearCount;
             var missing = Params.Input.Where(p => !p.Optional && p.VolatileDataCount == 0).ToList();
             if (missing.Count > 0)
             {
@@ -148,7 +177,8 @@ namespace Grasshopper.Kernel
                 }
             }
             AfterSolveInstance();
-            Phase = GH_SolutionPhase.Computed;
+            // Expired while it ran (by itself or by what it touched): it solves again.
+            Phase = ClearCount == mark ? GH_SolutionPhase.Computed : GH_SolutionPhase.Blank;
         }
 
         public class GH_InputParamManager : GH_ParamManager
@@ -227,6 +257,7 @@ namespace Grasshopper.Kernel
             public int AddCurveParameter(string n, string nn, string d, GH_ParamAccess a) => Add<Param_Curve, GH_Curve>(n, nn, d, a, null);
             public int AddLineParameter(string n, string nn, string d, GH_ParamAccess a) => Add<Param_Line, GH_Line>(n, nn, d, a, null);
             public int AddRectangleParameter(string n, string nn, string d, GH_ParamAccess a) => Add<Param_Rectangle, GH_Rectangle>(n, nn, d, a, null);
+            public int AddRectangleParameter(string n, string nn, string d, GH_ParamAccess a, Rectangle3d def) => Add<Param_Rectangle, GH_Rectangle>(n, nn, d, a, def);
             public int AddCircleParameter(string n, string nn, string d, GH_ParamAccess a) => Add<Param_Circle, GH_Circle>(n, nn, d, a, null);
             public int AddBoxParameter(string n, string nn, string d, GH_ParamAccess a) => Add<Param_Box, GH_Box>(n, nn, d, a, null);
             public int AddMeshParameter(string n, string nn, string d, GH_ParamAccess a) => Add<Param_Mesh, GH_Mesh>(n, nn, d, a, null);

@@ -90,8 +90,7 @@ namespace Grasshopper.Kernel.Data
         public IList get_Branch(GH_Path path) => _data.TryGetValue(path, out var b) ? b : null;
         public IList get_Branch(int index) => _data.Values[index];
         public GH_Path get_Path(int index) => _data.Keys[index];
-        public T get_DataItem(GH_Path path, int index) => _data[path][index];
-        public T get_FirstItem(bool skipNulls) => AllData(skipNulls).Cast<T>().FirstOrDefault();
+        public List<T> get_DataList(GH_Path path) => this[path];
         public bool PathExists(GH_Path path) => _data.ContainsKey(path);
 
         public List<T> EnsurePath(GH_Path path)
@@ -212,6 +211,11 @@ namespace Grasshopper
         public void Clear() => _data.Clear();
 
         public List<T> AllData() => _data.Values.SelectMany(b => b).ToList();
+
+        public void MergeTree(DataTree<T> other)
+        {
+            for (var i = 0; i < other.BranchCount; i++) AddRange(other.Branch(i), other.Path(i));
+        }
 
         public void Flatten() => Flatten(new GH_Path(0));
         public void Flatten(GH_Path path)

@@ -100,6 +100,7 @@ namespace Grasshopper.Kernel
             foreach (var source in inputs.SelectMany(i => i.Sources))
                 Solve(((GH_DocumentObject)source).Owner ?? source, visiting);
             if (active.Locked) { active.Phase = GH_SolutionPhase.Computed; return; }
+            (active as GH_ActiveObject)?.ClearRuntimeMessages();
             active.CollectData();
             active.ComputeData();
         }

@@ -202,8 +202,12 @@ namespace Grasshopper.Kernel
 
         public void ClearRuntimeMessages() => _messages.Clear();
 
+        /// <summary>Counts the expiries, so a solve can tell it was expired while it ran.</summary>
+        internal int ClearCount;
+
         public virtual void ClearData()
         {
+            ClearCount++;
             Phase = GH_SolutionPhase.Blank;
             ClearRuntimeMessages();
         }

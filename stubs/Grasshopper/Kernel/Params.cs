@@ -16,7 +16,7 @@ namespace Grasshopper.Kernel
         void EnsureVolatilePath(GH_Path path);
     }
 
-    public abstract class GH_Param<T> : GH_ActiveObject, IGH_Param, IGH_ParamData, IGH_ParamKindSetter where T : class, IGH_Goo
+    public abstract class GH_Param<T> : GH_ActiveObject, IGH_Param, IGH_ParamData, IGH_ParamKindSetter, IGH_PreviewObject where T : class, IGH_Goo
     {
         protected GH_Structure<T> m_data = new GH_Structure<T>();
         private readonly List<IGH_Param> _sources = new List<IGH_Param>();
@@ -42,6 +42,12 @@ namespace Grasshopper.Kernel
         public bool Reverse { get; set; }
         public virtual string TypeName => typeof(T).IsInterface ? "Data" : ((T)Activator.CreateInstance(typeof(T))).TypeName;
         public Type Type => typeof(T);
+
+        public bool Hidden { get; set; }
+        public bool IsPreviewCapable => false;
+        public Rhino.Geometry.BoundingBox ClippingBox => Rhino.Geometry.BoundingBox.Empty;
+        public void DrawViewportWires(IGH_PreviewArgs args) { }
+        public void DrawViewportMeshes(IGH_PreviewArgs args) { }
 
         public override void CreateAttributes() => m_attributes = new GH_FloatingParamAttributes(this);
 
@@ -74,6 +80,7 @@ namespace Grasshopper.Kernel
         /// <summary>Takes the sources' data (or the parameter's own data), then applies the mapping.</summary>
         public override void CollectData()
         {
+            ClearRuntimeMessages();
             m_data.Clear();
             if (_sources.Count > 0)
             {
