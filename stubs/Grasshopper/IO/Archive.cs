@@ -10,7 +10,6 @@ namespace GH_IO.Serialization
 {
     public interface GH_IWriter
     {
-        void SetBoolean(string name, bool value);
         void SetInt32(string name, int value);
         void SetDouble(string name, double value);
         void SetString(string name, string value);
@@ -22,13 +21,11 @@ namespace GH_IO.Serialization
     public interface GH_IReader
     {
         bool ItemExists(string name);
-        bool GetBoolean(string name);
         int GetInt32(string name);
         double GetDouble(string name);
         string GetString(string name);
         byte[] GetByteArray(string name);
         double[] GetDoubleArray(string name);
-        bool TryGetBoolean(string name, ref bool value);
         bool TryGetInt32(string name, ref int value);
         bool TryGetDouble(string name, ref double value);
         GH_IReader FindChunk(string name);
@@ -44,12 +41,10 @@ namespace GH_IO.Serialization
 
         public string Name { get; }
         public IEnumerable<string> ItemNames => _items.Keys;
-        public IList<GH_Chunk> Chunks => _chunks;
 
         internal void SetItem(string name, object value) => _items[name] = value;
         internal object GetItem(string name) => _items[name];
 
-        public void SetBoolean(string name, bool value) => _items[name] = value;
         public void SetInt32(string name, int value) => _items[name] = value;
         public void SetDouble(string name, double value) => _items[name] = value;
         public void SetString(string name, string value) => _items[name] = value;
@@ -65,7 +60,6 @@ namespace GH_IO.Serialization
 
         public bool ItemExists(string name) => _items.ContainsKey(name);
         private T Get<T>(string name) => _items.TryGetValue(name, out var v) ? (T)v : throw new KeyNotFoundException("No item named " + name);
-        public bool GetBoolean(string name) => Get<bool>(name);
         public int GetInt32(string name) => Get<int>(name);
         public double GetDouble(string name) => Get<double>(name);
         public string GetString(string name) => Get<string>(name);
@@ -78,7 +72,6 @@ namespace GH_IO.Serialization
             value = t;
             return true;
         }
-        public bool TryGetBoolean(string name, ref bool value) => TryGet(name, ref value);
         public bool TryGetInt32(string name, ref int value) => TryGet(name, ref value);
         public bool TryGetDouble(string name, ref double value) => TryGet(name, ref value);
 

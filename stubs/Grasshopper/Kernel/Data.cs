@@ -104,7 +104,6 @@ namespace Grasshopper.Kernel.Data
         public void Append(T data, GH_Path path) => EnsurePath(path).Add(data);
         public void AppendRange(IEnumerable<T> data) => AppendRange(data, new GH_Path(0));
         public void AppendRange(IEnumerable<T> data, GH_Path path) => EnsurePath(path).AddRange(data);
-        public void Insert(T data, GH_Path path, int index) => EnsurePath(path).Insert(index, data);
         public bool RemovePath(GH_Path path) => _data.Remove(path);
         public void Clear() => _data.Clear();
 
@@ -206,7 +205,6 @@ namespace Grasshopper
         public void Add(T data, GH_Path path) => EnsurePath(path).Add(data);
         public void AddRange(IEnumerable<T> data) => AddRange(data, new GH_Path(0));
         public void AddRange(IEnumerable<T> data, GH_Path path) => EnsurePath(path).AddRange(data);
-        public void Insert(T data, GH_Path path, int index) => EnsurePath(path).Insert(index, data);
         public bool RemovePath(GH_Path path) => _data.Remove(path);
         public void Clear() => _data.Clear();
 

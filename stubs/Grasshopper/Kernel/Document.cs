@@ -2,7 +2,6 @@
 // order, expiry, scheduled solutions and the solution events.
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.Linq;
 using System.Threading;
 
@@ -12,12 +11,11 @@ namespace Grasshopper.Kernel
 
     public class GH_SolutionEventArgs : EventArgs
     {
-        public GH_SolutionEventArgs(GH_Document document, double duration) { Document = document; Duration = duration; }
+        public GH_SolutionEventArgs(GH_Document document) { Document = document; }
         public GH_Document Document { get; }
-        public double Duration { get; }
     }
 
-    public enum GH_ProcessStep { Process, PreProcess, PostProcess }
+    public enum GH_ProcessStep { Process, PostProcess }
 
     public class GH_Document
     {
@@ -32,7 +30,6 @@ namespace Grasshopper.Kernel
         /// <summary>How many solutions have run.</summary>
         public int SolutionCount { get; private set; }
 
-        public event EventHandler<GH_SolutionEventArgs> SolutionStart;
         public event EventHandler<GH_SolutionEventArgs> SolutionEnd;
 
         public bool AddObject(IGH_DocumentObject obj, bool update, int index = int.MaxValue)
@@ -44,19 +41,6 @@ namespace Grasshopper.Kernel
             (obj as GH_DocumentObject)?.AddedToDocument(this);
             if (update) NewSolution(false);
             return true;
-        }
-
-        public void RemoveObject(IGH_DocumentObject obj, bool update)
-        {
-            var parameters = obj is IGH_Component c ? c.Params.ToList() : obj is IGH_Param single ? new List<IGH_Param> { single } : new List<IGH_Param>();
-            foreach (var p in parameters)
-            {
-                p.RemoveAllSources();
-                foreach (var r in p.Recipients.ToList()) r.RemoveSource(p);
-            }
-            _objects.Remove(obj);
-            (obj as GH_DocumentObject)?.RemovedFromDocument(this);
-            if (update) NewSolution(false);
         }
 
         public IGH_DocumentObject FindObject(Guid id, bool topLevelOnly)
@@ -81,15 +65,12 @@ namespace Grasshopper.Kernel
             do
             {
                 _again = false;
-                var watch = Stopwatch.StartNew();
-                SolutionState = GH_ProcessStep.PreProcess;
-                SolutionStart?.Invoke(this, new GH_SolutionEventArgs(this, 0));
                 SolutionState = GH_ProcessStep.Process;
                 var visiting = new HashSet<IGH_DocumentObject>();
                 foreach (var o in _objects.ToList()) Solve(o, visiting);
                 SolutionCount++;
                 SolutionState = GH_ProcessStep.PostProcess;
-                SolutionEnd?.Invoke(this, new GH_SolutionEventArgs(this, watch.Elapsed.TotalMilliseconds));
+                SolutionEnd?.Invoke(this, new GH_SolutionEventArgs(this));
             } while (_again && ++rounds < 20);
         }
 
@@ -103,11 +84,6 @@ namespace Grasshopper.Kernel
             (active as GH_ActiveObject)?.ClearRuntimeMessages();
             active.CollectData();
             active.ComputeData();
-        }
-
-        public void ExpireSolution()
-        {
-            foreach (var o in _objects.OfType<IGH_ActiveObject>()) o.ClearData();
         }
 
         public void ScheduleSolution(int delay) => ScheduleSolution(delay, null);

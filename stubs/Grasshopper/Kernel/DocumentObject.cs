@@ -100,7 +100,6 @@ namespace Grasshopper.Kernel
         public abstract Guid ComponentGuid { get; }
         public virtual GH_Exposure Exposure => GH_Exposure.primary;
         protected virtual Bitmap Icon => null;
-        public Bitmap Icon_24x24 => Icon;
 
         public IGH_Attributes Attributes
         {

@@ -120,7 +120,6 @@ namespace Grasshopper.Kernel
         internal void AppendVolatile(GH_Path path, object data) => m_data.Append(Convert(data), path);
         public void EnsureVolatilePath(GH_Path path) => m_data.EnsurePath(path);
 
-        public void AddVolatileData(GH_Path path, int index, object data) => m_data.Insert(Convert(data), path, index);
         public void AddVolatileDataList(GH_Path path, System.Collections.IEnumerable list)
         {
             EnsureVolatilePath(path);

@@ -66,7 +66,6 @@ namespace Grasshopper.Kernel.Types
     public interface IGH_GeometricGoo : IGH_Goo
     {
         BoundingBox Boundingbox { get; }
-        IGH_GeometricGoo DuplicateGeometry();
         IGH_GeometricGoo Transform(Transform xform);
     }
 
@@ -77,7 +76,6 @@ namespace Grasshopper.Kernel.Types
         protected GH_GeometricGoo(T value) : base(value) { }
 
         public virtual BoundingBox Boundingbox => GH_Convert.BoundsOf(m_value);
-        public virtual IGH_GeometricGoo DuplicateGeometry() => (IGH_GeometricGoo)Duplicate();
 
         public virtual IGH_GeometricGoo Transform(Transform xform)
         {
@@ -334,13 +332,6 @@ namespace Grasshopper.Kernel
 
         public static IGH_GeometricGoo ToGeometricGoo(object data) => ToGoo(Unwrap(data)) as IGH_GeometricGoo;
 
-        public static bool ToPoint3d(object data, ref Point3d point, GH_Conversion conversion)
-        {
-            if (!TryConvert(data, typeof(Point3d), out var p)) return false;
-            point = (Point3d)p;
-            return true;
-        }
-
         /// <summary>Converts a value (plain or goo) to the target type, the way goo casts do.</summary>
         public static bool TryConvert(object source, Type target, out object result)
         {
@@ -567,6 +558,4 @@ namespace Grasshopper.Kernel
             }
         }
     }
-
-    public enum GH_Conversion { Primary, Secondary, Both }
 }
