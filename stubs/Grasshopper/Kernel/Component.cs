@@ -154,6 +154,14 @@ namespace Grasshopper.Kernel
                 Phase = GH_SolutionPhase.Computed;
                 return;
             }
+            try { Solve(); }
+            catch (Exception e) { AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Solution exception:" + e.Message); }
+            // Expired while it ran (by itself or by what it touched): it solves again.
+            Phase = ClearCount == mark ? GH_SolutionPhase.Computed : GH_SolutionPhase.Blank;
+        }
+
+        private void Solve()
+        {
             BeforeSolveInstance();
             var access = new GH_DataAccess(this);
             var matched = Params.Input.Where(p => p.Access != GH_ParamAccess.tree).ToList();
@@ -177,8 +185,6 @@ namespace Grasshopper.Kernel
                 }
             }
             AfterSolveInstance();
-            // Expired while it ran (by itself or by what it touched): it solves again.
-            Phase = ClearCount == mark ? GH_SolutionPhase.Computed : GH_SolutionPhase.Blank;
         }
 
         public class GH_InputParamManager : GH_ParamManager

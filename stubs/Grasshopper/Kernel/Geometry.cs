@@ -24,10 +24,11 @@ namespace Grasshopper.Kernel.Geometry
         public double Radius { get; }
 
         /// <summary>
-        /// Intersects the circle with the infinite line: the two points (x1,y1) and (x2,y2) in the
-        /// line's direction; false when the line misses the circle.
+        /// Intersects the circle with the infinite line: the line parameters t0 &lt;= t1 of the two
+        /// crossings (0 at the line's start, 1 at its end) and the circle's angles a0 and a1 there;
+        /// false when the line misses the circle.
         /// </summary>
-        public bool Intersect(Line2 line, ref double x1, ref double y1, ref double x2, ref double y2)
+        public bool Intersect(Line2 line, ref double t0, ref double t1, ref double a0, ref double a1)
         {
             double dx = line.B.X - line.A.X, dy = line.B.Y - line.A.Y;
             double fx = line.A.X - Center.X, fy = line.A.Y - Center.Y;
@@ -35,9 +36,10 @@ namespace Grasshopper.Kernel.Geometry
             var disc = b * b - 4 * a * c;
             if (a == 0 || disc < 0) return false;
             var root = Math.Sqrt(disc);
-            double t1 = (-b - root) / (2 * a), t2 = (-b + root) / (2 * a);
-            x1 = line.A.X + t1 * dx; y1 = line.A.Y + t1 * dy;
-            x2 = line.A.X + t2 * dx; y2 = line.A.Y + t2 * dy;
+            t0 = (-b - root) / (2 * a);
+            t1 = (-b + root) / (2 * a);
+            a0 = Math.Atan2(fy + t0 * dy, fx + t0 * dx);
+            a1 = Math.Atan2(fy + t1 * dy, fx + t1 * dx);
             return true;
         }
     }
