@@ -257,9 +257,10 @@ namespace Example
                     item.PerformClick();
                     break;
                 case "click":
-                    var down = new GH_CanvasMouseEvent(At(Obj(target), action, true), MouseButtons.Left);
-                    Obj(target).Attributes.RespondToMouseDown(canvas, down);
-                    Obj(target).Attributes.RespondToMouseUp(canvas, down);
+                    var clicked = Obj(target);
+                    var down = new GH_CanvasMouseEvent(At(clicked, action, true), MouseButtons.Left);
+                    clicked.Attributes.RespondToMouseDown(canvas, down);
+                    clicked.Attributes.RespondToMouseUp(canvas, down);
                     break;
                 case "doubleclick":
                     Obj(target).Attributes.RespondToMouseDoubleClick(canvas, new GH_CanvasMouseEvent(At(Obj(target), action, false), MouseButtons.Left));
@@ -271,9 +272,10 @@ namespace Example
                     break;
                 case "preview":
                     var pipeline = new DisplayPipeline();
+                    var args = new GH_PreviewArgs(pipeline);
                     var preview = (IGH_PreviewObject)Obj(target);
-                    preview.DrawViewportWires(new GH_PreviewArgs(pipeline));
-                    preview.DrawViewportMeshes(new GH_PreviewArgs(pipeline));
+                    preview.DrawViewportWires(args);
+                    preview.DrawViewportMeshes(args);
                     foreach (var call in pipeline.Calls) w.WriteLine($"{target} preview: {call}");
                     break;
                 case "save":
