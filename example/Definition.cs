@@ -301,7 +301,7 @@ namespace Example
             using (var bitmap = new Bitmap(size.Width, size.Height))
             using (var g = Graphics.FromImage(bitmap))
             {
-                g.Clear(Color.White);
+                g.Clear(Color.FromArgb(212, 208, 200)); // the canvas's background
                 g.TranslateTransform(10 - b.X, 10 - b.Y);
                 var canvas = new GH_Canvas(Document, g);
                 foreach (GH_CanvasChannel channel in Enum.GetValues(typeof(GH_CanvasChannel)))

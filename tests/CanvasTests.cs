@@ -45,6 +45,9 @@ namespace Tests
             {
                 Assert.EndsWith($"{png.Width}x{png.Height}", line);
                 Assert.Contains(Enumerable.Range(0, png.Width).Select(x => png.GetPixel(x, png.Height / 2)), c => c.R < 128);
+                // The count, in white below the nickname, stands out from the canvas and the box.
+                var lower = png.Height / 2 + 12;
+                Assert.Contains(Enumerable.Range(lower * png.Width, (png.Height - lower) * png.Width).Select(i => png.GetPixel(i % png.Width, i / png.Width)), c => c.GetBrightness() > 0.95);
             }
         }
 

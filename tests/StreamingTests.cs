@@ -23,8 +23,8 @@ namespace Tests
                   { "id": "g", "type": "Event Gate", "inputs": { "Data": {"each": [1.0, 1.0, 2.0, 3.0, 3.0]} } },
                   { "id": "b", "type": "Number Buffer", "inputs": { "Numbers": {"from": "g.Data"} } } ] }
                 """);
-            // The buffer saw 1 (its first value counts twice), 2 and 3: the repeats never reached it.
-            Assert.Equal(new[] { 7.0 }, r.Numbers("b.Result"));
+            // The buffer saw 1, 2 and 3: the repeats never reached it.
+            Assert.Equal(new[] { 6.0 }, r.Numbers("b.Result"));
             Assert.Equal(new[] { "3" }, r.Values("g.Data"));
             Assert.Equal(new[] { "False" }, r.Values("g.IsNew?"));
         }
@@ -234,6 +234,17 @@ namespace Tests
         }
 
         [Fact]
+        public void TapResetSetsTheCountBackToZero()
+        {
+            var r = new Run($$"""
+                { "solutions": 6, "objects": [
+                  { "id": "t", "type": "Tap Buffer", "inputs": { "Reset": {"each": [false, false, false, true, true, false]} } },
+                  {{Rec("c", "t.Drop")}} ] }
+                """);
+            Assert.Equal(new[] { 0.0, 1, 2, 0, 0, 1 }, r.Numbers("c.Data"));
+        }
+
+        [Fact]
         public void EaseChangesMovesEachNumberPartWayTowardItsInput()
         {
             var r = new Run("""
@@ -248,13 +259,16 @@ namespace Tests
         [Fact]
         public void GlitchReductionReplacesLoneOutliersAndAcceptsLastingJumps()
         {
-            var r = new Run("""
+            var r = new Run($$"""
                 { "solutions": 7, "objects": [
                   { "id": "g", "type": "Glitch Reduction", "inputs": { "Range": 2,
-                    "Number": {"each": [[0, 0], [0, 0], [0, 9], [0, 9], [0, 9], [9, 9], [0, 9]]} } } ] }
+                    "Number": {"each": [[0, 0], [0, 0], [0, 9], [0, 9], [0, 9], [9, 9], [0, 9]]} } },
+                  {{Rec("d", "g.De-glitched")}} ] }
                 """);
             // First: the lone 9 entered the window as 0. Second: the fourth outlier in a row refilled the window with 9.
             Assert.Equal(new[] { 0.0, 9 }, r.Numbers("g.Smooth"));
+            Assert.Equal(new[] { "0", "0", "0", "0", "0", "0", "0" }, r.Values("d.Data", "{0;0}"));
+            Assert.Equal(new[] { "0", "0", "0", "0", "0", "9", "9" }, r.Values("d.Data", "{0;1}"));
         }
 
         [Fact]
@@ -278,8 +292,7 @@ namespace Tests
                     "Mesh": {"mesh": {"vertices": [[0, 0, 0], [10, 0, 0], [10, 10, 0], [0, 10, 0]], "faces": [[0, 1, 2, 3]] } } } } ] }
                 """);
             // Output lags a move. Heights: 4 - 0.5 * 4^0.5 = 3, then 3 - 0.5 * 3^0.5.
-            var points = r.Values("m.Points");
-            Assert.Equal(new[] { "{3, 1, 2.1339745962}", "{2, 4, 2.1339745962}" }, new[] { points[0], points[1] });
+            Assert.Equal(new[] { "{3, 1, 2.1339745962}", "{2, 4, 2.1339745962}" }, r.Values("m.Points"));
             Assert.Equal(new[] { "2" }, r.Values("m.Number"));
         }
 
@@ -292,10 +305,10 @@ namespace Tests
                     "Numbers": {"each": [[1, 2], [1, 2], [9, 9], [1, 2], [5, 1, 7]]} } },
                   { "id": "b", "type": "Number Buffer", "inputs": { "Numbers": {"each": [[1, 2], [], [3, 4]]} } } ] }
                 """);
-            // a: after the reset [2, 4], then the new third slot counts 7 twice: [7, 5, 14].
-            Assert.Equal(new[] { 7.0, 5, 14 }, r.Numbers("a.Result"));
-            // b: emptied by [], then [3, 4] doubled and added twice more.
-            Assert.Equal(new[] { 12.0, 16 }, r.Numbers("b.Result"));
+            // a: after the reset [1, 2], then a new third slot: [6, 3, 7].
+            Assert.Equal(new[] { 6.0, 3, 7 }, r.Numbers("a.Result"));
+            // b: emptied by [], then [3, 4] added three times.
+            Assert.Equal(new[] { 9.0, 12 }, r.Numbers("b.Result"));
         }
 
         [Fact]
@@ -306,7 +319,7 @@ namespace Tests
                   { "id": "v", "type": "Vector Buffer", "inputs": { "Vectors": {"each": [
                     [{"vector": [1, 0, 0]}, {"vector": [0, 1, 0]}], [{"vector": [1, 0, 0]}, {"vector": [0, 1, 0]}], [{"vector": [0, 0, 1]}]]} } } ] }
                 """);
-            Assert.Equal(new[] { "{3, 0, 1}" }, r.Values("v.Result"));
+            Assert.Equal(new[] { "{2, 0, 1}" }, r.Values("v.Result"));
         }
 
         [Fact]

@@ -53,7 +53,7 @@ internal class AttCounter : ClickAwareAttribute
     protected override void Render(GH_Canvas canvas, Graphics graphics, GH_CanvasChannel channel)
     {
         base.Render(canvas, graphics, channel);
-        if (channel != GH_CanvasChannel.Wires) return;
+        if (channel != GH_CanvasChannel.Objects) return;
 
         var tr = graphics.MeasureString(Folen, font);
         var r = _boxi.Location;

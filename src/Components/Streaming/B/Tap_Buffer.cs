@@ -62,6 +62,7 @@ public class Tap_Buffer : GH_Component_DoubleClick_Aware
         bool resetswitch = false, incremnetswitch = true;
         int delay = 0;
         da.GetData(0, ref resetswitch);
+        if (resetswitch) NumberHolder = 0;
         da.GetData(1, ref incremnetswitch);
         da.GetData(2, ref delay);
 

@@ -102,6 +102,7 @@ namespace Heteroptera.Components.Streaming.C
 
                 _set[i].Dequeue();
                 _set[i].Enqueue(cur);
+                cur_s[i] = cur;
                 // The average is taken before the new value enters, so smoothing lags one step.
                 result.Add(avg);
             }

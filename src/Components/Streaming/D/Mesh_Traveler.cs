@@ -44,8 +44,6 @@ namespace Heteroptera.Components.Streaming.D
 
         public override void OnDoubleClick()
         {
-            // This shares the list of initial points, so later moves also change that list until
-            // the next solve refills it.
             _hp = initialPoints;
             _counter = 0;
         }
@@ -58,6 +56,8 @@ namespace Heteroptera.Components.Streaming.D
             bool reset = true;
             double sensitivity = 0.5;
 
+            // Each solve reads the start points into a new list, so the travellers never share it.
+            initialPoints = new List<Point3d>();
             da.GetDataList(0, initialPoints);
             da.GetDataList(1, cVac);
             da.GetData(2, ref fetter);

@@ -53,7 +53,7 @@ namespace Heteroptera.Components.Streaming.D
 
             // Adjust the capacity of existing stack
             if (gcount < count)
-                for (int i = gcount; i < count; i++) dum.Add(cVac[i]);
+                for (int i = gcount; i < count; i++) dum.Add(0);
             else if (gcount > count) dum.RemoveRange(count, gcount - count);
 
             // Add current numbers to existing ones
