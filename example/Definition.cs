@@ -62,6 +62,8 @@ namespace Example
             {
                 var param = Input(kv.Key, input.Key);
                 if (input.Value is JObject link && link["from"] != null) param.AddSource(Output((string)link["from"]));
+                else if (input.Value is JArray links && links.Count > 0 && links.All(l => l is JObject w && w["from"] != null))
+                    foreach (var l in links) param.AddSource(Output((string)l["from"]));
                 else if (input.Value is JObject each && each["each"] is JArray values)
                 {
                     _each.Add(new KeyValuePair<IGH_Param, JArray>(param, values));
@@ -172,6 +174,7 @@ namespace Example
                 case "box": return new Box(new BoundingBox(P(v[0]), P(v[1])));
                 case "surface": return NurbsSurface.CreateRuledSurface(new LineCurve(P(v[0]), P(v[1])), new LineCurve(P(v[3]), P(v[2])));
                 case "colour": return Color.FromArgb((int)v[0], (int)v[1], (int)v[2]);
+                case "twistedbox": return new SquishyXMorphs.GH_TwistedBox(new Rhino.Collections.Point3dList(v.Select(P)));
                 case "path": return GH_Path.TryParse((string)v, out var path) ? path : throw new DefinitionException("bad path: " + v);
                 case "mesh":
                     var mesh = new Mesh();
@@ -194,6 +197,8 @@ namespace Example
         public void Run(TextWriter w)
         {
             var solutions = (int?)_json["solutions"] ?? 1;
+            Rhino.Input.RhinoGet.UserInputs.Clear();
+            foreach (var pick in _json["picks"] ?? new JArray()) Rhino.Input.RhinoGet.UserInputs.Enqueue(Literal(pick));
             for (var k = 0; k < solutions; k++)
             {
                 foreach (var e in _each)
@@ -314,7 +319,7 @@ namespace Example
         private static void Messages(TextWriter w, string name, IGH_DocumentObject o)
         {
             if (o is IGH_ActiveObject a)
-                foreach (var level in new[] { GH_RuntimeMessageLevel.Error, GH_RuntimeMessageLevel.Warning, GH_RuntimeMessageLevel.Remark })
+                foreach (var level in new[] { GH_RuntimeMessageLevel.Error, GH_RuntimeMessageLevel.Warning, GH_RuntimeMessageLevel.Remark, GH_RuntimeMessageLevel.Suggestion })
                 foreach (var m in a.RuntimeMessages(level))
                     w.WriteLine($"{name} {level}: {m}");
         }

@@ -2,7 +2,7 @@ using System;
 using GH_IO.Serialization;
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Types;
-using Heteroptera.Components.Vectors.Types.Vectors;
+using Heteroptera.Components.Vectors.A;
 using Rhino;
 using Rhino.Display;
 using Rhino.Geometry;

@@ -3,7 +3,7 @@ using Heteroptera.Components.Uncertainty.A;
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Types;
 using GH_IO.Serialization;
-using Heteroptera.Components.Vectors.Types.Vectors;
+using Heteroptera.Components.Vectors.A;
 using Rhino.Geometry;
 
 namespace Heteroptera.Kernel.FieldBasis

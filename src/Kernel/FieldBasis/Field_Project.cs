@@ -2,8 +2,8 @@ using System;
 using GH_IO.Serialization;
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Types;
-using Heteroptera.Components.Vectors.Types.Vectors;
-using Heteroptera.Components.Vectors.Types.Vectors.MetaVector;
+using Heteroptera.Components.Vectors.A_Vectors;
+using static Heteroptera.Components.Vectors.A_Vectors.MetaVector;
 using Rhino.Geometry;
 
 namespace Heteroptera.Kernel.FieldBasis

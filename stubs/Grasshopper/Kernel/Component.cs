@@ -98,15 +98,17 @@ namespace Grasshopper.Kernel
 
         // Preview: by default the geometry in the outputs.
         public bool Hidden { get; set; }
-        private IEnumerable<IGH_GeometricGoo> PreviewData =>
-            Params.Output.Where(p => !((IGH_PreviewObject)p).Hidden).SelectMany(p => p.VolatileData.AllData(true)).OfType<IGH_GeometricGoo>();
-        public virtual bool IsPreviewCapable => PreviewData.Any();
+        private IEnumerable<IGH_Goo> OutputData =>
+            Params.Output.Where(p => !((IGH_PreviewObject)p).Hidden).SelectMany(p => p.VolatileData.AllData(true));
+        private IEnumerable<IGH_GeometricGoo> PreviewData => OutputData.OfType<IGH_GeometricGoo>();
+        public virtual bool IsPreviewCapable => PreviewData.Any() || OutputData.OfType<IGH_PreviewData>().Any();
         public virtual BoundingBox ClippingBox
         {
             get
             {
                 var box = BoundingBox.Empty;
                 foreach (var g in PreviewData) box.Union(g.Boundingbox);
+                foreach (var d in OutputData.OfType<IGH_PreviewData>()) box.Union(d.ClippingBox);
                 return box;
             }
         }
@@ -120,6 +122,8 @@ namespace Grasshopper.Kernel
             var lines = data.OfType<GH_Line>().Select(g => g.Value).ToList();
             if (lines.Count > 0) args.Display.DrawLines(lines, args.WireColour, 1);
             foreach (var c in data.OfType<GH_Curve>()) args.Display.DrawCurve(c.Value, args.WireColour, 1);
+            var wires = new GH_PreviewWireArgs(args.Viewport, args.Display, args.WireColour, 1);
+            foreach (var d in OutputData.OfType<IGH_PreviewData>()) d.DrawViewportWires(wires);
         }
 
         public virtual void DrawViewportMeshes(IGH_PreviewArgs args) { }
@@ -224,7 +228,8 @@ namespace Grasshopper.Kernel
             public void RegisterParam(IGH_Param p, string name, string nickname, string description) =>
                 AddParameter(p, name, nickname, description, p.Access);
 
-            public void HideParameter(int index) { if (Side[index] is IGH_PreviewObject po) po.Hidden = true; }
+            /// <summary>Hides a parameter's preview; an index past the parameters is passed over.</summary>
+            public void HideParameter(int index) { if (index >= 0 && index < Side.Count && Side[index] is IGH_PreviewObject po) po.Hidden = true; }
 
             private int Add<TParam, TGoo, TValue>(string name, string nickname, string description, GH_ParamAccess access, IEnumerable<TValue> defaults)
                 where TParam : GH_PersistentParam<TGoo>, new() where TGoo : class, IGH_Goo
@@ -271,6 +276,7 @@ namespace Grasshopper.Kernel
             public int AddBrepParameter(string n, string nn, string d, GH_ParamAccess a) => Add<Param_Brep, GH_Brep>(n, nn, d, a, null);
             public int AddTransformParameter(string n, string nn, string d, GH_ParamAccess a) => Add<Param_Transform, GH_Transform>(n, nn, d, a, null);
             public int AddPathParameter(string n, string nn, string d, GH_ParamAccess a) => Add<Param_StructurePath, GH_StructurePath>(n, nn, d, a, null);
+            public int AddFieldParameter(string n, string nn, string d, GH_ParamAccess a) => Add<Param_Field, GH_Field>(n, nn, d, a, null);
 
             // The older registration names; outputs default to item access.
             public void Register_DoubleParam(string n, string nn, string d, GH_ParamAccess a = GH_ParamAccess.item) => AddNumberParameter(n, nn, d, a);
@@ -288,6 +294,7 @@ namespace Grasshopper.Kernel
             public void Register_LineParam(string n, string nn, string d, GH_ParamAccess a = GH_ParamAccess.item) => AddLineParameter(n, nn, d, a);
             public void Register_RectangleParam(string n, string nn, string d, GH_ParamAccess a = GH_ParamAccess.item) => AddRectangleParameter(n, nn, d, a);
             public void Register_BRepParam(string n, string nn, string d, GH_ParamAccess a = GH_ParamAccess.item) => AddBrepParameter(n, nn, d, a);
+            public void Register_FieldParam(string n, string nn, string d, GH_ParamAccess a = GH_ParamAccess.item) => AddFieldParameter(n, nn, d, a);
         }
     }
 

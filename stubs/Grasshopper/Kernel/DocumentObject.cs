@@ -74,9 +74,9 @@ namespace Grasshopper.Kernel
         void RemoveAllSources();
     }
 
-    public abstract class GH_InstanceDescription : IGH_InstanceDescription
+    public class GH_InstanceDescription : IGH_InstanceDescription
     {
-        protected GH_InstanceDescription(string name, string nickname, string description, string category, string subCategory)
+        public GH_InstanceDescription(string name, string nickname, string description, string category, string subCategory)
         {
             Name = name; NickName = nickname; Description = description; Category = category; SubCategory = subCategory;
         }

@@ -152,7 +152,33 @@ namespace Grasshopper.Kernel
                 foreach (var item in PersistentData[path]) AppendVolatile(path, item?.Duplicate());
             }
         }
+
+        // Prompting the user for the parameter's own data, from its menu.
+        protected virtual GH_GetterResult Prompt_Singular(ref T value) => GH_GetterResult.cancel;
+        protected virtual GH_GetterResult Prompt_Plural(ref List<T> values) => GH_GetterResult.cancel;
+
+        public override void AppendAdditionalMenuItems(System.Windows.Forms.ToolStripDropDown menu)
+        {
+            Menu_AppendItem(menu, $"Set one {TypeName}", (s, e) =>
+            {
+                T value = null;
+                if (Prompt_Singular(ref value) == GH_GetterResult.success) Internalise(value);
+            });
+            Menu_AppendItem(menu, $"Set Multiple {TypeName}s", (s, e) =>
+            {
+                var values = new List<T>();
+                if (Prompt_Plural(ref values) == GH_GetterResult.success) Internalise(values.ToArray());
+            });
+        }
+
+        private void Internalise(params T[] values)
+        {
+            SetPersistentData(values);
+            ExpireSolution(true);
+        }
     }
+
+    public enum GH_GetterResult { success, cancel, accept }
 
     public class GH_ParamDescription : GH_InstanceDescription
     {
@@ -237,6 +263,18 @@ namespace Grasshopper.Kernel.Parameters
     {
         public Param_Vector() : base(new GH_ParamDescription("Vector", "Vec", "Contains a collection of three-dimensional vectors")) { }
         public override Guid ComponentGuid => new Guid("16ef3e75-e315-4899-b531-d3166b42dac9");
+
+        /// <summary>When set, the vectors collected are made unit length.</summary>
+        public bool Unitize { get; set; }
+
+        public override void CollectData()
+        {
+            base.CollectData();
+            if (!Unitize) return;
+            foreach (var branch in m_data.Branches)
+                for (var i = 0; i < branch.Count; i++)
+                    if (branch[i] != null && !branch[i].Value.IsZero) branch[i] = new GH_Vector(branch[i].Value / branch[i].Value.Length);
+        }
     }
 
     public class Param_Line : GH_PersistentParam<GH_Line>

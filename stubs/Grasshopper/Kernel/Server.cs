@@ -38,6 +38,8 @@ namespace Grasshopper.Kernel
         public List<GH_AssemblyInfo> Libraries { get; } = new List<GH_AssemblyInfo>();
         /// <summary>One instance of every object type loaded, in load order.</summary>
         public List<IGH_DocumentObject> ObjectProxies { get; } = new List<IGH_DocumentObject>();
+        /// <summary>The graph types (for the Graph Mapper) of the assemblies loaded.</summary>
+        public List<Type> GraphTypes { get; } = new List<Type>();
 
         public void AddCategoryIcon(string category, Bitmap icon) => CategoryIcons[category] = icon;
 
@@ -64,6 +66,8 @@ namespace Grasshopper.Kernel
                 added.Add(o);
             }
             ObjectProxies.AddRange(added);
+            GraphTypes.AddRange(types.Where(t => t.IsPublic && !t.IsAbstract && typeof(Graphs.GH_AbstractGraph).IsAssignableFrom(t)
+                                                 && t.GetConstructor(Type.EmptyTypes) != null));
             return added;
         }
 

@@ -90,6 +90,13 @@ namespace Grasshopper.GUI.Gradient
         public GH_Gradient(IEnumerable<double> parameters, IEnumerable<Color> colours) =>
             _grips = parameters.Zip(colours, (p, c) => new KeyValuePair<double, Color>(p, c)).OrderBy(g => g.Key).ToList();
 
+        // Preset gradients.
+        public static GH_Gradient Heat() => new GH_Gradient(new[] { 0.0, 0.4, 0.8, 1.0 },
+            new[] { Color.Black, Color.FromArgb(200, 20, 0), Color.FromArgb(255, 200, 0), Color.White });
+
+        public static GH_Gradient Forest() => new GH_Gradient(new[] { 0.0, 0.5, 1.0 },
+            new[] { Color.FromArgb(20, 60, 20), Color.FromArgb(80, 160, 40), Color.FromArgb(230, 230, 150) });
+
         /// <summary>The colour at t, blended linearly between the grips on either side and clamped at the ends.</summary>
         public Color ColourAt(double t)
         {

@@ -330,7 +330,14 @@ namespace Grasshopper.Kernel
             }
         }
 
-        public static IGH_GeometricGoo ToGeometricGoo(object data) => ToGoo(Unwrap(data)) as IGH_GeometricGoo;
+        public static IGH_GeometricGoo ToGeometricGoo(object data) => data as IGH_GeometricGoo ?? ToGoo(Unwrap(data)) as IGH_GeometricGoo;
+
+        /// <summary>A geometry object as bytes (its openNURBS JSON), for an archive.</summary>
+        public static byte[] CommonObjectToByteArray(Rhino.Runtime.CommonObject data) =>
+            data == null ? null : System.Text.Encoding.UTF8.GetBytes(data.ToJSON(new Rhino.FileIO.SerializationOptions()));
+
+        public static T ByteArrayToCommonObject<T>(byte[] data) where T : Rhino.Runtime.CommonObject =>
+            data == null ? null : Rhino.Runtime.CommonObject.FromJSON(System.Text.Encoding.UTF8.GetString(data)) as T;
 
         /// <summary>Converts a value (plain or goo) to the target type, the way goo casts do.</summary>
         public static bool TryConvert(object source, Type target, out object result)

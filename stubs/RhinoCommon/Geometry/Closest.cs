@@ -1,5 +1,5 @@
-// Stand-in for RhinoCommon's curve and mesh queries that Rhino3dm lacks: closest points and
-// length parameters, computed by sampling then refining.
+// Stand-in for RhinoCommon's curve, surface, brep and mesh queries that Rhino3dm lacks: closest
+// points and length parameters, computed by sampling then refining.
 // The members are extensions in the global namespace, so that they are found wherever the real
 // instance members would be, whatever the file imports.
 using System;
@@ -81,6 +81,54 @@ public static class CurveQueries
                 var d = p.DistanceToSquared(testPoint);
                 if (d < bestDist) { bestDist = d; best = p; }
             }
+        }
+    }
+
+    extension(Surface surface)
+    {
+        /// <summary>The parameters of the surface point nearest to a test point (trims are not considered).</summary>
+        public bool ClosestPoint(Point3d testPoint, out double u, out double v)
+        {
+            Interval du = surface.Domain(0), dv = surface.Domain(1);
+            const int n = 32;
+            double Dist(double a, double b) => surface.PointAt(a, b).DistanceToSquared(testPoint);
+            u = du.T0; v = dv.T0;
+            var best = double.MaxValue;
+            for (var i = 0; i <= n; i++)
+            for (var j = 0; j <= n; j++)
+            {
+                double a = du.ParameterAt((double)i / n), b = dv.ParameterAt((double)j / n), d = Dist(a, b);
+                if (d < best) { best = d; u = a; v = b; }
+            }
+            // Pattern search: step to a better neighbour, else halve the step.
+            double su = du.Length / n, sv = dv.Length / n;
+            for (var k = 0; k < 200 && (su > du.Length * 1e-12 || sv > dv.Length * 1e-12); k++)
+            {
+                var moved = false;
+                foreach (var (x, y) in new[] { (su, 0.0), (-su, 0.0), (0.0, sv), (0.0, -sv), (su, sv), (-su, -sv), (su, -sv), (-su, sv) })
+                {
+                    double a = Math.Max(du.Min, Math.Min(du.Max, u + x)), b = Math.Max(dv.Min, Math.Min(dv.Max, v + y)), d = Dist(a, b);
+                    if (d < best) { best = d; u = a; v = b; moved = true; }
+                }
+                if (!moved) { su /= 2; sv /= 2; }
+            }
+            return true;
+        }
+    }
+
+    extension(Brep brep)
+    {
+        /// <summary>The point on the brep's faces nearest to a test point (trims are not considered).</summary>
+        public Point3d ClosestPoint(Point3d testPoint)
+        {
+            var best = Point3d.Unset;
+            foreach (var face in brep.Faces)
+            {
+                face.ClosestPoint(testPoint, out var u, out var v);
+                var p = face.PointAt(u, v);
+                if (!best.IsValid || p.DistanceToSquared(testPoint) < best.DistanceToSquared(testPoint)) best = p;
+            }
+            return best;
         }
     }
 

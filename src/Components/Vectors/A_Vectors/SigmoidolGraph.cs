@@ -62,7 +62,7 @@ namespace Heteroptera.Components.Vectors.A_Vectors
         protected override void CreateGrips()
         {
             // The horizontal constraint lets only X move, and UpdateEquation reads it back as e.
-            AddGrip(new GH_GraphGrip(e, 1 - 0.5, GH_GripConstraint.Horizontal));
+            AddGrip(new GH_GraphGrip(e, 1 - 0.5, GH_GripConstraint.horizontal));
         }
 
         protected override GH_AbstractGraph CreateDerivedDuplicate()

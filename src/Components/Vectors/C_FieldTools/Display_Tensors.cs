@@ -42,10 +42,7 @@ namespace Heteroptera.Components.Vectors.C_FieldTools {
 
         protected override void SolveInstance(IGH_DataAccess DA) {
             var fds = new List<Grasshopper.Kernel.Types.GH_Field>();
-            // The field list is read twice, by index and then by name, so every field is added to
-            // fds twice and each element appears twice in the merged field.
             DA.GetDataList(0, fds);
-            DA.GetDataList("Field", fds);
             var RF = new Grasshopper.Kernel.Types.GH_Field();
             RF.Elements.AddRange(fds.SelectMany(i => i.Elements));
             var points = new List<Point3d>();

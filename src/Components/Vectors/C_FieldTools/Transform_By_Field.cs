@@ -5,7 +5,6 @@ using Rhino.Geometry.Collections;
 using Rhino.Geometry;
 using SquishyXMorphs;
 using System.Collections.Generic;
-using Heteroptera.Kernel.MatrixBasis;
 using Heteroptera.Kernel.FieldBasis;
 using System.Drawing;
 using System.Linq;
