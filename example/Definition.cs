@@ -170,6 +170,8 @@ namespace Example
                 case "circle": return new Circle(P(v["center"]), (double)v["radius"]);
                 case "rectangle": return new Rectangle3d(Plane.WorldXY, new Point3d((double)v[0], (double)v[1], 0), new Point3d((double)v[2], (double)v[3], 0));
                 case "interval": return new Interval((double)v[0], (double)v[1]);
+                case "interval2d": return new UVInterval(new Interval((double)v[0][0], (double)v[0][1]), new Interval((double)v[1][0], (double)v[1][1]));
+                case "complex": return new Complex((double)v[0], (double)v[1]);
                 case "plane": return new Plane(P(v["origin"]), V(v["x"]), V(v["y"]));
                 case "box": return new Box(new BoundingBox(P(v[0]), P(v[1])));
                 case "surface": return NurbsSurface.CreateRuledSurface(new LineCurve(P(v[0]), P(v[1])), new LineCurve(P(v[3]), P(v[2])));
@@ -297,23 +299,36 @@ namespace Example
             }
         }
 
-        /// <summary>Draws an object's attributes, channel by channel, into a PNG of its size.</summary>
+        /// <summary>
+        /// Draws an object's attributes, channel by channel, on the canvas's background around it,
+        /// and keeps what was drawn (its bounds at least) with a margin of 10 pixels.
+        /// </summary>
         private Size Render(IGH_DocumentObject o, string file)
         {
+            const int reach = 200, margin = 10;
             o.Attributes.PerformLayout();
             var b = o.Attributes.Bounds;
-            var size = new Size((int)Math.Ceiling(b.Width) + 20, (int)Math.Ceiling(b.Height) + 20);
-            using (var bitmap = new Bitmap(size.Width, size.Height))
-            using (var g = Graphics.FromImage(bitmap))
+            var back = Color.FromArgb(212, 208, 200);
+            using (var bitmap = new Bitmap((int)Math.Ceiling(b.Width) + 2 * reach, (int)Math.Ceiling(b.Height) + 2 * reach))
             {
-                g.Clear(Color.FromArgb(212, 208, 200)); // the canvas's background
-                g.TranslateTransform(10 - b.X, 10 - b.Y);
-                var canvas = new GH_Canvas(Document, g);
-                foreach (GH_CanvasChannel channel in Enum.GetValues(typeof(GH_CanvasChannel)))
-                    o.Attributes.RenderToCanvas(canvas, channel);
-                bitmap.Save(file, ImageFormat.Png);
+                using (var g = Graphics.FromImage(bitmap))
+                {
+                    g.Clear(back);
+                    g.TranslateTransform(reach - b.X, reach - b.Y);
+                    var canvas = new GH_Canvas(Document, g);
+                    foreach (GH_CanvasChannel channel in Enum.GetValues(typeof(GH_CanvasChannel)))
+                        o.Attributes.RenderToCanvas(canvas, channel);
+                }
+                var drawn = Rectangle.FromLTRB(reach, reach, reach + (int)Math.Ceiling(b.Width), reach + (int)Math.Ceiling(b.Height));
+                for (var y = 0; y < bitmap.Height; y++)
+                for (var x = 0; x < bitmap.Width; x++)
+                    if (bitmap.GetPixel(x, y).ToArgb() != back.ToArgb())
+                        drawn = Rectangle.Union(drawn, new Rectangle(x, y, 1, 1));
+                drawn.Inflate(margin, margin);
+                drawn.Intersect(new Rectangle(0, 0, bitmap.Width, bitmap.Height));
+                using (var part = bitmap.Clone(drawn, bitmap.PixelFormat)) part.Save(file, ImageFormat.Png);
+                return drawn.Size;
             }
-            return size;
         }
 
         private static void Messages(TextWriter w, string name, IGH_DocumentObject o)

@@ -74,6 +74,11 @@ namespace Heteroptera
     }
 
     public static List<object> Diceholder = new List<object> { 1, 2, 3, 4, 5, 6 };
+
+    public static void ForEach<T>(this IEnumerable<T> items, System.Action<T> action)
+    {
+      foreach (var item in items) action(item);
+    }
     #endregion
   }
 }

@@ -7,6 +7,9 @@ namespace Rhino
 
         public static RhinoDoc ActiveDoc { get; } = new RhinoDoc();
 
+        public double ModelAbsoluteTolerance { get; set; } = 0.001;
+        public double ModelAngleToleranceRadians { get; set; } = System.Math.PI / 180;
+
         /// <summary>The names of the undo records begun so far.</summary>
         public System.Collections.Generic.List<string> UndoRecords { get; } = new System.Collections.Generic.List<string>();
 

@@ -206,7 +206,7 @@ internal class Hetropolate : Interpolator
                 for (int j = 0; j < ss.CountV; j++)
                 {
                     ss.SetPoint(i,j,Call(vs.Select(u=>{
-                        u.Points.GetPoint(i,j,out var tp);
+                        u.Points.GetPoint(i,j,out Point3d tp);
                         return tp;
                     })));
                 }

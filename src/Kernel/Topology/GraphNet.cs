@@ -1680,7 +1680,9 @@ namespace Heteroptera.Kernel.Topology
             Bridge,
             I,
             Flat,
-            NA
+            NA,
+            HD,
+            VT
         }
 
         public enum PatchModes

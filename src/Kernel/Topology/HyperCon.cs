@@ -164,7 +164,7 @@ namespace Heteroptera.Kernel.Topology
             {
                 // The last path index is the node index and the one before it is the level, e.g.
                 // path {0;2;5} gives level 2, index 5.
-                var indices = path.Indices.Reverse().Take(2).ToArray();
+                var indices = path.Indices.AsEnumerable().Reverse().Take(2).ToArray();
 
                 var p = dic[indices[1]][indices[0]];
 

@@ -35,6 +35,9 @@ namespace Heteroptera.Kernel.Topology
 
         public bool Flag;
 
+        /// <summary>The link between networks that this connection stands for, if any.</summary>
+        public HyperCon Hyper;
+
         public TC(int id, int a, int b)
         {
             A = a > b ? b : a;

@@ -87,6 +87,11 @@ namespace Grasshopper.Kernel
 
         public GH_ComponentParamServer Params { get; }
         public string Message { get; set; }
+        /// <summary>How many times SolveInstance has been called in this solution, the current call included.</summary>
+        public int RunCount { get; private set; }
+
+        public static double DocumentTolerance() => Rhino.RhinoDoc.ActiveDoc.ModelAbsoluteTolerance;
+        public static double DocumentAngleTolerance() => Rhino.RhinoDoc.ActiveDoc.ModelAngleToleranceRadians;
 
         protected abstract void RegisterInputParams(GH_InputParamManager pManager);
         protected abstract void RegisterOutputParams(GH_OutputParamManager pManager);
@@ -166,6 +171,7 @@ namespace Grasshopper.Kernel
 
         private void Solve()
         {
+            RunCount = 0;
             BeforeSolveInstance();
             var access = new GH_DataAccess(this);
             var matched = Params.Input.Where(p => p.Access != GH_ParamAccess.tree).ToList();
@@ -183,6 +189,7 @@ namespace Grasshopper.Kernel
                 for (var i = 0; i < count; i++)
                 {
                     access.Item = i;
+                    RunCount++;
                     try { SolveInstance(access); }
                     catch (Exception e) { AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Solution exception:" + e.Message); }
                     access.Iteration++;

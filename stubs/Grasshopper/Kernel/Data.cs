@@ -7,9 +7,11 @@ using Grasshopper.Kernel.Types;
 
 namespace Grasshopper.Kernel.Data
 {
+    public enum GH_SimplificationMode { None, CollapseLeadingOverlaps, CollapseAllOverlaps }
+
     public class GH_Path : IComparable<GH_Path>
     {
-        private readonly int[] _indices;
+        private int[] _indices;
 
         public GH_Path() : this(0) { }
         public GH_Path(params int[] indices) { _indices = indices == null ? new int[0] : (int[])indices.Clone(); }
@@ -43,6 +45,14 @@ namespace Grasshopper.Kernel.Data
         public override bool Equals(object obj) => obj is GH_Path p && CompareTo(p) == 0;
         public override int GetHashCode() => _indices.Aggregate(17, (h, i) => h * 31 + i);
         public override string ToString() => "{" + string.Join(";", _indices) + "}";
+
+        /// <summary>Takes the indices written in the text, as "{0;1}"; false (and unchanged) when it isn't a path.</summary>
+        public bool FromString(string text)
+        {
+            if (!TryParse(text, out var path)) return false;
+            _indices = path._indices;
+            return true;
+        }
 
         public static bool TryParse(string text, out GH_Path path)
         {
@@ -138,16 +148,20 @@ namespace Grasshopper.Kernel.Data
         }
 
         /// <summary>Drops the leading indices that every path shares, keeping at least one.</summary>
-        public void Simplify()
+        public void Simplify() => Simplify(GH_SimplificationMode.CollapseLeadingOverlaps);
+
+        /// <summary>Drops the indices that every path shares (the leading ones only, or all of them), keeping at least one.</summary>
+        public void Simplify(GH_SimplificationMode mode)
         {
-            if (PathCount < 2) return;
+            if (PathCount < 2 || mode == GH_SimplificationMode.None) return;
             var old = _data.ToList();
-            var shared = 0;
             var min = old.Min(kv => kv.Key.Length);
-            while (shared < min - 1 && old.All(kv => kv.Key[shared] == old[0].Key[shared])) shared++;
-            if (shared == 0) return;
+            var shared = Enumerable.Range(0, min).Where(i => old.All(kv => kv.Key[i] == old[0].Key[i])).ToList();
+            if (mode == GH_SimplificationMode.CollapseLeadingOverlaps) shared = shared.TakeWhile((s, i) => s == i).ToList();
+            if (shared.Count == min) shared.RemoveAt(shared.Count - 1);
+            if (shared.Count == 0) return;
             _data.Clear();
-            foreach (var kv in old) _data.Add(new GH_Path(kv.Key.Indices.Skip(shared).ToArray()), kv.Value);
+            foreach (var kv in old) _data.Add(new GH_Path(kv.Key.Indices.Where((x, i) => !shared.Contains(i)).ToArray()), kv.Value);
         }
 
         public IEnumerator<T> GetEnumerator() => FlattenData().GetEnumerator();

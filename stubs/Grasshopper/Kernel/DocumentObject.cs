@@ -237,3 +237,9 @@ namespace Grasshopper.Kernel
         }
     }
 }
+
+namespace Grasshopper.Kernel.Undo
+{
+    /// <summary>A record of undoable actions; the stand-in's objects record only the undo names.</summary>
+    public class GH_UndoRecord { }
+}

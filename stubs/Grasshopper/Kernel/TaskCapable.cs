@@ -1,8 +1,10 @@
-// Stand-in for Grasshopper's task-capable component: a first pass queues one task per iteration,
-// the tasks run in parallel, and a second pass hands their results out in iteration order.
+// Stand-in for Grasshopper's task-capable component: with parallel computing on, a first pass
+// queues one task per iteration, the tasks run in parallel, and a second pass hands their results
+// out in iteration order; with it off (from the menu), one pass computes in place.
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using System.Windows.Forms;
 
 namespace Grasshopper.Kernel
 {
@@ -15,6 +17,7 @@ namespace Grasshopper.Kernel
 
         public bool InPreSolve { get; private set; }
         public List<Task<T>> TaskList { get; } = new List<Task<T>>();
+        public bool UseTasks { get; set; } = true;
 
         public bool GetSolveResults(IGH_DataAccess da, out T result)
         {
@@ -24,10 +27,21 @@ namespace Grasshopper.Kernel
             return true;
         }
 
+        public override void AppendAdditionalMenuItems(ToolStripDropDown menu)
+        {
+            Menu_AppendItem(menu, "Parallel Computing", (s, e) => { UseTasks = !UseTasks; ExpireSolution(true); }, true, UseTasks);
+            base.AppendAdditionalMenuItems(menu);
+        }
+
         public override void ComputeData()
         {
             TaskList.Clear();
             _results = null;
+            if (!UseTasks)
+            {
+                base.ComputeData();
+                return;
+            }
             InPreSolve = true;
             base.ComputeData();
             InPreSolve = false;

@@ -20,7 +20,18 @@ namespace Grasshopper.Kernel.Types
         object ScriptVariable();
     }
 
-    public abstract class GH_Goo<T> : IGH_Goo
+    /// <summary>Fast conversions of a goo's value to the plain types.</summary>
+    public interface IGH_QuickCast
+    {
+        double QC_Num();
+        Color QC_Col();
+        Point3d QC_Pt();
+        Vector3d QC_Vec();
+        Complex QC_Complex();
+        Interval QC_Interval();
+    }
+
+    public abstract class GH_Goo<T> : IGH_Goo, IGH_QuickCast
     {
         protected T m_value;
 
@@ -61,6 +72,56 @@ namespace Grasshopper.Kernel.Types
             target = default;
             return CastTo(ref target);
         }
+
+        private Q Quick<Q>() => GH_Convert.TryConvert(m_value, typeof(Q), out var v) ? (Q)v
+            : throw new InvalidCastException($"{TypeName} can't be taken as {typeof(Q).Name}");
+        public double QC_Num() => Quick<double>();
+        public Color QC_Col() => Quick<Color>();
+        public Point3d QC_Pt() => Quick<Point3d>();
+        public Vector3d QC_Vec() => Quick<Vector3d>();
+        public Complex QC_Complex() => Quick<Complex>();
+        public Interval QC_Interval() => Quick<Interval>();
+    }
+
+    public struct Complex
+    {
+        public Complex(double real, double imaginary) { Real = real; Imaginary = imaginary; }
+        public double Real { get; }
+        public double Imaginary { get; }
+        public static bool operator ==(Complex a, Complex b) => a.Real == b.Real && a.Imaginary == b.Imaginary;
+        public static bool operator !=(Complex a, Complex b) => !(a == b);
+        public override bool Equals(object obj) => obj is Complex c && c == this;
+        public override int GetHashCode() => Real.GetHashCode() ^ Imaginary.GetHashCode();
+    }
+
+    public class GH_ComplexNumber : GH_Goo<Complex>
+    {
+        public GH_ComplexNumber() { }
+        public GH_ComplexNumber(Complex value) : base(value) { }
+        public override IGH_Goo Duplicate() => new GH_ComplexNumber(m_value);
+        public override string TypeName => "Complex";
+        public override string ToString() => $"{GH_Convert.Num(m_value.Real)}{(m_value.Imaginary < 0 ? "-" : "+")}{GH_Convert.Num(Math.Abs(m_value.Imaginary))}i";
+    }
+
+    /// <summary>A two-dimensional domain: one interval in U, one in V.</summary>
+    public struct UVInterval
+    {
+        public UVInterval(Interval u, Interval v) { U = u; V = v; }
+        public Interval U { get; }
+        public Interval V { get; }
+        public static bool operator ==(UVInterval a, UVInterval b) => a.U == b.U && a.V == b.V;
+        public static bool operator !=(UVInterval a, UVInterval b) => !(a == b);
+        public override bool Equals(object obj) => obj is UVInterval i && i == this;
+        public override int GetHashCode() => U.GetHashCode() ^ V.GetHashCode();
+    }
+
+    public class GH_Interval2D : GH_Goo<UVInterval>
+    {
+        public GH_Interval2D() { }
+        public GH_Interval2D(UVInterval value) : base(value) { }
+        public override IGH_Goo Duplicate() => new GH_Interval2D(m_value);
+        public override string TypeName => "Domain²";
+        public override string ToString() => $"{new GH_Interval(m_value.U)} x {new GH_Interval(m_value.V)}";
     }
 
     public interface IGH_GeometricGoo : IGH_Goo
@@ -76,6 +137,7 @@ namespace Grasshopper.Kernel.Types
         protected GH_GeometricGoo(T value) : base(value) { }
 
         public virtual BoundingBox Boundingbox => GH_Convert.BoundsOf(m_value);
+        public BoundingBox ClippingBox => Boundingbox;
 
         public virtual IGH_GeometricGoo Transform(Transform xform)
         {
@@ -266,6 +328,15 @@ namespace Grasshopper.Kernel.Types
         public override string ToString() => "Surface";
     }
 
+    /// <summary>Any geometry object as goo.</summary>
+    public class GH_GeometricGooWrapper : GH_GeometricGoo<GeometryBase>
+    {
+        public GH_GeometricGooWrapper() { }
+        public GH_GeometricGooWrapper(GeometryBase value) : base(value) { }
+        public override IGH_Goo Duplicate() => new GH_GeometricGooWrapper(m_value?.Duplicate());
+        public override string TypeName => m_value?.GetType().Name ?? "Geometry";
+    }
+
     public class GH_Transform : GH_Goo<Transform>
     {
         public GH_Transform() { }
@@ -324,6 +395,8 @@ namespace Grasshopper.Kernel
                 case Brep br: return new GH_Brep(br);
                 case Surface sf: return new GH_Surface(sf);
                 case Color col: return new GH_Colour(col);
+                case Complex cx: return new GH_ComplexNumber(cx);
+                case UVInterval uv: return new GH_Interval2D(uv);
                 case Transform t: return new GH_Transform(t);
                 case GH_Path path: return new GH_StructurePath(path);
                 default: return new GH_ObjectWrapper(data);

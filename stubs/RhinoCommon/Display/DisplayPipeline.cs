@@ -28,6 +28,11 @@ namespace Rhino.Display
         public void DrawLines(IEnumerable<Line> lines, Color color, int thickness) =>
             Record("DrawLines", lines.Count(), color, $" t{thickness}");
 
+        public void DrawLines(IEnumerable<Line> lines, Color color) => DrawLines(lines, color, 1);
+
+        public void DrawPolygon(IEnumerable<Point3d> points, Color color, bool filled) =>
+            Record("DrawPolygon", points.Count(), color, filled ? " filled" : "");
+
         public void DrawLine(Point3d from, Point3d to, Color color, int thickness) => Record("DrawLine", 1, color, $" t{thickness}");
 
         public void DrawCurve(Curve curve, Color color, int thickness) => Record("DrawCurve", 1, color, $" t{thickness}");

@@ -62,7 +62,7 @@ public static class MeshBuilding
             if (d[i] == 0) hits.Add(corners[i]);
             else if (d[i] * d[j] < 0) hits.Add(corners[i] + (corners[j] - corners[i]) * (d[i] / (d[i] - d[j])));
         }
-        if (hits.Count == 2 && hits[0].DistanceTo(hits[1]) > 0) segments.Add(new Line(hits[0], hits[1]));
+        if (hits.Count == 2 && hits[0].DistanceTo(hits[1]) > 1e-9) segments.Add(new Line(hits[0], hits[1]));
     }
 
     /// <summary>Chains segments that share end points into polylines.</summary>

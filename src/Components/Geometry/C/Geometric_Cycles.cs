@@ -1,6 +1,7 @@
 using Grasshopper.Kernel;
 using Heteroptera.Components.Vectors.A_Vectors;
 using Heteroptera.Kernel.Assets;
+using Heteroptera.Kernel.Topology;
 using Rhino.Geometry;
 using System;
 using System.Collections.Generic;
@@ -8,7 +9,7 @@ using System.Collections.Generic;
 namespace Heteroptera.Components.Geometry.C
 {
     /// <summary>
-    /// Wraps GeometricCycle to turn a curve network into closed region curves.
+    /// Wraps the kernel's CurveNet to turn a curve network into closed region curves.
     /// </summary>
     public class Geometric_Cycles : Heteroptera_Component
     {
@@ -31,10 +32,9 @@ namespace Heteroptera.Components.Geometry.C
         {
             var crvs = new List<Curve>();
             DA.GetDataList(0, crvs);
-            var geo_cycle = new GeometricCycle(crvs);
             // Intersections and closure are judged at the document tolerance.
-            geo_cycle.Compute(GH_Component.DocumentTolerance());
-            DA.SetDataList(0, geo_cycle.RegionCurves);
+            var geo_cycle = new CurveNet(crvs, GH_Component.DocumentTolerance());
+            DA.SetDataList(0, geo_cycle.getRegion());
         }
     }
 }

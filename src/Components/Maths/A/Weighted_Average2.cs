@@ -93,7 +93,7 @@ namespace Heteroptera.Components.Maths.A
                         output = arithm.Call(values.OfType<Grasshopper.Kernel.Types.GH_Rectangle>().Select(i => i.Value));
                         break;
                     case "Domain²":
-                        output = arithm.Call(values.OfType<Grasshopper.Kernel.Types.UVInterval>());
+                        output = arithm.Call(values.OfType<Grasshopper.Kernel.Types.GH_Interval2D>().Select(i => i.Value));
                         break;
                     case "Arc":
                         output = arithm.Call(values.OfType<Grasshopper.Kernel.Types.GH_Arc>().Select(i => i.Value));
@@ -108,7 +108,7 @@ namespace Heteroptera.Components.Maths.A
                         output = arithm.Call(values.OfType<Grasshopper.Kernel.Types.GH_Box>().Select(i => i.Value));
                         break;
                     case "Twisted Box":
-                        output = arithm.Call(values.OfType<SquishyXMorphs.GH_TwistedBox>().Select(i => i.Value));
+                        output = new SquishyXMorphs.GH_TwistedBox(arithm.Call(values.OfType<SquishyXMorphs.GH_TwistedBox>().Select(i => i.Value)));
                         break;
                     case "Transform":
                         output = arithm.Call(values.OfType<Grasshopper.Kernel.Types.GH_Transform>().Select(i => i.Value));
