@@ -109,9 +109,13 @@ namespace Tests
             var bias = One("Incline Value", inputs).Numbers("c.Value");
             // On the curve through (0,0), (0.8,0.2), (1,1): x 0.25 is reached at s = 1/6, where y is 1/12.
             Assert.Equal(new[] { 0, 0.8333, 10 }, new[] { bias[0], Math.Round(bias[1], 4), bias[3] });
-            var sym = One("Incline Value", inputs, actions: """[ {"menu": "c", "item": "Symmetrical"} ]""");
+            var file = Path.Combine(Path.GetTempPath(), "incline.png").Replace("\\", "/");
+            var sym = One("Incline Value", inputs, actions: $$"""[ {"menu": "c", "item": "Symmetrical"}, {"render": "c", "file": "{{file}}"} ]""");
             Assert.Equal(new[] { 0, 3.8849, 5, 10 }, sym.Numbers("c.Value").Select(x => Math.Round(x, 4)));
             Assert.Contains("c Message: Symmetric", sym.Lines);
+            // The curve is drawn in a grey box above the component.
+            using (var png = new Bitmap(file))
+                Assert.Contains(Enumerable.Range(0, png.Width * 60).Select(i => png.GetPixel(i % png.Width, i / png.Width)), c => c.ToArgb() == Color.Gray.ToArgb());
         }
 
         [Fact]
