@@ -35,8 +35,20 @@ namespace Example
         {
             _json = JObject.Parse(json);
             _dir = dir;
+            Rhino.RhinoDoc.Create(null);
+            foreach (var g in _json["document"] ?? new JArray())
+                _document.Add(Rhino.RhinoDoc.ActiveDoc.Objects.Add(Geometry(Literal(g))));
             Build(null);
         }
+
+        /// <summary>The ids of the definition's `document` objects, in order.</summary>
+        private readonly List<Guid> _document = new List<Guid>();
+
+        private Guid DocumentObject(JToken n) =>
+            (int)n >= 0 && (int)n < _document.Count ? _document[(int)n] : throw new DefinitionException("unknown object: " + n);
+
+        private static GeometryBase Geometry(object value) =>
+            GH_Convert.TryConvert(value, typeof(GeometryBase), out var g) ? (GeometryBase)g : throw new DefinitionException("not geometry: " + value);
 
         /// <summary>Places the objects (reading each one's saved state from the archive, if any), then wires and fills their inputs.</summary>
         private void Build(GH_Chunk archive)
@@ -54,6 +66,7 @@ namespace Example
                 foreach (var v in (JObject)o["values"] ?? new JObject()) SetValue((GH_DocumentObject)obj, v.Key, v.Value);
                 if (archive?.FindChunk(id) is GH_IReader saved) obj.Read(saved);
                 Document.AddObject(obj, false);
+                for (var k = 0; k < ((int?)o["insert"] ?? 0); k++) Insert(obj, true, null, false);
                 Objects[id] = obj;
                 placed.Add(new KeyValuePair<IGH_DocumentObject, JObject>(obj, o));
             }
@@ -176,8 +189,13 @@ namespace Example
                 case "box": return new Box(new BoundingBox(P(v[0]), P(v[1])));
                 case "surface": return NurbsSurface.CreateRuledSurface(new LineCurve(P(v[0]), P(v[1])), new LineCurve(P(v[3]), P(v[2])));
                 case "colour": return Color.FromArgb((int)v[0], (int)v[1], (int)v[2]);
+                case "transform":
+                    var xform = new Transform();
+                    for (var k = 0; k < 16; k++) xform[k / 4, k % 4] = (double)v[k];
+                    return xform;
                 case "twistedbox": return new SquishyXMorphs.GH_TwistedBox(new Rhino.Collections.Point3dList(v.Select(P)));
                 case "path": return GH_Path.TryParse((string)v, out var path) ? path : throw new DefinitionException("bad path: " + v);
+                case "object": return DocumentObject(v);
                 case "mesh":
                     var mesh = new Mesh();
                     foreach (var p in v["vertices"]) mesh.Vertices.Add(P(p));
@@ -221,6 +239,7 @@ namespace Example
 
         private void RunScheduled()
         {
+            Rhino.RhinoApp.RunUiCalls(TimeSpan.Zero);
             for (var i = 0; i < ScheduledCap && Document.RunScheduledSolution(); i++) { }
         }
 
@@ -290,6 +309,24 @@ namespace Example
                     foreach (var kv in Objects) kv.Value.Write(root.CreateChunk(kv.Key));
                     root.ToXml().Save(Path.Combine(_dir, (string)target));
                     break;
+                case "doc":
+                    PrintDocument(w);
+                    break;
+                case "wait":
+                    Rhino.RhinoApp.RunUiCalls(TimeSpan.FromMilliseconds((double)target));
+                    break;
+                case "select":
+                case "deselect":
+                    foreach (var n in (JArray)target) Rhino.RhinoDoc.ActiveDoc.Objects.Select(DocumentObject(n), kind == "select");
+                    break;
+                case "camera":
+                    var viewport = Rhino.RhinoDoc.ActiveDoc.Views.ActiveView.ActiveViewport;
+                    viewport.SetCameraLocations(P(target["target"]), P(target["location"]));
+                    if (target["lens"] != null) viewport.Camera35mmLensLength = (double)target["lens"];
+                    break;
+                case "insert":
+                    Insert(Obj(target), (string)action["side"] != "output", (int?)action["index"], true);
+                    break;
                 case "open":
                     Build(GH_Chunk.FromXml(XElement.Load(Path.Combine(_dir, (string)target))));
                     Document.NewSolution(false);
@@ -328,6 +365,58 @@ namespace Example
                 drawn.Intersect(new Rectangle(0, 0, bitmap.Width, bitmap.Height));
                 using (var part = bitmap.Clone(drawn, bitmap.PixelFormat)) part.Save(file, ImageFormat.Png);
                 return drawn.Size;
+            }
+        }
+
+        /// <summary>Adds a parameter to a component that takes more, as a user does on the canvas (at the end by default), then expires it.</summary>
+        private static void Insert(IGH_DocumentObject o, bool input, int? index, bool recompute)
+        {
+            var variable = o as IGH_VariableParameterComponent ?? throw new DefinitionException($"{o.Name} takes no parameters");
+            var component = (IGH_Component)o;
+            var list = input ? component.Params.Input : component.Params.Output;
+            var side = input ? GH_ParameterSide.Input : GH_ParameterSide.Output;
+            var at = index ?? list.Count;
+            if (!variable.CanInsertParameter(side, at)) throw new DefinitionException($"{o.Name} can't take a parameter at {at}");
+            var added = variable.CreateParameter(side, at);
+            if (!list.Contains(added))
+                if (input) component.Params.RegisterInputParam(added, at); else component.Params.RegisterOutputParam(added, at);
+            variable.VariableParameterMaintenance();
+            component.Params.OnParametersChanged();
+            component.ExpireSolution(recompute);
+        }
+
+        /// <summary>The modelling program's document: its objects, layers, groups and selection, by index.</summary>
+        private static void PrintDocument(TextWriter w)
+        {
+            var doc = Rhino.RhinoDoc.ActiveDoc;
+            var objects = doc.Objects.ToList();
+            for (var i = 0; i < objects.Count; i++)
+            {
+                var o = objects[i];
+                var a = o.Attributes;
+                var colour = a.ColorSource == Rhino.DocObjects.ObjectColorSource.ColorFromObject ? $"{a.ObjectColor.R},{a.ObjectColor.G},{a.ObjectColor.B}" : "layer";
+                w.WriteLine($"doc object {i} {o.Geometry.GetType().Name} name={a.Name} layer={doc.Layers[a.LayerIndex].Name} colour={colour} groups={string.Join(",", a.GetGroupList() ?? new int[0])} {Describe(o.Geometry)}");
+            }
+            foreach (var l in doc.Layers) w.WriteLine($"doc layer {l.Index} {l.Name}");
+            foreach (var d in doc.DimStyles) w.WriteLine($"doc dimstyle {d.Index} {d.Name} h{GH_Convert.ToGoo(d.TextHeight)}");
+            var names = doc.Groups.GroupNames(false);
+            for (var g = 0; g < names.Length; g++)
+                w.WriteLine($"doc group {g} {names[g]}: {string.Join(",", doc.Groups.GroupMembers(g).Select(m => objects.IndexOf(m)))}");
+            w.WriteLine("doc selected: " + string.Join(",", objects.Select((o, i) => o.IsSelected(false) > 0 ? i : -1).Where(i => i >= 0)));
+            var camera = doc.Views.ActiveView.ActiveViewport;
+            w.WriteLine($"doc camera {new GH_Point(camera.CameraLocation)} to {new GH_Point(camera.CameraTarget)} lens {GH_Convert.ToGoo(camera.Camera35mmLensLength)}");
+        }
+
+        private static string Describe(GeometryBase g)
+        {
+            switch (g)
+            {
+                case TextDot d: return $"'{d.Text}' at {new GH_Point(d.Point)}";
+                case TextEntity t: return $"'{t.PlainText}' at {new GH_Point(t.Plane.Origin)} style={Rhino.RhinoDoc.ActiveDoc.DimStyles.FirstOrDefault(d => d.Id == t.DimensionStyleId)?.Name}";
+                case Rhino.Geometry.Point p: return new GH_Point(p.Location).ToString();
+                default:
+                    var b = g.GetBoundingBox(true);
+                    return $"{new GH_Point(b.Min)} {new GH_Point(b.Max)}";
             }
         }
 

@@ -15,7 +15,7 @@ namespace Heteroptera
 
         private char _mShelf = 'N';
 
-        public override sealed GH_Exposure Exposure => _mShelf switch
+        public override GH_Exposure Exposure => _mShelf switch
         {
             'A' => GH_Exposure.primary,
             'B' => GH_Exposure.secondary,

@@ -114,14 +114,14 @@ namespace Heteroptera
             // appends one item to TextEntities, _atts and distexts, so index i means the same
             // label in all three lists.
             Doc = RhinoDoc.ActiveDoc;
-            font = HeteroStatics.Pfont;
+            font = Kernel.Assets.HeteroCommon.Pfont;
             // The previous entities are disposed before the list is cleared, because they are not
             // reused.
             TextEntities.ForEach(i => i.Dispose());
             TextEntities.Clear();
             var cs = new List<Color>();
             _atts = new List<ObjectAttributes>();
-            _mask = GetValue("mask", false);
+            _mask = GetValue(Properties.Resources.Enable_Mask, false);
             ModList = new List<int>();
             _IsDotText = GetValue(Properties.Resources.Dot_Text, false);
             // The clip box is reset so the union covers only this solution's labels.

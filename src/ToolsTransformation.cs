@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Parameters;
+using Heteroptera.Kernel.Assets;
 using Rhino;
 using Rhino.Geometry;
 

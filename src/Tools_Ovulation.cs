@@ -116,7 +116,7 @@ namespace Heteroptera
                 Minimum = 1,
                 Value = RowSize,
                 DecimalPlaces = 0,
-                Tag = "Koko"
+                Tag = RowSize
             };
             RowSizeNUD.ValueChanged += Menu_RowSizeChanged;
             GH_DocumentObject.Menu_AppendCustomItem(RowSizeItem.DropDown, RowSizeNUD, Menu_RowSizeKeyDown, true, 200, true);

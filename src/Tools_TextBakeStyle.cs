@@ -76,7 +76,7 @@ namespace Heteroptera
             // Text3d objects hold native resources, so they are disposed before the list that owns
             // them is cleared.
             Bank.ForEach(i => i.Text3D.Dispose());
-            font = HeteroStatics.Pfont;
+            font = Kernel.Assets.HeteroCommon.Pfont;
             Bank.Clear();
 
             // The clipping box is reset each solution so it does not grow across solutions.

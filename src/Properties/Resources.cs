@@ -1921,5 +1921,45 @@ namespace Heteroptera.Properties {
                 return ((global::System.Drawing.Bitmap)(obj));
             }
         }
+        
+        internal static string HeteroTitle {
+            get {
+                return ResourceManager.GetString("HeteroTitle", resourceCulture);
+            }
+        }
+        
+        internal static string ToolSub {
+            get {
+                return ResourceManager.GetString("ToolSub", resourceCulture);
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap Hatch {
+            get {
+                object obj = ResourceManager.GetObject("Hatch", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap ovl {
+            get {
+                object obj = ResourceManager.GetObject("ovl", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap quickbaker {
+            get {
+                object obj = ResourceManager.GetObject("quickbaker", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap xform {
+            get {
+                object obj = ResourceManager.GetObject("xform", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
     }
 }

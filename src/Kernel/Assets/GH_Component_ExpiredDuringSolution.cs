@@ -20,6 +20,14 @@ namespace Heteroptera.Kernel.Assets
         {
         }
 
+        /// <summary>The form the older tools call: their own name and subcategory first.</summary>
+        protected GH_Component_ExpiredDuringSolution(string name, string nickname, string description, string subCategory, string butname)
+            : this(nickname, description, butname)
+        {
+            Name = name;
+            SubCategory = subCategory;
+        }
+
         protected override void AfterSolveInstance()
         {
             NormalActiviate = Activate;

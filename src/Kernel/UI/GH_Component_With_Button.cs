@@ -66,3 +66,22 @@ namespace Heteroptera.Kernel.UI
         }
     }
 }
+
+namespace Heteroptera
+{
+    /// <summary>
+    /// The button component under the name the older tools use: they give their own name and
+    /// subcategory, and read the press as Activated.
+    /// </summary>
+    public abstract class Hetero_Component_With_Button : Kernel.UI.GH_Component_With_Button
+    {
+        protected Hetero_Component_With_Button(string name, string nickname, string description, string subCategory, string butname)
+            : base(nickname, description, butname)
+        {
+            Name = name;
+            SubCategory = subCategory;
+        }
+
+        public bool Activated => Activate;
+    }
+}

@@ -35,3 +35,23 @@ namespace Heteroptera.Kernel.UI
         public int Count { get; set; }
     }
 }
+
+namespace Heteroptera
+{
+    /// <summary>
+    /// The counting button component under the name the older tools use: they give their own
+    /// name, subcategory and starting count, and read the press as Activated.
+    /// </summary>
+    public abstract class Hetero_Component_With_ButtonCount : Kernel.UI.GH_Component_With_ButtonCount
+    {
+        protected Hetero_Component_With_ButtonCount(string name, string nickname, string description, string subCategory, string butname, int count)
+            : base(nickname, description, butname, butname)
+        {
+            Name = name;
+            SubCategory = subCategory;
+            Count = count;
+        }
+
+        public bool Activated => Activate;
+    }
+}

@@ -15,6 +15,7 @@ namespace GH_IO.Serialization
         void SetString(string name, string value);
         void SetByteArray(string name, byte[] value);
         void SetDoubleArray(string name, double[] value);
+        void SetDoubleArray(string name, int index, double[] value);
         GH_IWriter CreateChunk(string name);
     }
 
@@ -26,6 +27,7 @@ namespace GH_IO.Serialization
         string GetString(string name);
         byte[] GetByteArray(string name);
         double[] GetDoubleArray(string name);
+        double[] GetDoubleArray(string name, int index);
         bool TryGetInt32(string name, ref int value);
         bool TryGetDouble(string name, ref double value);
         GH_IReader FindChunk(string name);
@@ -50,6 +52,7 @@ namespace GH_IO.Serialization
         public void SetString(string name, string value) => _items[name] = value;
         public void SetByteArray(string name, byte[] value) => _items[name] = value;
         public void SetDoubleArray(string name, double[] value) => _items[name] = value;
+        public void SetDoubleArray(string name, int index, double[] value) => _items[$"{name}({index})"] = value;
 
         public GH_IWriter CreateChunk(string name)
         {
@@ -65,6 +68,7 @@ namespace GH_IO.Serialization
         public string GetString(string name) => Get<string>(name);
         public byte[] GetByteArray(string name) => Get<byte[]>(name);
         public double[] GetDoubleArray(string name) => Get<double[]>(name);
+        public double[] GetDoubleArray(string name, int index) => Get<double[]>($"{name}({index})");
 
         private bool TryGet<T>(string name, ref T value)
         {

@@ -21,6 +21,24 @@ namespace Grasshopper.Kernel
         string Message { get; set; }
     }
 
+    /// <summary>A component whose parameters can be added and removed (on the canvas, or by itself).</summary>
+    public interface IGH_VariableParameterComponent
+    {
+        bool CanInsertParameter(GH_ParameterSide side, int index);
+        bool CanRemoveParameter(GH_ParameterSide side, int index);
+        IGH_Param CreateParameter(GH_ParameterSide side, int index);
+        bool DestroyParameter(GH_ParameterSide side, int index);
+        void VariableParameterMaintenance();
+    }
+
+    /// <summary>An object that can put its geometry in the modelling program's document.</summary>
+    public interface IGH_BakeAwareObject
+    {
+        bool IsBakeCapable { get; }
+        void BakeGeometry(Rhino.RhinoDoc doc, List<Guid> obj_ids);
+        void BakeGeometry(Rhino.RhinoDoc doc, Rhino.DocObjects.ObjectAttributes att, List<Guid> obj_ids);
+    }
+
     public interface IGH_DataAccess
     {
         int Iteration { get; }
@@ -49,6 +67,8 @@ namespace Grasshopper.Kernel
 
         public bool RegisterInputParam(IGH_Param p) => Register(p, Input, GH_ParamKind.input);
         public bool RegisterOutputParam(IGH_Param p) => Register(p, Output, GH_ParamKind.output);
+        public bool RegisterInputParam(IGH_Param p, int index) => Register(p, Input, GH_ParamKind.input, index);
+        public bool RegisterOutputParam(IGH_Param p, int index) => Register(p, Output, GH_ParamKind.output, index);
 
         public bool UnregisterOutputParameter(IGH_Param p)
         {
@@ -59,12 +79,12 @@ namespace Grasshopper.Kernel
 
         public void OnParametersChanged() => _owner.Attributes.ExpireLayout();
 
-        private bool Register(IGH_Param p, List<IGH_Param> side, GH_ParamKind kind)
+        private bool Register(IGH_Param p, List<IGH_Param> side, GH_ParamKind kind, int index = int.MaxValue)
         {
             var o = (GH_DocumentObject)p;
             o.Owner = _owner;
             if (p is IGH_ParamKindSetter k) k.SetKind(kind);
-            side.Add(p);
+            side.Insert(Math.Min(Math.Max(index, 0), side.Count), p);
             p.Attributes = new GH_LinkedParamAttributes(p, _owner.Attributes);
             return true;
         }
@@ -75,7 +95,7 @@ namespace Grasshopper.Kernel
 
     internal interface IGH_ParamKindSetter { void SetKind(GH_ParamKind kind); }
 
-    public abstract class GH_Component : GH_ActiveObject, IGH_Component, IGH_PreviewObject
+    public abstract class GH_Component : GH_ActiveObject, IGH_Component, IGH_PreviewObject, IGH_BakeAwareObject
     {
         protected GH_Component(string name, string nickname, string description, string category, string subCategory)
             : base(name, nickname, description, category, subCategory)
@@ -132,6 +152,23 @@ namespace Grasshopper.Kernel
         }
 
         public virtual void DrawViewportMeshes(IGH_PreviewArgs args) { }
+
+        // Baking: the geometry in the outputs goes into the document, from the "Bake..." menu item.
+        public virtual bool IsBakeCapable => PreviewData.Any();
+        public virtual void BakeGeometry(Rhino.RhinoDoc doc, List<Guid> obj_ids) => BakeGeometry(doc, null, obj_ids);
+
+        public virtual void BakeGeometry(Rhino.RhinoDoc doc, Rhino.DocObjects.ObjectAttributes att, List<Guid> obj_ids)
+        {
+            foreach (var g in PreviewData.OfType<IGH_BakeAwareData>())
+                if (g.BakeGeometry(doc, att, out var id)) obj_ids.Add(id);
+        }
+
+        public override bool AppendMenuItems(ToolStripDropDown menu)
+        {
+            base.AppendMenuItems(menu);
+            if (IsBakeCapable) Menu_AppendItem(menu, "Bake...", (s, e) => BakeGeometry(Rhino.RhinoDoc.ActiveDoc, new List<Guid>()));
+            return true;
+        }
 
         public override void AppendAdditionalMenuItems(ToolStripDropDown menu) => AppendAdditionalComponentMenuItems(menu);
         protected virtual void AppendAdditionalComponentMenuItems(ToolStripDropDown menu) { }
@@ -234,6 +271,8 @@ namespace Grasshopper.Kernel
 
             public void RegisterParam(IGH_Param p, string name, string nickname, string description) =>
                 AddParameter(p, name, nickname, description, p.Access);
+            public void RegisterParam(IGH_Param p, string name, string nickname, string description, GH_ParamAccess access) =>
+                AddParameter(p, name, nickname, description, access);
 
             /// <summary>Hides a parameter's preview; an index past the parameters is passed over.</summary>
             public void HideParameter(int index) { if (index >= 0 && index < Side.Count && Side[index] is IGH_PreviewObject po) po.Hidden = true; }

@@ -92,6 +92,7 @@ namespace Grasshopper.Kernel.Data
 
         public IList<GH_Path> Paths => _data.Keys;
         public IList<List<T>> Branches => _data.Values;
+        public IList<List<T>> StructureProxy => _data.Values;
         public int PathCount => _data.Count;
         public int DataCount => _data.Values.Sum(b => b.Count);
         public bool IsEmpty => DataCount == 0;

@@ -25,6 +25,7 @@ namespace Grasshopper.Kernel
 
         public IList<IGH_DocumentObject> Objects => _objects.AsReadOnly();
         public int ObjectCount => _objects.Count;
+        public System.Drawing.Color PreviewColourSelected { get; set; } = System.Drawing.Color.FromArgb(130, 255, 0);
         public GH_ProcessStep SolutionState { get; private set; } = GH_ProcessStep.PostProcess;
         public List<string> UndoNames { get; } = new List<string>();
         /// <summary>How many solutions have run.</summary>
@@ -36,6 +37,7 @@ namespace Grasshopper.Kernel
         {
             if (obj is GH_DocumentObject o) o.Document = this;
             if (obj.Attributes == null) obj.CreateAttributes();
+            (obj as IGH_VariableParameterComponent)?.VariableParameterMaintenance();
             obj.Attributes.PerformLayout();
             _objects.Insert(Math.Min(Math.Max(index, 0), _objects.Count), obj);
             (obj as GH_DocumentObject)?.AddedToDocument(this);

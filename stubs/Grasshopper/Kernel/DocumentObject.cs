@@ -17,7 +17,9 @@ namespace Grasshopper.Kernel
     public enum GH_ParameterSide { Input, Output }
     public enum GH_DataMapping { None, Flatten, Graft }
     public enum GH_ParamKind { floating, input, output }
+    public enum GH_ParamWireDisplay { @default, faint, hidden }
     public enum GH_LoadingInstruction { Proceed, Abort }
+    public enum GH_DocumentContext { None, Loaded, Unloaded, Open, Close, Lock, Unlock }
 
     public interface IGH_InstanceDescription
     {
@@ -69,6 +71,8 @@ namespace Grasshopper.Kernel
         bool Reverse { get; set; }
         string TypeName { get; }
         Type Type { get; }
+        bool MutableNickName { get; set; }
+        GH_ParamWireDisplay WireDisplay { get; set; }
         void AddSource(IGH_Param source);
         void RemoveSource(IGH_Param source);
         void RemoveAllSources();
@@ -118,6 +122,7 @@ namespace Grasshopper.Kernel
         public virtual void ExpirePreview(bool redraw) { }
         public virtual void AddedToDocument(GH_Document document) { }
         public virtual void RemovedFromDocument(GH_Document document) { }
+        public virtual void DocumentContextChanged(GH_Document document, GH_DocumentContext context) { }
 
         public void RecordUndoEvent(string name) => OnPingDocument()?.UndoNames.Add(name);
 
@@ -177,6 +182,27 @@ namespace Grasshopper.Kernel
             menu.Items.Add(item);
             return item;
         }
+
+        /// <summary>A number box in a menu, between min and max.</summary>
+        public static ToolStripItem Menu_AppendDigitScrollerItem(ToolStripDropDown menu, decimal min, decimal max, decimal value, int decimals)
+        {
+            var box = new NumericUpDown { Minimum = min, Maximum = max, Value = value, DecimalPlaces = decimals };
+            var item = new ToolStripControlHost(box);
+            menu.Items.Add(item);
+            return item;
+        }
+
+        /// <summary>The stand-in keeps no icon cache, so there is nothing to drop.</summary>
+        public void DestroyIconCache() { }
+
+        /// <summary>Puts a Windows Forms control in a menu; its key presses go to the handler.</summary>
+        public static GUI.GH_MenuCustomControl Menu_AppendCustomItem(ToolStrip menu, Control control, GUI.GH_MenuCustomControl.KeyDownHandler keydown, bool enabled, int width, bool lockWidth)
+        {
+            var item = new GUI.GH_MenuCustomControl(control, keydown) { Enabled = enabled };
+            control.Width = width;
+            menu.Items.Add(item);
+            return item;
+        }
     }
 
     /// <summary>An object that takes part in solutions: phase, messages and expiry.</summary>
@@ -190,7 +216,7 @@ namespace Grasshopper.Kernel
         public bool Locked { get; set; }
         public GH_SolutionPhase Phase { get; set; }
 
-        public void AddRuntimeMessage(GH_RuntimeMessageLevel level, string text) =>
+        public virtual void AddRuntimeMessage(GH_RuntimeMessageLevel level, string text) =>
             _messages.Add(new KeyValuePair<GH_RuntimeMessageLevel, string>(level, text));
 
         public GH_RuntimeMessageLevel RuntimeMessageLevel =>
@@ -225,14 +251,14 @@ namespace Grasshopper.Kernel
 
         protected virtual void ExpireDownStreamObjects() { }
 
-        /// <summary>Expires the top-level objects of the given parameters' recipients.</summary>
+        /// <summary>Expires the given parameters' recipients (a component's input expires the component) unless their top-level object already is.</summary>
         internal static void ExpireRecipients(IEnumerable<IGH_Param> parameters)
         {
             foreach (var p in parameters)
             foreach (var r in p.Recipients.ToList())
             {
                 var top = (r as GH_DocumentObject)?.Owner ?? r;
-                if (top is IGH_ActiveObject a && a.Phase != GH_SolutionPhase.Blank) a.ExpireSolution(false);
+                if (top is IGH_ActiveObject a && a.Phase != GH_SolutionPhase.Blank) r.ExpireSolution(false);
             }
         }
     }
@@ -242,4 +268,20 @@ namespace Grasshopper.Kernel.Undo
 {
     /// <summary>A record of undoable actions; the stand-in's objects record only the undo names.</summary>
     public class GH_UndoRecord { }
+}
+
+namespace Grasshopper.GUI
+{
+    using System.Windows.Forms;
+
+    /// <summary>A menu item that holds a Windows Forms control.</summary>
+    public class GH_MenuCustomControl : ToolStripControlHost
+    {
+        public delegate void KeyDownHandler(GH_MenuCustomControl sender, KeyEventArgs e);
+
+        public GH_MenuCustomControl(Control control, KeyDownHandler keydown) : base(control)
+        {
+            if (keydown != null) control.KeyDown += (s, e) => keydown(this, e);
+        }
+    }
 }

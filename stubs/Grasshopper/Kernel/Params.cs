@@ -40,6 +40,8 @@ namespace Grasshopper.Kernel
         public GH_DataMapping DataMapping { get; set; }
         public bool Simplify { get; set; }
         public bool Reverse { get; set; }
+        public bool MutableNickName { get; set; } = true;
+        public GH_ParamWireDisplay WireDisplay { get; set; }
         public virtual string TypeName => typeof(T).IsInterface ? "Data" : ((T)Activator.CreateInstance(typeof(T))).TypeName;
         public Type Type => typeof(T);
 
@@ -97,10 +99,13 @@ namespace Grasshopper.Kernel
             else if (DataMapping == GH_DataMapping.Graft) m_data.Graft(false);
             if (Simplify) m_data.Simplify();
             if (Reverse) foreach (var b in m_data.Branches) b.Reverse();
+            OnVolatileDataCollected();
             base.CollectData();
         }
 
         protected virtual void CollectVolatileData_Custom() { }
+        /// <summary>Called when the data has been collected, before the owner uses it.</summary>
+        protected virtual void OnVolatileDataCollected() { }
 
         /// <summary>Converts a value to this parameter's goo, or null with an error when it can't.</summary>
         protected virtual T Convert(object data)
@@ -227,6 +232,12 @@ namespace Grasshopper.Kernel.Parameters
     {
         public Param_Colour() : base(new GH_ParamDescription("Colour", "Col", "Contains a collection of colours")) { }
         public override Guid ComponentGuid => new Guid("203a91c3-287a-43b6-a9c5-ebb96240a650");
+    }
+
+    public class Param_Guid : GH_PersistentParam<GH_Guid>
+    {
+        public Param_Guid() : base(new GH_ParamDescription("Guid", "ID", "Contains a collection of Guids")) { }
+        public override Guid ComponentGuid => new Guid("faf6e3bb-4c84-4cbf-bd88-6d6a0db5667a");
     }
 
     public class Param_StructurePath : GH_PersistentParam<GH_StructurePath>

@@ -117,7 +117,7 @@ namespace Grasshopper.GUI.Gradient
 
 namespace GalapagosComponents
 {
-    /// <summary>The gene pool: Count numbers between Minimum and Maximum; new genes start at the middle.</summary>
+    /// <summary>The gene pool: Count numbers between Minimum and Maximum, kept as fractions of that range; new genes start at the middle.</summary>
     public class GalapagosGeneListObject : GH_Param<GH_Number>
     {
         private readonly List<double> _genes = new List<double>();
@@ -127,6 +127,15 @@ namespace GalapagosComponents
 
         public double Minimum { get; set; }
         public double Maximum { get; set; } = 1;
+        /// <summary>Decimal places the genes are rounded to.</summary>
+        public int Decimals { get; set; } = 2;
+
+        /// <summary>Moves each gene by up to the amount (a fraction of the range), either way, and keeps it in range.</summary>
+        public void Randomize(double amount)
+        {
+            var r = new Random();
+            for (var i = 0; i < _genes.Count; i++) _genes[i] = Math.Max(0, Math.Min(1, _genes[i] + (r.NextDouble() * 2 - 1) * amount));
+        }
 
         public int Count
         {
@@ -134,11 +143,11 @@ namespace GalapagosComponents
             set
             {
                 while (_genes.Count > value) _genes.RemoveAt(_genes.Count - 1);
-                while (_genes.Count < value) _genes.Add((Minimum + Maximum) / 2);
+                while (_genes.Count < value) _genes.Add(0.5);
             }
         }
 
         protected override void CollectVolatileData_Custom() =>
-            AddVolatileDataList(new GH_Path(0), _genes.Select(g => new GH_Number(g)));
+            AddVolatileDataList(new GH_Path(0), _genes.Select(g => new GH_Number(Math.Round(Minimum + g * (Maximum - Minimum), Decimals))));
     }
 }

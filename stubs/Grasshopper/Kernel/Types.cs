@@ -128,13 +128,33 @@ namespace Grasshopper.Kernel.Types
     {
         BoundingBox Boundingbox { get; }
         IGH_GeometricGoo Transform(Transform xform);
+        bool IsReferencedGeometry { get; }
+        bool IsGeometryLoaded { get; }
+        Guid ReferenceID { get; set; }
     }
 
-    /// <summary>Geometry goo; transforms a duplicate of its value.</summary>
-    public abstract class GH_GeometricGoo<T> : GH_Goo<T>, IGH_GeometricGoo
+    /// <summary>Data that can put itself in the modelling program's document.</summary>
+    public interface IGH_BakeAwareData
+    {
+        bool BakeGeometry(Rhino.RhinoDoc doc, Rhino.DocObjects.ObjectAttributes att, out Guid obj_guid);
+    }
+
+    /// <summary>Geometry goo; transforms a duplicate of its value. It refers to a document object when it has a ReferenceID.</summary>
+    public abstract class GH_GeometricGoo<T> : GH_Goo<T>, IGH_GeometricGoo, IGH_BakeAwareData
     {
         protected GH_GeometricGoo() { }
         protected GH_GeometricGoo(T value) : base(value) { }
+
+        public Guid ReferenceID { get; set; }
+        public bool IsReferencedGeometry => ReferenceID != Guid.Empty;
+        public bool IsGeometryLoaded => m_value != null;
+
+        /// <summary>Adds the geometry to the document; false when it is no document geometry.</summary>
+        public virtual bool BakeGeometry(Rhino.RhinoDoc doc, Rhino.DocObjects.ObjectAttributes att, out Guid obj_guid)
+        {
+            obj_guid = GH_Convert.TryConvert(m_value, typeof(GeometryBase), out var g) ? doc.Objects.Add((GeometryBase)g, att) : Guid.Empty;
+            return obj_guid != Guid.Empty;
+        }
 
         public virtual BoundingBox Boundingbox => GH_Convert.BoundsOf(m_value);
         public BoundingBox ClippingBox => Boundingbox;
@@ -208,6 +228,28 @@ namespace Grasshopper.Kernel.Types
         {
             m_value = source is IGH_Goo g ? g.ScriptVariable() : source;
             return true;
+        }
+
+        /// <summary>Adds the wrapped value to the document when it is (or converts to) geometry.</summary>
+        public bool BakeGeometry(Rhino.RhinoDoc doc, Rhino.DocObjects.ObjectAttributes att, ref Guid obj_guid)
+        {
+            if (!GH_Convert.TryConvert(m_value, typeof(GeometryBase), out var g)) return false;
+            obj_guid = doc.Objects.Add((GeometryBase)g, att);
+            return obj_guid != Guid.Empty;
+        }
+    }
+
+    public class GH_Guid : GH_Goo<Guid>
+    {
+        public GH_Guid() { }
+        public GH_Guid(Guid value) : base(value) { }
+        public override IGH_Goo Duplicate() => new GH_Guid(m_value);
+        public override string TypeName => "Guid";
+
+        public override bool CastFrom(object source)
+        {
+            if (GH_Convert.Unwrap(source) is string s && Guid.TryParse(s, out var g)) { m_value = g; return true; }
+            return base.CastFrom(source);
         }
     }
 
@@ -399,6 +441,7 @@ namespace Grasshopper.Kernel
                 case UVInterval uv: return new GH_Interval2D(uv);
                 case Transform t: return new GH_Transform(t);
                 case GH_Path path: return new GH_StructurePath(path);
+                case Guid id: return new GH_Guid(id);
                 default: return new GH_ObjectWrapper(data);
             }
         }

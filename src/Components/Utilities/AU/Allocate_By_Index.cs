@@ -5,7 +5,6 @@ using Grasshopper.Kernel.Types;
 using System.Linq;
 using Rhino.Geometry;
 using Grasshopper.Kernel.Data;
-using Heteroptera.Components.Maths.H_MathTrig;
 
 namespace Heteroptera.Components.Utilities.AU
 {

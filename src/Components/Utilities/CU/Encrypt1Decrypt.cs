@@ -144,7 +144,7 @@ public class Encrypt1Decrypt : Heteroptera_Component
             {
                 if (mnty == 1)
                 {
-                    key = Encrypt(NetworkInterface.GetAllNetworkInterfaces()[0].GetPhysicalAddress().ToString(), key);
+                    key = Encrypt(MacAdaptor.Create().SafeValue, key);
                 }
 
                 var decryptedText = Decrypt(tx, key);

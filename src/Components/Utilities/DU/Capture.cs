@@ -1,7 +1,6 @@
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Parameters;
 using GH_IO.Serialization;
-using Heteroptera.Info;
 using Heteroptera.Kernel;
 using Heteroptera.Kernel.UI;
 using Heteroptera.Properties;
