@@ -40,6 +40,8 @@ Heteroptera.Properties;
 
 
 
+using Heteroptera.Kernel.Topology;
+
 namespace
 
 Heteroptera.Components.Networks.E_DualTopology

@@ -3,3 +3,6 @@
 namespace Rhino.DocObjects.Tables { internal static class NamespaceMarker { } }
 namespace Rhino.UI { internal static class NamespaceMarker { } }
 namespace Rhino.UI.Gumball { internal static class NamespaceMarker { } }
+namespace Rhino.UI.Controls { internal static class NamespaceMarker { } }
+// A using static names this class; nothing calls it.
+namespace Rhino.Render.ChangeQueue { public class Light { } }

@@ -128,6 +128,8 @@ namespace Rhino.DocObjects.Tables
 
         public Guid AddText(TextEntity text) => Add(text, null);
         public Guid AddText(TextEntity text, ObjectAttributes attributes) => Add(text, attributes);
+        public Guid AddText(Rhino.Display.Text3d text, ObjectAttributes attributes) =>
+            Add(new TextEntity { Plane = text.TextPlane, PlainText = text.Text, TextHeight = text.Height }, attributes);
         public Guid AddTextDot(string text, Point3d location, ObjectAttributes attributes) => Add(new TextDot(text, location), attributes);
         public Guid AddHatch(Hatch hatch) => Add(hatch, null);
         public Guid AddHatch(Hatch hatch, ObjectAttributes attributes) => Add(hatch, attributes);
@@ -186,6 +188,8 @@ namespace Rhino.DocObjects.Tables
             _layers.Add(layer);
             return layer.Index;
         }
+
+        public int Add(string layerName, System.Drawing.Color layerColor) => Add(new Layer { Name = layerName, Color = layerColor });
 
         public Layer FindName(string layerName) => _layers.FirstOrDefault(l => string.Equals(l.Name, layerName, StringComparison.OrdinalIgnoreCase));
 

@@ -4,7 +4,6 @@ using System.Drawing;
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Data;
 using Grasshopper.Kernel.Types;
-using Heteroptera.Components.Networks.DualMesh.DualNetGeoLoad.AeUV.StaticData;
 using Heteroptera.Components.Vectors.A_Vectors;
 using Heteroptera.Kernel.Topology;
 using Rhino.Geometry;

@@ -181,6 +181,15 @@ namespace Heteroptera.Kernel.Topology
             InterNodes = internodes;
         }
 
+        /// <summary>
+        /// A graph of as many nodes as the partitions hold together, whose InterNodes number each
+        /// partition's nodes from 0.
+        /// </summary>
+        public GraphNet(List<int> partitions, List<TC> edges) : this(edges, partitions.Sum())
+        {
+            SetupInternodesByPartitions(partitions);
+        }
+
         #endregion
 
         #region Fields

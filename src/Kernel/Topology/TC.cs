@@ -135,12 +135,12 @@ namespace Heteroptera.Kernel.Topology
         /// </summary>
         public static bool operator ==(TC n, TC m)
         {
-            return n.Equals(m);
+            return n is null ? m is null : n.Equals(m);
         }
 
         public static bool operator !=(TC n, TC m)
         {
-            return !n.Equals(m);
+            return !(n == m);
         }
 
         /// <summary>

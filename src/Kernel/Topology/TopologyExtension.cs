@@ -125,10 +125,13 @@ namespace Heteroptera.Kernel.Topology
         public static GH_Path ToPath(this int[] a) => new(a);
 
         public static GH_Structure<GH_Integer> ToCTree(this IEnumerable<TC> a, GH_Path path = null) => a.ToTree(i => i.ToArray(), path);
-        private static GH_Structure<GH_Integer> ToTree<T>(this IEnumerable<T> enu, Func<T, int[]> adapter, GH_Path prepath = null) =>
+
+        /// <summary>The values of the branch at an index: a node's neighbours in a Node→Node tree.</summary>
+        public static List<int> Branch(this GH_Structure<GH_Integer> tree, int index) => tree.Branches[index].Select(i => i.Value).ToList();
+        public static GH_Structure<GH_Integer> ToTree<T>(this IEnumerable<T> enu, Func<T, int[]> adapter, GH_Path prepath = null) =>
             ToTree(enu.Select(i => adapter(i)), prepath);
 
-        private static GH_Structure<GH_Integer> ToTree(this IEnumerable<IEnumerable<int>> enu, GH_Path prepath = null)
+        public static GH_Structure<GH_Integer> ToTree(this IEnumerable<IEnumerable<int>> enu, GH_Path prepath = null)
         {
             var enumerable = enu.ToList();
             GH_Structure<GH_Integer> tree = new();
@@ -138,6 +141,16 @@ namespace Heteroptera.Kernel.Topology
             // Every item becomes its own branch under prepath, numbered 0, 1, 2 in order, e.g.
             // {0;0}, {0;1}.
             enumerable.ForEach(b => tree.AppendRange(b.Select(i => new GH_Integer(i)), prepath.AppendElement(pathindex++)));
+            return tree;
+        }
+
+        /// <summary>One level deeper: item d's own lists go under {prepath;d}, as {d;0}, {d;1}.</summary>
+        public static GH_Structure<GH_Integer> ToTree(this IEnumerable<IEnumerable<IEnumerable<int>>> enu, GH_Path prepath = null)
+        {
+            GH_Structure<GH_Integer> tree = new();
+            prepath ??= new();
+            int pathindex = 0;
+            foreach (var level in enu) tree.MergeStructure(level.ToTree(prepath.AppendElement(pathindex++)));
             return tree;
         }
 
@@ -160,5 +173,18 @@ namespace Heteroptera.Kernel.Topology
             }
         }
 
+    }
+
+    /// <summary>A value paired with the id it goes by.</summary>
+    public class aa<T, Q>
+    {
+        public T point;
+        public Q id;
+
+        public aa(T point, Q id)
+        {
+            this.point = point;
+            this.id = id;
+        }
     }
 }

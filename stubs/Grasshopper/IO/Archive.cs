@@ -11,6 +11,7 @@ namespace GH_IO.Serialization
     public interface GH_IWriter
     {
         void SetInt32(string name, int value);
+        void SetInt32(string name, int index, int value);
         void SetDouble(string name, double value);
         void SetString(string name, string value);
         void SetByteArray(string name, byte[] value);
@@ -23,6 +24,7 @@ namespace GH_IO.Serialization
     {
         bool ItemExists(string name);
         int GetInt32(string name);
+        int GetInt32(string name, int index);
         double GetDouble(string name);
         string GetString(string name);
         byte[] GetByteArray(string name);
@@ -48,6 +50,7 @@ namespace GH_IO.Serialization
         internal object GetItem(string name) => _items[name];
 
         public void SetInt32(string name, int value) => _items[name] = value;
+        public void SetInt32(string name, int index, int value) => _items[$"{name}({index})"] = value;
         public void SetDouble(string name, double value) => _items[name] = value;
         public void SetString(string name, string value) => _items[name] = value;
         public void SetByteArray(string name, byte[] value) => _items[name] = value;
@@ -64,6 +67,7 @@ namespace GH_IO.Serialization
         public bool ItemExists(string name) => _items.ContainsKey(name);
         private T Get<T>(string name) => _items.TryGetValue(name, out var v) ? (T)v : throw new KeyNotFoundException("No item named " + name);
         public int GetInt32(string name) => Get<int>(name);
+        public int GetInt32(string name, int index) => Get<int>($"{name}({index})");
         public double GetDouble(string name) => Get<double>(name);
         public string GetString(string name) => Get<string>(name);
         public byte[] GetByteArray(string name) => Get<byte[]>(name);

@@ -15,7 +15,7 @@ using Rhino.Geometry;
 
 namespace Grasshopper.Kernel
 {
-    public interface IGH_Component : IGH_ActiveObject
+    public interface IGH_Component : IGH_ActiveObject, IGH_PreviewObject
     {
         GH_ComponentParamServer Params { get; }
         string Message { get; set; }
@@ -50,7 +50,9 @@ namespace Grasshopper.Kernel
         bool GetDataTree<T>(string name, out GH_Structure<T> tree) where T : IGH_Goo;
         bool SetData(int index, object data);
         bool SetData(string name, object data);
+        bool SetData(int index, object data, int itemIndexOverride);
         bool SetDataList(int index, IEnumerable data);
+        bool SetDataList(int index, IEnumerable data, int listIndexOverride);
         bool SetDataList(string name, IEnumerable data);
         bool SetDataTree(int index, IGH_DataTree tree);
         bool SetDataTree(int index, IGH_Structure tree);
@@ -269,6 +271,7 @@ namespace Grasshopper.Kernel
                 return AddParameter(p);
             }
 
+            public void RegisterParam(IGH_Param p) => AddParameter(p);
             public void RegisterParam(IGH_Param p, string name, string nickname, string description) =>
                 AddParameter(p, name, nickname, description, p.Access);
             public void RegisterParam(IGH_Param p, string name, string nickname, string description, GH_ParamAccess access) =>
@@ -341,6 +344,7 @@ namespace Grasshopper.Kernel
             public void Register_RectangleParam(string n, string nn, string d, GH_ParamAccess a = GH_ParamAccess.item) => AddRectangleParameter(n, nn, d, a);
             public void Register_BRepParam(string n, string nn, string d, GH_ParamAccess a = GH_ParamAccess.item) => AddBrepParameter(n, nn, d, a);
             public void Register_FieldParam(string n, string nn, string d, GH_ParamAccess a = GH_ParamAccess.item) => AddFieldParameter(n, nn, d, a);
+            public void Register_MatrixParam(string n, string nn = null, string d = "", GH_ParamAccess a = GH_ParamAccess.item) => Add<Param_Matrix, GH_Matrix>(n, nn ?? n, d, a, null);
         }
     }
 
@@ -453,6 +457,27 @@ namespace Grasshopper.Kernel
         }
 
         public bool SetData(string name, object data) => SetData(Out(name), data);
+
+        /// <summary>Puts the item at the given place in its list rather than at the end.</summary>
+        public bool SetData(int index, object data, int itemIndexOverride)
+        {
+            var p = Output(index);
+            if (p == null) return false;
+            p.SetVolatile(ParameterTargetPath(index), itemIndexOverride, data);
+            return true;
+        }
+
+        /// <summary>Puts the list in the branch whose last index is the given one rather than this iteration's.</summary>
+        public bool SetDataList(int index, IEnumerable data, int listIndexOverride)
+        {
+            var p = Output(index);
+            if (p == null) return false;
+            var path = MasterPath.CullElement().AppendElement(listIndexOverride);
+            p.EnsureVolatilePath(path);
+            if (data != null)
+                foreach (var item in data) p.AppendVolatile(path, item);
+            return true;
+        }
 
         public bool SetDataList(int index, IEnumerable data)
         {

@@ -35,6 +35,17 @@ namespace Grasshopper.Kernel.Data
             return true;
         }
 
+        /// <summary>True when this path starts the other, longer one; the gap is how many generations lie between them.</summary>
+        public bool IsAncestor(GH_Path descendant, ref int generation_gap)
+        {
+            if (!IsAncestor(descendant, 0)) return false;
+            generation_gap = descendant.Length - Length;
+            return true;
+        }
+
+        /// <summary>The indices joined by the separator, put in the format's {0}.</summary>
+        public string Format(string format, string separator) => string.Format(format, string.Join(separator, _indices));
+
         public int CompareTo(GH_Path other)
         {
             for (var i = 0; i < Math.Min(Length, other.Length); i++)
@@ -77,6 +88,8 @@ namespace Grasshopper.Kernel.Data
         IList get_Branch(int index);
         IEnumerable<IGH_Goo> AllData(bool skipNulls);
         void Clear();
+        void Flatten();
+        IList<System.Collections.IList> StructureProxy { get; }
     }
 
     public class GH_Structure<T> : IGH_Structure, IEnumerable<T> where T : IGH_Goo
@@ -93,6 +106,7 @@ namespace Grasshopper.Kernel.Data
         public IList<GH_Path> Paths => _data.Keys;
         public IList<List<T>> Branches => _data.Values;
         public IList<List<T>> StructureProxy => _data.Values;
+        IList<System.Collections.IList> IGH_Structure.StructureProxy => _data.Values.Cast<System.Collections.IList>().ToList();
         public int PathCount => _data.Count;
         public int DataCount => _data.Values.Sum(b => b.Count);
         public bool IsEmpty => DataCount == 0;
@@ -102,6 +116,8 @@ namespace Grasshopper.Kernel.Data
         public IList get_Branch(int index) => _data.Values[index];
         public GH_Path get_Path(int index) => _data.Keys[index];
         public List<T> get_DataList(GH_Path path) => this[path];
+        public List<T> DataList(GH_Path path) => this[path];
+        public List<T> DataList(int index) => (List<T>)get_Branch(index);
         public bool PathExists(GH_Path path) => _data.ContainsKey(path);
 
         public List<T> EnsurePath(GH_Path path)
@@ -247,5 +263,30 @@ namespace Grasshopper
         }
 
         public override string ToString() => $"Tree (Branches: {BranchCount})";
+    }
+}
+
+namespace Grasshopper.Kernel.Data
+{
+    /// <summary>A data tree drawn as a radial diagram: its centre on the canvas, the viewport and the longest path.</summary>
+    public class GH_GraphicTreeDisplayArgs
+    {
+        public Grasshopper.GUI.Canvas.GH_Viewport vp = new Grasshopper.GUI.Canvas.GH_Viewport();
+        public System.Drawing.PointF Centre;
+        public int maxPathLength;
+
+        public void AdjustMaxPathLength(int length) => maxPathLength = Math.Max(maxPathLength, length);
+
+        public System.Drawing.PointF RadialCrd(float angle, float radius) =>
+            new System.Drawing.PointF(Centre.X + radius * (float)Math.Cos(angle), Centre.Y + radius * (float)Math.Sin(angle));
+
+        public System.Drawing.RectangleF RadialBox(float radius) => new System.Drawing.RectangleF(Centre.X - radius, Centre.Y - radius, 2 * radius, 2 * radius);
+
+        public static float RadToDeg(float radians) => (float)(radians * 180 / Math.PI);
+
+        /// <summary>An angle in degrees brought into [0, 360).</summary>
+        public static float RemapDegrees(float degrees) => (degrees % 360 + 360) % 360;
+
+        public static double Distance(System.Drawing.PointF a, System.Drawing.PointF b) => Math.Sqrt((a.X - b.X) * (a.X - b.X) + (a.Y - b.Y) * (a.Y - b.Y));
     }
 }

@@ -120,6 +120,8 @@ namespace Grasshopper.Kernel
 
         public virtual void ExpireSolution(bool recompute) { }
         public virtual void ExpirePreview(bool redraw) { }
+        /// <summary>Asks the canvas to redraw the object; the stand-in canvas draws anew on each render, so there is nothing to tell.</summary>
+        public void OnDisplayExpired(bool redraw) { }
         public virtual void AddedToDocument(GH_Document document) { }
         public virtual void RemovedFromDocument(GH_Document document) { }
         public virtual void DocumentContextChanged(GH_Document document, GH_DocumentContext context) { }

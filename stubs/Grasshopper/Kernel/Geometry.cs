@@ -31,6 +31,53 @@ namespace Grasshopper.Kernel.Geometry
                 .Where(a => a.d >= minDistance && a.d <= maxDistance).OrderBy(a => a.d).Take(n).Select(a => a.i).ToList();
     }
 
+    public class Node3
+    {
+        public double x, y, z;
+        public Node3(double x, double y, double z) { this.x = x; this.y = y; this.z = z; }
+        public double Distance(Node3 other) => Math.Sqrt((x - other.x) * (x - other.x) + (y - other.y) * (y - other.y) + (z - other.z) * (z - other.z));
+    }
+
+    public class Node3List : List<Node3>
+    {
+        public Node3List(IEnumerable<Rhino.Geometry.Point3d> points) : base(points.Select(p => new Node3(p.X, p.Y, p.Z))) { }
+
+        /// <summary>A search structure over the nodes; this one compares every node, so its settings change nothing.</summary>
+        public Node3Tree CreateTree(double tolerance, bool balance, int group) => new Node3Tree(this);
+    }
+
+    public class Node3Tree
+    {
+        private readonly Node3List _nodes;
+        internal Node3Tree(Node3List nodes) { _nodes = nodes; }
+
+        /// <summary>Fills the query's list with up to its count of nodes, nearest first, from its first index on, within its distances.</summary>
+        public void SolveProximity(Node3Proximity query)
+        {
+            query.IndexList.Clear();
+            query.IndexList.AddRange(Enumerable.Range(query.Index, Math.Max(0, _nodes.Count - query.Index))
+                .Select(i => new { i, d = _nodes[i].Distance(query.Node) })
+                .Where(a => a.d >= query.MinDistance && a.d <= query.MaxDistance)
+                .OrderBy(a => a.d).Take(query.Group).Select(a => a.i));
+        }
+    }
+
+    /// <summary>A nearest-nodes query: the node, the first index searched, how many to find and the distance range.</summary>
+    public class Node3Proximity
+    {
+        public Node3Proximity(Node3 node, int index, int group, double minDistance, double maxDistance)
+        {
+            Node = node; Index = index; Group = group; MinDistance = minDistance; MaxDistance = maxDistance;
+        }
+
+        public Node3 Node { get; }
+        public int Index { get; }
+        public int Group { get; }
+        public double MinDistance { get; }
+        public double MaxDistance { get; }
+        public List<int> IndexList { get; } = new List<int>();
+    }
+
     public class Line2
     {
         public double Ax, Ay, Bx, By;

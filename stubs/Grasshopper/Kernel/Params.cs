@@ -14,6 +14,7 @@ namespace Grasshopper.Kernel
     {
         void AppendVolatile(GH_Path path, object data);
         void EnsureVolatilePath(GH_Path path);
+        void SetVolatile(GH_Path path, int index, object data);
     }
 
     public abstract class GH_Param<T> : GH_ActiveObject, IGH_Param, IGH_ParamData, IGH_ParamKindSetter, IGH_PreviewObject where T : class, IGH_Goo
@@ -124,6 +125,14 @@ namespace Grasshopper.Kernel
         void IGH_ParamData.AppendVolatile(GH_Path path, object data) => AppendVolatile(path, data);
         internal void AppendVolatile(GH_Path path, object data) => m_data.Append(Convert(data), path);
         public void EnsureVolatilePath(GH_Path path) => m_data.EnsurePath(path);
+
+        /// <summary>Puts an item at a place in a branch, the places before it filled with nulls.</summary>
+        void IGH_ParamData.SetVolatile(GH_Path path, int index, object data)
+        {
+            var branch = m_data.EnsurePath(path);
+            while (branch.Count <= index) branch.Add(null);
+            branch[index] = Convert(data);
+        }
 
         public void AddVolatileDataList(GH_Path path, System.Collections.IEnumerable list)
         {
@@ -244,6 +253,12 @@ namespace Grasshopper.Kernel.Parameters
     {
         public Param_StructurePath() : base(new GH_ParamDescription("Data Path", "Path", "Contains a collection of data tree paths")) { }
         public override Guid ComponentGuid => new Guid("56c9c942-791f-4eeb-a4f0-82b93f1c0909");
+    }
+
+    public class Param_Matrix : GH_PersistentParam<GH_Matrix>
+    {
+        public Param_Matrix() : base(new GH_ParamDescription("Matrix", "M", "Contains a collection of matrices")) { }
+        public override Guid ComponentGuid => new Guid("5c4a8a39-5f8e-4b8e-9d1f-2a6c3e7b9d40");
     }
 
     public class Param_Transform : GH_PersistentParam<GH_Transform>

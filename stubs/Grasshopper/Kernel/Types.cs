@@ -139,6 +139,17 @@ namespace Grasshopper.Kernel.Types
         bool BakeGeometry(Rhino.RhinoDoc doc, Rhino.DocObjects.ObjectAttributes att, out Guid obj_guid);
     }
 
+    /// <summary>The older bake form that hands the id back through a ref argument.</summary>
+    public static class GH_BakeAwareDataExtensions
+    {
+        public static bool BakeGeometry(this IGH_BakeAwareData data, Rhino.RhinoDoc doc, Rhino.DocObjects.ObjectAttributes att, ref Guid obj_guid)
+        {
+            var baked = data.BakeGeometry(doc, att, out var id);
+            obj_guid = id;
+            return baked;
+        }
+    }
+
     /// <summary>Geometry goo; transforms a duplicate of its value. It refers to a document object when it has a ReferenceID.</summary>
     public abstract class GH_GeometricGoo<T> : GH_Goo<T>, IGH_GeometricGoo, IGH_BakeAwareData
     {
@@ -365,18 +376,27 @@ namespace Grasshopper.Kernel.Types
         public GH_Surface() { }
         public GH_Surface(Brep value) : base(value) { }
         public GH_Surface(Surface value) : base(value?.ToBrep()) { }
+        public BrepFace Face => m_value?.Faces[0];
         public override IGH_Goo Duplicate() => new GH_Surface((Brep)m_value?.Duplicate());
         public override string TypeName => "Surface";
         public override string ToString() => "Surface";
     }
 
-    /// <summary>Any geometry object as goo.</summary>
+    /// <summary>Any geometry object as goo, keeping the goo it was cast from; its type name is that goo's in braces.</summary>
     public class GH_GeometricGooWrapper : GH_GeometricGoo<GeometryBase>
     {
         public GH_GeometricGooWrapper() { }
-        public GH_GeometricGooWrapper(GeometryBase value) : base(value) { }
+        public GH_GeometricGooWrapper(GeometryBase value) : base(value) { InternalGoo = GH_Convert.ToGeometricGoo(value); }
+        public IGH_GeometricGoo InternalGoo { get; private set; }
         public override IGH_Goo Duplicate() => new GH_GeometricGooWrapper(m_value?.Duplicate());
-        public override string TypeName => m_value?.GetType().Name ?? "Geometry";
+        public override string TypeName => "{" + (InternalGoo?.TypeName ?? m_value?.GetType().Name ?? "Geometry") + "}";
+
+        public override bool CastFrom(object source)
+        {
+            if (!base.CastFrom(source)) return false;
+            InternalGoo = source as IGH_GeometricGoo ?? GH_Convert.ToGeometricGoo(m_value);
+            return true;
+        }
     }
 
     public class GH_Transform : GH_Goo<Transform>
@@ -385,6 +405,15 @@ namespace Grasshopper.Kernel.Types
         public GH_Transform(Transform value) : base(value) { }
         public override IGH_Goo Duplicate() => new GH_Transform(m_value);
         public override string TypeName => "Transform";
+    }
+
+    public class GH_Matrix : GH_Goo<Matrix>
+    {
+        public GH_Matrix() { }
+        public GH_Matrix(Matrix value) : base(value) { }
+        public override IGH_Goo Duplicate() => new GH_Matrix(m_value?.Duplicate());
+        public override string TypeName => "Matrix";
+        public override string ToString() => m_value == null ? "Null Matrix" : $"{m_value.RowCount}x{m_value.ColumnCount} Matrix";
     }
 }
 
@@ -395,6 +424,7 @@ namespace Grasshopper.Kernel
     /// <summary>Conversions between plain values and goo, as the goo casts use them.</summary>
     public static class GH_Convert
     {
+        public static System.Drawing.Point ToPoint(PointF point) => System.Drawing.Point.Round(point);
         internal static string Num(double d) => Math.Round(d, 10).ToString(CultureInfo.InvariantCulture);
         internal static string Xyz(double x, double y, double z) => "{" + Num(x) + ", " + Num(y) + ", " + Num(z) + "}";
 
@@ -440,6 +470,7 @@ namespace Grasshopper.Kernel
                 case Complex cx: return new GH_ComplexNumber(cx);
                 case UVInterval uv: return new GH_Interval2D(uv);
                 case Transform t: return new GH_Transform(t);
+                case Matrix mx: return new GH_Matrix(mx);
                 case GH_Path path: return new GH_StructurePath(path);
                 case Guid id: return new GH_Guid(id);
                 default: return new GH_ObjectWrapper(data);

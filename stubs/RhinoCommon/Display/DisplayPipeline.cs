@@ -15,6 +15,7 @@ namespace Rhino.Display
     {
         public List<string> Calls { get; } = new List<string>();
         public DepthMode DepthMode { get; set; }
+        public DisplayPipelineAttributes DisplayPipelineAttributes { get; } = new DisplayPipelineAttributes();
 
         /// <summary>The viewport being drawn.</summary>
         public RhinoViewport Viewport => RhinoDoc.ActiveDoc.Views.ActiveView.ActiveViewport;
@@ -39,6 +40,7 @@ namespace Rhino.Display
         public void DrawLine(Point3d from, Point3d to, Color color, int thickness) => Record("DrawLine", 1, color, $" t{thickness}");
 
         public void DrawCurve(Curve curve, Color color, int thickness) => Record("DrawCurve", 1, color, $" t{thickness}");
+        public void DrawCurve(Curve curve, Color color) => DrawCurve(curve, color, DisplayPipelineAttributes.CurveThickness);
 
         public void DrawCircle(Circle circle, Color color, int thickness) =>
             Record("DrawCircle", 1, color, $" r{System.Math.Round(circle.Radius, 6)} t{thickness}");
@@ -65,8 +67,16 @@ namespace Rhino.Display
         public void DrawDot(Point3d location, string text, Color dotColor, Color textColor) => Record("DrawDot", 1, dotColor, $" '{text}'");
 
         public void Draw3dText(Text3d text, Color color) => Record("Draw3dText", 1, color, $" '{text.Text}' h{System.Math.Round(text.Height, 6)}");
+        public void Draw3dText(string text, Color color, Plane textPlane, double height, string fontface) =>
+            Draw3dText(new Text3d(text, textPlane, height) { FontFace = fontface }, color);
 
         public void Draw2dText(string text, Color color, Point3d worldLocation, bool middleJustified) => Record("Draw2dText", 1, color, $" '{text}'");
+    }
+
+    /// <summary>The display mode's settings that the plug-in changes while drawing.</summary>
+    public class DisplayPipelineAttributes
+    {
+        public int CurveThickness { get; set; } = 1;
     }
 
     public class DisplayMaterial

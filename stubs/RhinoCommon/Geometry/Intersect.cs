@@ -99,23 +99,7 @@ public static class Intersections
         /// <summary>The section of a brep by a plane: polylines through a fine mesh of its faces.</summary>
         public static bool BrepPlane(Brep brep, Plane plane, double tolerance, out Curve[] intersectionCurves, out Point3d[] intersectionPoints)
         {
-            const int n = 48;
-            var mesh = new Mesh();
-            foreach (var face in brep.Faces)
-            {
-                var start = mesh.Vertices.Count;
-                Interval du = face.Domain(0), dv = face.Domain(1);
-                for (var j = 0; j <= n; j++)
-                for (var i = 0; i <= n; i++)
-                    mesh.Vertices.Add(face.PointAt(du.ParameterAt((double)i / n), dv.ParameterAt((double)j / n)));
-                for (var j = 0; j < n; j++)
-                for (var i = 0; i < n; i++)
-                {
-                    var a = start + j * (n + 1) + i;
-                    mesh.Faces.AddFace(a, a + 1, a + n + 2, a + n + 1);
-                }
-            }
-            intersectionCurves = Intersection.MeshPlane(mesh, new[] { plane }).Select(p => (Curve)new PolylineCurve(p)).ToArray();
+            intersectionCurves = Intersection.MeshPlane(CurveQueries.FineMesh(brep), new[] { plane }).Select(p => (Curve)new PolylineCurve(p)).ToArray();
             intersectionPoints = new Point3d[0];
             return true;
         }

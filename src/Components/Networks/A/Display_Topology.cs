@@ -43,7 +43,7 @@ namespace Heteroptera.Components.Networks.A
         private List<Point3d> _nodes;
         private List<string> _tags;
         private List<TC> allcons;
-        public double Forsize;
+        public float Forsize;
 
         public List<Garc> Garclist;
         public int Nn;

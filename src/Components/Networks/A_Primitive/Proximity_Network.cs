@@ -15,7 +15,6 @@ using System.Windows.Forms;
 using Heteroptera.Kernel;
 using Heteroptera.Kernel.Params;
 using Rhino;
-using static Heteroptera.Kernel.Geometry.Time;
 using static Rhino.Render.ChangeQueue.Light;
 
 namespace Heteroptera.Components.Networks.A_Primitive

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 
+using Grasshopper;
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Data;
 using Grasshopper.Kernel.Types;
@@ -24,7 +25,7 @@ namespace Heteroptera.Components.Networks.B_Rebuild{
     public class Modify_Topology :Vectors.A_Vectors.Heteroptera_Component{
         private TC _newTc;
 
-        public double Forsize;
+        public float Forsize;
 
         public List<TC> Cons=new List<TC>();
 

@@ -9,8 +9,6 @@ using Grasshopper.Kernel.Data;
 using Heteroptera.Components.Networks.E;
 using Heteroptera.Components.Vectors.A_Vectors;
 using Heteroptera.Kernel;
-using Heteroptera.Kernel.Flows;
-using Heteroptera.Kernel.Json;
 using Heteroptera.Kernel.Params;
 using Heteroptera.Kernel.Topology;
 using Heteroptera.Properties;

@@ -7,6 +7,7 @@ using Grasshopper.Documentation;
 using Grasshopper.Kernel;
 using Heteroptera.Components.Vectors.A_Vectors;
 using Heteroptera.Kernel;
+using Heteroptera.Kernel.Params;
 using Heteroptera.Kernel.Topology;
 using Heteroptera.Properties;
 using Rhino.Geometry;

@@ -1,4 +1,3 @@
-using Heteroptera.Commons;
 using Heteroptera.Components.Vectors.A_Vectors;
 using Heteroptera.Kernel;
 using Heteroptera.Kernel.Params;
