@@ -187,6 +187,7 @@ namespace Example
                 case "complex": return new Complex((double)v[0], (double)v[1]);
                 case "plane": return new Plane(P(v["origin"]), V(v["x"]), V(v["y"]));
                 case "box": return new Box(new BoundingBox(P(v[0]), P(v[1])));
+                case "brep": return new Box(new BoundingBox(P(v[0]), P(v[1]))).ToBrep();
                 case "surface": return NurbsSurface.CreateRuledSurface(new LineCurve(P(v[0]), P(v[1])), new LineCurve(P(v[3]), P(v[2])));
                 case "colour": return Color.FromArgb((int)v[0], (int)v[1], (int)v[2]);
                 case "transform":

@@ -135,7 +135,7 @@ namespace Heteroptera.Kernel.Topology
         /// </summary>
         public static bool operator ==(TC n, TC m)
         {
-            return n is null ? m is null : n.Equals(m);
+            return n is null ? m is null : n.Equals((object)m);
         }
 
         public static bool operator !=(TC n, TC m)

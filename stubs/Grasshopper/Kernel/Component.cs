@@ -155,8 +155,10 @@ namespace Grasshopper.Kernel
 
         public virtual void DrawViewportMeshes(IGH_PreviewArgs args) { }
 
-        // Baking: the geometry in the outputs goes into the document, from the "Bake..." menu item.
-        public virtual bool IsBakeCapable => PreviewData.Any();
+        // Baking: the geometry in the outputs goes into the document, from the "Bake..." menu item;
+        // a component that bakes in its own way can always bake.
+        public virtual bool IsBakeCapable => PreviewData.Any() ||
+            GetType().GetMethod(nameof(BakeGeometry), new[] { typeof(Rhino.RhinoDoc), typeof(List<Guid>) }).DeclaringType != typeof(GH_Component);
         public virtual void BakeGeometry(Rhino.RhinoDoc doc, List<Guid> obj_ids) => BakeGeometry(doc, null, obj_ids);
 
         public virtual void BakeGeometry(Rhino.RhinoDoc doc, Rhino.DocObjects.ObjectAttributes att, List<Guid> obj_ids)
@@ -492,13 +494,14 @@ namespace Grasshopper.Kernel
 
         public bool SetDataList(string name, IEnumerable data) => SetDataList(Out(name), data);
 
+        /// <summary>Sets each branch of the tree, replacing what an earlier call put on that path.</summary>
         public bool SetDataTree(int index, IGH_DataTree tree)
         {
             var p = Output(index);
             if (p == null) return false;
             for (var i = 0; i < tree.Paths.Count; i++)
             {
-                p.EnsureVolatilePath(tree.Paths[i]);
+                p.ResetVolatilePath(tree.Paths[i]);
                 foreach (var item in tree.Branch(i)) p.AppendVolatile(tree.Paths[i], item);
             }
             return true;
@@ -510,7 +513,7 @@ namespace Grasshopper.Kernel
             if (p == null) return false;
             foreach (var path in tree.Paths)
             {
-                p.EnsureVolatilePath(path);
+                p.ResetVolatilePath(path);
                 foreach (var item in tree.get_Branch(path)) p.AppendVolatile(path, item);
             }
             return true;

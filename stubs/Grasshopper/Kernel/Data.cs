@@ -54,6 +54,8 @@ namespace Grasshopper.Kernel.Data
         }
 
         public override bool Equals(object obj) => obj is GH_Path p && CompareTo(p) == 0;
+        public static bool operator ==(GH_Path a, GH_Path b) => a is null ? b is null : a.Equals(b);
+        public static bool operator !=(GH_Path a, GH_Path b) => !(a == b);
         public override int GetHashCode() => _indices.Aggregate(17, (h, i) => h * 31 + i);
         public override string ToString() => "{" + string.Join(";", _indices) + "}";
 

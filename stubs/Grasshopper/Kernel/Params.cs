@@ -15,6 +15,7 @@ namespace Grasshopper.Kernel
         void AppendVolatile(GH_Path path, object data);
         void EnsureVolatilePath(GH_Path path);
         void SetVolatile(GH_Path path, int index, object data);
+        void ResetVolatilePath(GH_Path path);
     }
 
     public abstract class GH_Param<T> : GH_ActiveObject, IGH_Param, IGH_ParamData, IGH_ParamKindSetter, IGH_PreviewObject where T : class, IGH_Goo
@@ -125,6 +126,7 @@ namespace Grasshopper.Kernel
         void IGH_ParamData.AppendVolatile(GH_Path path, object data) => AppendVolatile(path, data);
         internal void AppendVolatile(GH_Path path, object data) => m_data.Append(Convert(data), path);
         public void EnsureVolatilePath(GH_Path path) => m_data.EnsurePath(path);
+        void IGH_ParamData.ResetVolatilePath(GH_Path path) => m_data.EnsurePath(path).Clear();
 
         /// <summary>Puts an item at a place in a branch, the places before it filled with nulls.</summary>
         void IGH_ParamData.SetVolatile(GH_Path path, int index, object data)

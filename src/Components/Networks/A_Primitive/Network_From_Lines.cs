@@ -59,7 +59,7 @@ namespace Heteroptera.Components.Networks.A_Primitive
             output.Path = da.ParameterTargetPath(0).Indices;
 
             //出力
-            da.SetDataTree(0, output.Topology.ToTree(null));
+            da.SetDataTree(0, output.Topology.ToTree());
             da.SetDataTree(1, output.Topology_Edge_Node.ToTree(i => i.ToArray(), null));
             da.SetDataList(2, output.Points);
             da.SetDataList(3, output.GetLines(output.Points));

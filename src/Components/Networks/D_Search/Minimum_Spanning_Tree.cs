@@ -124,7 +124,7 @@ namespace Heteroptera.Components.Networks.D_Search
 
             // The node-node tree is written without the input path, unlike the edge-node tree next
             // to it.
-            DA.SetDataTree(0, mst.Topology.ToTree(null));
+            DA.SetDataTree(0, mst.Topology.ToTree());
 
             DA.SetDataTree(1, mst.Topology_Edge_Node.ToCTree(path));
             DA.SetDataList(2, mst.GetLines(points));

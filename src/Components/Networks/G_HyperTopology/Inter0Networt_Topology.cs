@@ -119,7 +119,7 @@ namespace Heteroptera.Components.Networks.G_HyperTopology
             else
             {
                 RecordUndoEvent("Live Mode");
-                SetValue("live", !GetValue("live", false));
+                Live = !Live;
             }
             ExpireSolution(true);
         }

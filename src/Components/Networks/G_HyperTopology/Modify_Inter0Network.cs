@@ -35,7 +35,7 @@ namespace Heteroptera.Components.Networks.G_HyperTopology
             pManager.AddVectorParameter("Ts", "", "", GH_ParamAccess.list);
             pManager.AddPointParameter("E", "", "", GH_ParamAccess.list);
             pManager.AddVectorParameter("Te", "", "", GH_ParamAccess.list);
-            pManager.RegisterParam(ParamTopo.Param_EN());
+            pManager.RegisterParam(ParamTopo.Param_IEN());
         }
 
         protected override void SolveInstance(IGH_DataAccess DA)
