@@ -86,10 +86,10 @@ namespace Example
             }
         }
 
-        /// <summary>Finds an object type by Name, then NickName, then guid.</summary>
+        /// <summary>Finds an object type by Name, then NickName (a shown one before a hidden one), then guid.</summary>
         private static IGH_DocumentObject Find(string type)
         {
-            var all = Instances.ComponentServer.ObjectProxies;
+            var all = Instances.ComponentServer.ObjectProxies.OrderBy(o => o.Exposure != GH_Exposure.hidden).ToList();
             return all.LastOrDefault(o => o.Name == type) ?? all.LastOrDefault(o => o.NickName == type)
                    ?? all.FirstOrDefault(o => o.ComponentGuid.ToString() == type.Trim('{', '}').ToLowerInvariant())
                    ?? throw new DefinitionException("unknown type: " + type);
@@ -227,7 +227,7 @@ namespace Example
                     SetPersistent(e.Key, e.Value[Math.Min(k, e.Value.Count - 1)]);
                     if (k > 0) e.Key.ExpireSolution(false);
                 }
-                Document.NewSolution(k > 0 && _each.Count == 0);
+                Document.NewSolution(k == 0 || _each.Count == 0);
                 RunScheduled();
             }
             foreach (JObject action in _json["actions"] ?? new JArray())
@@ -236,6 +236,7 @@ namespace Example
                 RunScheduled();
             }
             Print(w);
+            Instances.DocumentServer.RemoveDocument(Document);
         }
 
         private void RunScheduled()

@@ -68,7 +68,7 @@ namespace Heteroptera
       return x;
     }
 
-    public static double Bound(double x)
+    public static double Bound(this double x)
     {
       return Bound(x, 0, 1);
     }

@@ -12,6 +12,7 @@ using Grasshopper.GUI.Canvas;
 using Grasshopper.Kernel.Types;
 using Grasshopper.Kernel.Attributes;
 using Rhino;
+using Heteroptera.Kernel.UI;
 namespace Heteroptera
 {
     public class Ovulataion_OBSOLETE : Hetero_Component_With_ButtonCount
@@ -67,7 +68,7 @@ namespace Heteroptera
         }
         public override void CreateAttributes()
         {
-            m_attributes = new AttCounterButt(this, -6, 25);
+            m_attributes = new AttributeWithCounter(this, -6, 25);
         }
         protected override void BeforeSolveInstance()
         {
@@ -85,9 +86,9 @@ namespace Heteroptera
             // Index 4 is the Control input, matching its position in the registration order above.
             // Inserting an input earlier would shift this index.
             var list = pManager[4] as Grasshopper.Kernel.Parameters.Param_Integer;
-            for (int i = 0; i < AttButt.Controles.Count; i++)
+            for (int i = 0; i < AttributeWithButton.Controles.Count; i++)
             {
-                list.AddNamedValue(AttButt.Controles[i], i);
+                list.AddNamedValue(AttributeWithButton.Controles[i], i);
             }
             pManager[0].Optional = true;
             pManager[1].Optional = true;
@@ -349,7 +350,7 @@ namespace Heteroptera
             }
             ExpireSolution(true);
         }
-        public override void CreateAttributes() { m_attributes = new AttCounterButt(this, -6, 25); }
+        public override void CreateAttributes() { m_attributes = new AttributeWithCounter(this, -6, 25); }
         protected override void BeforeSolveInstance()
         {
             doc = RhinoDoc.ActiveDoc;
@@ -362,9 +363,9 @@ namespace Heteroptera
             pManager.AddTextParameter("Text", "T", "an string to bake with geometry (use '_step' to retrieve the item number", GH_ParamAccess.item, "Generation item #_step");
             pManager.AddIntegerParameter("Control", "C", "Control Parameter which could be used for  reset or holding  add key.." + "\n   0: Edge State → Ready to add frame via Add_Frame button " + "\n   1: Reset → Clearing all saved key frames from memory" + "\n   2: Hold → Adding frame in each iteration\n" + Properties.Resources.ParamOption, GH_ParamAccess.item, 0);
             var list = pManager[4] as Grasshopper.Kernel.Parameters.Param_Integer;
-            for (int i = 0; i < AttButt.Controles.Count; i++)
+            for (int i = 0; i < AttributeWithButton.Controles.Count; i++)
             {
-                list.AddNamedValue(AttButt.Controles[i], i);
+                list.AddNamedValue(AttributeWithButton.Controles[i], i);
             }
             pManager[0].Optional = true;
             pManager[1].Optional = true;

@@ -1961,5 +1961,33 @@ namespace Heteroptera.Properties {
                 return ((global::System.Drawing.Bitmap)(obj));
             }
         }
+        
+        internal static global::System.Drawing.Bitmap c__Key_Alocator {
+            get {
+                object obj = ResourceManager.GetObject("c__Key_Alocator", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap c_Jellum {
+            get {
+                object obj = ResourceManager.GetObject("c_Jellum", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap attractori {
+            get {
+                object obj = ResourceManager.GetObject("attractori", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap phone {
+            get {
+                object obj = ResourceManager.GetObject("phone", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
     }
 }

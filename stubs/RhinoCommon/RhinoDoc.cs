@@ -179,6 +179,8 @@ namespace Rhino.DocObjects.Tables
 
         public int Count => _layers.Count;
         public Layer this[int index] => _layers[index];
+        /// <summary>The layer new objects go on: the first one, Default.</summary>
+        public int CurrentLayerIndex => 0;
 
         /// <summary>Adds a layer under a new name; -1 when the name is taken or not valid.</summary>
         public int Add(Layer layer)

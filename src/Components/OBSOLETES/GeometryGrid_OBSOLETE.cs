@@ -8,7 +8,6 @@ using Grasshopper.Kernel.Data;
 using System.Windows.Forms;
 using System.Drawing;
 using Heteroptera.Components.Vectors.A_Vectors;
-using Heteroptera.Kernel.Behaviours;
 using Heteroptera.Kernel.UI;
 
 namespace Heteroptera.Components.OBSOLETES

@@ -181,6 +181,11 @@ namespace Heteroptera.Kernel.Topology
             InterNodes = internodes;
         }
 
+        /// <summary>The graph of the links among the given nodes, each link's TC joining its nodes' global IDs.</summary>
+        public GraphNet(List<InterNode> internodes, IEnumerable<HyperCon> links) : this(internodes, links.Select(i => i.Tc).ToList())
+        {
+        }
+
         /// <summary>
         /// A graph of as many nodes as the partitions hold together, whose InterNodes number each
         /// partition's nodes from 0.

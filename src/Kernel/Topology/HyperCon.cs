@@ -10,7 +10,7 @@ namespace Heteroptera.Kernel.Topology
         public InterNode A;
         public InterNode B;
 
-        public HyperCon(InterNode a, InterNode b, TC tc)
+        public HyperCon(InterNode a, InterNode b, TC tc = null)
         {
             // A self-link keeps both ends as given, is classed NA and gets no TC, so Tc stays null
             // and Index throws on it.

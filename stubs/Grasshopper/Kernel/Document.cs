@@ -17,6 +17,13 @@ namespace Grasshopper.Kernel
 
     public enum GH_ProcessStep { Process, PostProcess }
 
+    public class GH_DocObjectEventArgs : EventArgs
+    {
+        public GH_DocObjectEventArgs(GH_Document document, IEnumerable<IGH_DocumentObject> objects) { Document = document; Objects = objects.ToList(); }
+        public GH_Document Document { get; }
+        public List<IGH_DocumentObject> Objects { get; }
+    }
+
     public class GH_Document
     {
         private readonly List<IGH_DocumentObject> _objects = new List<IGH_DocumentObject>();
@@ -32,6 +39,8 @@ namespace Grasshopper.Kernel
         public int SolutionCount { get; private set; }
 
         public event EventHandler<GH_SolutionEventArgs> SolutionEnd;
+        /// <summary>Raised when objects are deleted (the example host deletes none).</summary>
+        public event EventHandler<GH_DocObjectEventArgs> ObjectsDeleted;
 
         public bool AddObject(IGH_DocumentObject obj, bool update, int index = int.MaxValue)
         {

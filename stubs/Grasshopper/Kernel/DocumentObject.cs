@@ -198,6 +198,14 @@ namespace Grasshopper.Kernel
         public void DestroyIconCache() { }
 
         /// <summary>Puts a Windows Forms control in a menu; its key presses go to the handler.</summary>
+        public static GUI.GH_MenuTextBox Menu_AppendTextItem(ToolStripDropDown menu, string text, GUI.GH_MenuTextBox.KeyDownEventHandler keydown,
+            GUI.GH_MenuTextBox.TextChangedEventHandler textchanged, bool enabled)
+        {
+            var item = new GUI.GH_MenuTextBox(text, keydown, textchanged) { Enabled = enabled };
+            menu.Items.Add(item);
+            return item;
+        }
+
         public static GUI.GH_MenuCustomControl Menu_AppendCustomItem(ToolStrip menu, Control control, GUI.GH_MenuCustomControl.KeyDownHandler keydown, bool enabled, int width, bool lockWidth)
         {
             var item = new GUI.GH_MenuCustomControl(control, keydown) { Enabled = enabled };
@@ -275,6 +283,20 @@ namespace Grasshopper.Kernel.Undo
 namespace Grasshopper.GUI
 {
     using System.Windows.Forms;
+
+    /// <summary>A menu item holding a text box.</summary>
+    public class GH_MenuTextBox : ToolStripTextBox
+    {
+        public delegate void KeyDownEventHandler(GH_MenuTextBox sender, KeyEventArgs e);
+        public delegate void TextChangedEventHandler(GH_MenuTextBox sender, string text);
+
+        public GH_MenuTextBox(string text, KeyDownEventHandler keydown, TextChangedEventHandler textchanged)
+        {
+            Text = text;
+            if (keydown != null) KeyDown += (s, e) => keydown(this, e);
+            if (textchanged != null) TextChanged += (s, e) => textchanged(this, Text);
+        }
+    }
 
     /// <summary>A menu item that holds a Windows Forms control.</summary>
     public class GH_MenuCustomControl : ToolStripControlHost

@@ -81,6 +81,29 @@ namespace Grasshopper
     public static class Instances
     {
         public static GH_ComponentServer ComponentServer { get; } = new GH_ComponentServer();
+        public static GH_DocumentServer DocumentServer { get; } = new GH_DocumentServer();
+        public static GUI.GH_DocumentEditor DocumentEditor { get; } = new GUI.GH_DocumentEditor();
         public static GH_Canvas ActiveCanvas { get; set; }
+    }
+}
+
+namespace Grasshopper.Kernel
+{
+    /// <summary>The open documents' server: it tells listeners when the host closes a document.</summary>
+    public class GH_DocumentServer
+    {
+        public delegate void DocumentRemovedEventHandler(GH_DocumentServer sender, GH_Document doc);
+        public event DocumentRemovedEventHandler DocumentRemoved;
+
+        public void RemoveDocument(GH_Document doc) => DocumentRemoved?.Invoke(this, doc);
+    }
+}
+
+namespace Grasshopper.GUI
+{
+    /// <summary>The editor window: it shows the document on the active canvas.</summary>
+    public class GH_DocumentEditor
+    {
+        public Kernel.GH_Document Document => Instances.ActiveCanvas?.Document;
     }
 }

@@ -477,7 +477,17 @@ namespace Grasshopper.Kernel
             }
         }
 
-        public static IGH_GeometricGoo ToGeometricGoo(object data) => data as IGH_GeometricGoo ?? ToGoo(Unwrap(data)) as IGH_GeometricGoo;
+        /// <summary>Geometry goo for the data; the id of a document object gives that object's geometry, referring to it.</summary>
+        public static IGH_GeometricGoo ToGeometricGoo(object data)
+        {
+            if (data is IGH_GeometricGoo geometric) return geometric;
+            var value = Unwrap(data);
+            if (!(value is Guid id) || !(Rhino.RhinoDoc.ActiveDoc?.Objects.FindId(id) is Rhino.DocObjects.RhinoObject o))
+                return ToGoo(value) as IGH_GeometricGoo;
+            var goo = ToGoo(o.Geometry.Duplicate()) as IGH_GeometricGoo;
+            if (goo != null) goo.ReferenceID = id;
+            return goo;
+        }
 
         /// <summary>A geometry object as bytes (its openNURBS JSON), for an archive.</summary>
         public static byte[] CommonObjectToByteArray(Rhino.Runtime.CommonObject data) =>

@@ -52,6 +52,8 @@ namespace Rhino.Display
             Record("DrawMarker", 1, color, $" t{thickness} s{System.Math.Round(size, 6)} a{System.Math.Round(rotation, 6)}");
 
         public void DrawArrow(Line line, Color color) => Record("DrawArrow", 1, color);
+        public void DrawArrows(IEnumerable<Line> lines, Color color) => Record("DrawArrows", lines.Count(), color);
+        public void DrawActivePoint(Point3d point) => Record("DrawActivePoint", 1, Color.Black);
 
         public void DrawLineArrow(Line line, Color color, int thickness, double arrowSize) =>
             Record("DrawLineArrow", 1, color, $" t{thickness}");

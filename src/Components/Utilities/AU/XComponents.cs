@@ -50,6 +50,14 @@ namespace Heteroptera.Components.Utilities.AU
         }
 
 
+        /// <summary>A data parameter named by its place among the data parameters, 1 being A.</summary>
+        static internal Param_GenericObject Neopar(int index)
+        {
+            var n = Neopar();
+            n.NickName = ((char)(64 + index)).ToString();
+            return n;
+        }
+
         public bool CanInsertParameter(GH_ParameterSide side, int index)
         {
             // Uses index > inSize, so a new input cannot be inserted as the first variable one.
