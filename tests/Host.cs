@@ -27,7 +27,7 @@ namespace Tests
         /// <summary>The printed values of one output ("id.Output"), optionally of one path, in order.</summary>
         public string[] Values(string output, string path = null) =>
             Lines.Where(l => l.StartsWith(output + " " + (path ?? "{")))
-                .Select(l => l.Substring(l.IndexOf(']') + 2)).ToArray();
+                .Select(l => l.Substring(l.IndexOf("] ", output.Length) + 2)).ToArray();
 
         public double[] Numbers(string output, string path = null) =>
             Values(output, path).Select(v => double.Parse(v, CultureInfo.InvariantCulture)).ToArray();

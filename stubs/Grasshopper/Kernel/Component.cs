@@ -470,22 +470,14 @@ namespace Grasshopper.Kernel
         }
 
         /// <summary>Puts the list in the branch whose last index is the given one rather than this iteration's.</summary>
-        public bool SetDataList(int index, IEnumerable data, int listIndexOverride)
-        {
-            var p = Output(index);
-            if (p == null) return false;
-            var path = MasterPath.CullElement().AppendElement(listIndexOverride);
-            p.EnsureVolatilePath(path);
-            if (data != null)
-                foreach (var item in data) p.AppendVolatile(path, item);
-            return true;
-        }
+        public bool SetDataList(int index, IEnumerable data, int listIndexOverride) =>
+            Output(index) != null && SetList(index, MasterPath.CullElement().AppendElement(listIndexOverride), data);
 
-        public bool SetDataList(int index, IEnumerable data)
+        public bool SetDataList(int index, IEnumerable data) => Output(index) != null && SetList(index, ParameterTargetPath(index), data);
+
+        private bool SetList(int index, GH_Path path, IEnumerable data)
         {
             var p = Output(index);
-            if (p == null) return false;
-            var path = ParameterTargetPath(index);
             p.EnsureVolatilePath(path);
             if (data != null)
                 foreach (var item in data) p.AppendVolatile(path, item);
