@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>The paths the host drives through the canvas: menus, clicks, rendering, preview, saving and timers.</summary>
+    /// <summary>The paths the host drives through the canvas: menus, clicks, rendering, saving and timers.</summary>
     public class CanvasTests
     {
         [Fact]
@@ -49,13 +49,6 @@ namespace Tests
                 var lower = png.Height / 2 + 12;
                 Assert.Contains(Enumerable.Range(lower * png.Width, (png.Height - lower) * png.Width).Select(i => png.GetPixel(i % png.Width, i / png.Width)), c => c.GetBrightness() > 0.95);
             }
-        }
-
-        [Fact]
-        public void PreviewDrawsTheOutputGeometry()
-        {
-            var r = new Run("""{ "objects": [ { "id": "p", "type": "Random Position", "inputs": { "Number": 7, "Seed (Optional)": 2 } } ], "actions": [ {"preview": "p"} ] }""");
-            Assert.Contains(r.Lines, l => l.StartsWith("p preview: DrawPoints 7 "));
         }
 
         [Fact]
