@@ -35,9 +35,8 @@ namespace Heteroptera.Components.Vectors.C_FieldTools {
             var AS = new List<Point3d>();
             DA.GetData(0, ref B);
             DA.GetDataList(1, AS);
-            int power = 1;
-            // The number input is read into an int. When the input is omitted, the power stays at
-            // 1.
+            double power = 1;
+            // When the input is omitted, the power stays at 1.
             DA.GetData(2, ref power);
             // Each vector runs from the base point to its attractor. An attractor that coincides
             // with B gives a zero vector.
