@@ -79,8 +79,8 @@ namespace Heteroptera.Components.Vectors.B_Fields
             DA.GetData ("Tensity", ref tensityType);
 
             curvatureType %= 4;
-            // With N enum values the result lies in 0..N-2; for N = 4, an input of 5 becomes 2.
-            tensityType %= tensoties.Count - 1;
+            // With N enum values the result lies in 0..N-1; for N = 6, an input of 7 becomes 1.
+            tensityType %= tensoties.Count;
 
 
             Field_SurfaceCurvature.TensityType tensity = (Field_SurfaceCurvature.TensityType) tensityType;
