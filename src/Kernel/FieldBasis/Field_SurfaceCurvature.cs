@@ -76,15 +76,14 @@ namespace Heteroptera.Kernel.FieldBasis
             set
             {
                 _tensity = value;
-                // The labels Logarithm and Exponential call Exp and Log the other way round; Log
-                // of a zero or negative curvature gives NaN or negative infinity.
+                // Log of a zero or negative curvature gives NaN or negative infinity.
                 Booster = _tensity switch
                 {
                     TensityType.Linear => x => GetForce(x) * GetDirection(x),
                     TensityType.Square => x => Math.Pow(GetForce(x), 2) * GetDirection(x),
                     TensityType.SignedUniform => x => GetDirection(x),
-                    TensityType.Logarithm => x => Math.Exp(GetForce(x)) * GetDirection(x),
-                    TensityType.Exponential => x => Math.Log(GetForce(x)) * GetDirection(x),
+                    TensityType.Logarithm => x => Math.Log(GetForce(x)) * GetDirection(x),
+                    TensityType.Exponential => x => Math.Exp(GetForce(x)) * GetDirection(x),
                     _ /* TensityType.Uniform */ => x => (GetForce(x) < 0 ? -1 : 1) * GetDirection(x),
                 };
             }
