@@ -176,9 +176,11 @@ namespace Tests
             var r = One("Group By Axis", """{ "Lines": [{"line": [[0, 0, 0], [1, 0, 0]]}, {"line": [[2, 0.01, 0], [3, 0.01, 0]]}, {"line": [[0, 1, 0], [0, 2, 0]]}], "Tolerance": 0.1 }""");
             Assert.Equal(new[] { 0.0, 1 }, r.Numbers("c.Indices", "{0;0}"));
             Assert.Equal(new[] { 2.0 }, r.Numbers("c.Indices", "{0;1}"));
-            // Asked to overlap, the lines of an axis are chained from each one to those it overlaps.
+            // Asked to overlap, the lines of an axis are chained from each one to those it overlaps;
+            // a line alone on its axis is a chain of its own.
             var chained = One("Group By Axis", """{ "Lines": [{"line": [[0, 0, 0], [1, 0, 0]]}, {"line": [[0.5, 0, 0], [2, 0, 0]]}, {"line": [[0, 3, 0], [1, 3, 0]]}], "Tolerance": 0.1, "Overlapping": true }""");
             Assert.Equal(new[] { 0.0, 1 }, chained.Numbers("c.Indices", "{0;0;0}"));
+            Assert.Equal(new[] { 2.0 }, chained.Numbers("c.Indices", "{0;1;0}"));
         }
 
         [Fact]

@@ -53,8 +53,7 @@ namespace Heteroptera.Components.Geometry.A
                 for (int i = 0; i < groups.Count; i++)
                 {
                     var gp = groups[i];
-                    // The last ray is never a start point; it can only join an earlier ray's set.
-                    for (int j = 0; j < gp.Count - 1; j++)
+                    for (int j = 0; j < gp.Count; j++)
                     {
                         var ray = gp[j];
                         // A parent of -1 means the ray has not been assigned yet, so it opens a
