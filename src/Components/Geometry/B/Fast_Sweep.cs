@@ -97,9 +97,9 @@ namespace Heteroptera.Components.Geometry.B
         /// </summary>
         private static SolveResult ComputeSweep(Curve rail, GH_Curve gh_profile, double x, double y, bool horizontal, bool roadlike)
         {
-            // This changes the seam of the passed rail object, so the sweep starts at that point
-            // of a closed polyline.
-            if (rail.IsClosed && rail.IsPolyline()) { rail.ChangeClosedCurveSeam(0.5); }
+            // This changes the seam of a copy of the rail, so the sweep starts at that point of a
+            // closed polyline.
+            if (rail.IsClosed && rail.IsPolyline()) { rail = rail.DuplicateCurve(); rail.ChangeClosedCurveSeam(0.5); }
 
             // Get the start plane...
             Plane frame;
@@ -206,6 +206,7 @@ namespace Heteroptera.Components.Geometry.B
 
                 // Add task
                 TaskList.Add(Task.Run(() => ComputeSweep(gh_rail.Value, gh_profile, x, y, IsHorizontal, IsRoadlike)));
+                return;
             }
 
             // When no task result is available, the same inputs are read and the sweep is computed
