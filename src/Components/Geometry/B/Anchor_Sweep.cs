@@ -122,7 +122,7 @@ namespace Heteroptera.Components.Geometry.B
 
             // For a closed polyline the seam is moved to parameter 0.5, so the sweep start and the
             // frame below are taken at that point.
-            if (rail.IsClosed && rail.IsPolyline()) { rail.ChangeClosedCurveSeam(0.5); }
+            if (rail.IsClosed && rail.IsPolyline()) { rail = rail.DuplicateCurve(); rail.ChangeClosedCurveSeam(0.5); }
 
             Plane frame;
 
