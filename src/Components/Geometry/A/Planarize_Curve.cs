@@ -131,16 +131,16 @@ namespace Heteroptera.Components.Geometry.A
                     var transform = Transform.PlanarProjection(pln);
                     foreach (var item in crvs)
                     {
-                        // Transform changes the input curve objects in place, so the output list
-                        // holds those same objects.
-                        item.Transform(transform);
-                        out_crvs.Add(item);
+                        // Transform changes a curve in place, so a copy of each input curve is
+                        // projected.
+                        var crv = item.DuplicateCurve(); crv.Transform(transform);
+                        out_crvs.Add(crv);
                     }
 
 
                     // Only one plane and one deviation come out in this mode, and the plane is
                     // re-centred on the first curve's box after projection.
-                    pln.Origin = crvs[0].GetBoundingBox(false).Center;
+                    pln.Origin = out_crvs[0].GetBoundingBox(false).Center;
                     out_plane.Add(pln);
 
                     out_dev.Add(dev);
@@ -157,7 +157,7 @@ namespace Heteroptera.Components.Geometry.A
                         var gotplane = Plane.FitPlaneToPoints(pts, out pln, out dev);
                         var transform = Transform.PlanarProjection(pln);
 
-                        var crv = item;
+                        var crv = item.DuplicateCurve();
                         crv.Transform(transform);
                         // The origin is moved only after projection, so the box centre lies on the
                         // plane and the plane's orientation is unchanged.
