@@ -90,7 +90,7 @@ namespace Rhino.Geometry
                 }
                 // The frame before, turned the way the tangent turned.
                 var last = frames[i - 1];
-                var turn = Transform.Rotation(Vector3d.CrossProduct(last.XAxis, last.YAxis), tangent, Point3d.Origin);
+                var turn = Transform.Rotation(rail.TangentAt(d.ParameterAt((i - 1.0) / steps)), tangent, Point3d.Origin);
                 Vector3d fx = last.XAxis, fy = last.YAxis;
                 fx.Transform(turn);
                 fy.Transform(turn);
