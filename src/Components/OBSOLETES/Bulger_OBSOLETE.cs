@@ -54,8 +54,9 @@ namespace Heteroptera.Components.OBSOLETES
 
         private void Lingoba(object sender, EventArgs e)
         {
-            // The flag flips without recording an undo step or expiring the solution.
+            RecordUndoEvent("FlatBulge");
             SetValue(Properties.Resources.ProjectionCase, !GetValue(Properties.Resources.ProjectionCase, false));
+            ExpireSolution(true);
         }
 
         protected override void BeforeSolveInstance()
@@ -129,8 +130,8 @@ namespace Heteroptera.Components.OBSOLETES
             Vector3d result = Builder(particle, reactors, strengths);
 
             DA.SetData(0, result);
-            // The third output, Normal, is never assigned.
             DA.SetData(1, result + particle.Origin);
+            DA.SetData(2, result * particle.Normal * particle.Normal);
         }
     }
 }
