@@ -27,7 +27,7 @@ namespace Heteroptera
         private List<Guid> _guid = new List<Guid>();
 
         public ToolsSelect_OBSOLETE() :
-            base("Pick Selection", "Selection", "Pick selected objects in rhino", Properties.Resources.HeteroTitle, Properties.Resources.ToolSub)
+            base("Pick Selection", "Selection", "Pick selected objects in rhino", Properties.Resources.ToolSub, "Select")
         { }
         public override GH_Exposure Exposure => GH_Exposure.hidden;
         protected override Bitmap Icon => Properties.Resources.select;

@@ -33,7 +33,7 @@ namespace Heteroptera
 
         private Dictionary<int, int> seq = new Dictionary<int, int>();
 
-        public Tools_Quickbake_OBSOLETE() : base("Quick Baker", "QB", "Just Bake it!", Resources.HeteroTitle, Resources.ToolSub)
+        public Tools_Quickbake_OBSOLETE() : base("Quick Baker", "QB", "Just Bake it!", Resources.ToolSub, "Bake!")
         {
         }
 

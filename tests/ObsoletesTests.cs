@@ -163,6 +163,8 @@ namespace Tests
             var hold = One("Pick Selection", "{}", """[ {"select": [0]}, {"doubleclick": "c"} ]""", document);
             Assert.Contains("c Message: Hold", hold.Lines);
             Assert.Equal(new[] { "{1, 2, 3}" }, hold.Values("c.Extracted Geo"));
+            var c = (Heteroptera.Hetero_Component_With_Button)r.Definition.Objects["c"];
+            Assert.Equal(("Utilities", "Select"), (c.SubCategory, c.ButName));
         }
 
         [Fact]
@@ -173,6 +175,8 @@ namespace Tests
             Assert.Equal(new[] { "doc object 0 Point name= layer=first colour=layer groups= {0, 0, 0}", "doc object 1 LineCurve name= layer=Default colour=255,0,0 groups= {0, 0, 0} {0, 3, 0}" },
                 r.Lines.Where(l => l.StartsWith("doc object")));
             Assert.Equal(2, r.Values("c.GUID").Length);
+            var c = (Heteroptera.Hetero_Component_With_Button)r.Definition.Objects["c"];
+            Assert.Equal(("Utilities", "Bake!"), (c.SubCategory, c.ButName));
         }
 
         [Fact]
