@@ -129,14 +129,20 @@ namespace Tests
         {
             var r = new Run("""
                 { "objects": [ { "id": "g", "type": "Gene Pool" },
-                  { "id": "c", "type": "GNC", "inputs": { "<<Gene Pool": {"from": "g.Gene Pool"}, "Count": 3, "Domain": {"interval": [0, 10]}, "Decimal": 0 } } ] }
+                  { "id": "c", "type": "GNC", "inputs": { "<<Gene Pool": {"from": "g.Gene Pool"}, "Count": 3, "Domain": {"interval": [0, 3]}, "Decimal": 0 } } ] }
                 """);
-            Assert.Equal(new[] { 5.0, 5, 5 }, r.Numbers("g.Gene Pool"));
+            Assert.Equal(new[] { 2.0, 2, 2 }, r.Numbers("g.Gene Pool"));
+            var unit = new Run("""
+                { "objects": [ { "id": "g", "type": "Gene Pool" },
+                  { "id": "c", "type": "GNC", "inputs": { "<<Gene Pool": {"from": "g.Gene Pool"}, "Count": 1, "Domain": {"interval": [0.2, 0.7]}, "Decimal": 2 } } ] }
+                """);
+            Assert.Equal(new[] { 0.45 }, unit.Numbers("g.Gene Pool"));
             var rand = new Run("""
                 { "objects": [ { "id": "g", "type": "Gene Pool" },
-                  { "id": "c", "type": "GNC", "inputs": { "<<Gene Pool": {"from": "g.Gene Pool"}, "Count": 40, "Domain": {"interval": [0, 10]}, "Decimal": 3, "Randomize Amount": 0.2 }, "values": { "rand": true } } ] }
+                  { "id": "c", "type": "GNC", "inputs": { "<<Gene Pool": {"from": "g.Gene Pool"}, "Count": 40, "Domain": {"interval": [0, 10]}, "Decimal": 3, "Randomize Amount": 0.2 }, "values": { "rand": true } } ],
+                  "actions": [ {"doubleclick": "c"} ] }
                 """);
-            // Randomising moves genes by up to 0.2 of the range from the middle.
+            // A double-click in Randomize Mode moves genes by up to 0.2 of the range from the middle.
             Assert.All(rand.Numbers("g.Gene Pool"), x => Assert.InRange(x, 3, 7));
             Assert.True(rand.Numbers("g.Gene Pool").Distinct().Count() > 1);
         }

@@ -19,9 +19,11 @@ namespace Heteroptera.Components.Utilities.BU
         /// These are the last-seen values of count, scaled minimum, scaled maximum and decimals.
         /// Hist compares against them so sliders are only pushed when an input changes.
         /// </summary>
-        private readonly int[]_h = new int[4];
+        private readonly int?[]_h = new int?[4];
 
         private List<IGH_DocumentObject> _k;
+
+        private bool _randomize;
 
         private readonly Guid _gnpg = new Guid("21553c44-ea62-475e-a8bb-62b2a3ee5ca5");
 
@@ -106,12 +108,11 @@ namespace Heteroptera.Components.Utilities.BU
 
             if (da.GetData(2, ref i))
             {
-                // The interval ends are truncated to int before scaling, so fractional changes
-                // such as 0.2 to 0.7 are not detected. The || also short-circuits, so _h[2] is not
-                // updated when the minimum has changed.
+                // The interval ends are scaled before the cast to int, so changes down to 0.00001
+                // are detected; the | records both ends.
                 if (
 
-                    Hist(ref _h[1], (int) i.Min * 100000) || Hist(ref _h[2], (int) i.Max * 100000)
+                    Hist(ref _h[1], (int) (i.Min * 100000)) | Hist(ref _h[2], (int) (i.Max * 100000))
                 )
                     foreach (var o in _k)
                     {
@@ -120,18 +121,20 @@ namespace Heteroptera.Components.Utilities.BU
                     }
             }
 
-            // Randomize runs on every solve while the mode is on, not only once.
-            if (!GetValue("rand", false)) return;
+            // Randomize runs once per double-click while the mode is on.
+            if (!_randomize) return;
+            _randomize = false;
             var rand = 0.0;
             da.GetData(4, ref rand);
             foreach (var o in _k) Utility.InvokeMethod(o, "Randomize" , rand);
+            Refresh = true;
         }
 
         /// <summary>
         /// Returns true and records b only when it differs from the stored value. Any change also
         /// flags Refresh, so the pools get expired.
         /// </summary>
-        private bool Hist(ref int a, int b)
+        private bool Hist(ref int? a, int b)
         {
             if (a == b) return false;
             a = b;
@@ -141,6 +144,7 @@ namespace Heteroptera.Components.Utilities.BU
 
         public override void OnDoubleClick()
         {
+            _randomize = GetValue("rand", false);
         }
     }
 }
