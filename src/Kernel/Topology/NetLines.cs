@@ -22,8 +22,7 @@ namespace Heteroptera.Kernel.Topology
 
         public static NetLines Create(List<Line> LineSet, double tol)
         {
-            // Point3dList.IndexOf is given the squared tolerance as a distance limit.
-            double iTol = tol * tol;
+            double iTol = tol;
 
             var RawPoints = new Point3dList();
             var tc = new List<TC>();
