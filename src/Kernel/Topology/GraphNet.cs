@@ -47,8 +47,10 @@ namespace Heteroptera.Kernel.Topology
 
         public static GraphNet FromProximity(IEnumerable<Point3d> point3ds, int maxNumber)
         {
-            var res = RTree.Point3dKNeighbors(point3ds, point3ds, maxNumber);
-            return new GraphNet(res);
+            // A point is among its own nearest (and no more than all the points can be asked for);
+            // a link is kept when either end lists the other.
+            var res = RTree.Point3dKNeighbors(point3ds, point3ds, Math.Min(maxNumber + 1, point3ds.Count()));
+            return new GraphNet(res.SelectMany((l, i) => l.Select(j => new TC(-1, i, j))).ToList(), point3ds.Count());
         }
 
         /// <summary>

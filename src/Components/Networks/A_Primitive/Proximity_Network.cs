@@ -132,7 +132,7 @@ namespace Heteroptera.Components.Networks.A_Primitive
         {
             // Each point is joined to its n nearest neighbours, then edges whose length falls
             // outside d are dropped.
-            var nc = new GraphNet(RTree.Point3dKNeighbors(p, p, n));
+            var nc = GraphNet.FromProximity(p, n);
             nc.SetLengths(p);
             return new GraphNet(nc.Topology_Edge_Node.Where(i => d.IncludesParameter(i.Len)).ToList(), p.Count);
         }
