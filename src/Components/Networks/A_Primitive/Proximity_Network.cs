@@ -97,8 +97,8 @@ namespace Heteroptera.Components.Networks.A_Primitive
             // the count or the distance was not supplied.
             var index = !DA.GetData(2, ref n);
             var distance = !DA.GetData(1, ref d);
-            // -1 marks "no count given"; BrutMode turns it into a limit of 40.
-            if (index) n = -1;
+            // A missing count is a limit of 40, in every mode.
+            if (index) n = 40;
             // With neither count nor distance there is no rule to connect by, so no outputs are
             // set.
             if (index && distance) return;
