@@ -100,10 +100,8 @@ namespace Heteroptera.Components.Networks.B_Rebuild{
                 var topo=f(AA[i].Topology_Edge_Node,BB[i].Topology_Edge_Node);
                 var net = new GraphNet(topo);
                 net.Path = AA[i].Path;
-                // Each loop pass sets the whole output tree again, so with several networks only
-                // the last pass's result reaches the outputs.
-                DA.SetDataTree(0, net.Topology.ToTree());
-                DA.SetDataTree(1, net.Topology_Edge_Node.ToCTree());
+                DA.SetDataTree(0, net.Topology.ToTree(net.Path.ToPath()));
+                DA.SetDataTree(1, net.Topology_Edge_Node.ToCTree(net.Path.ToPath()));
             }
             
         }
