@@ -80,19 +80,18 @@ namespace Heteroptera.Components.Networks.B_Rebuild{
                 // With points or curves, each iteration takes the network at its own index, so
                 // there must be a network for every iteration.
                 var out1 = this.netBank[DA.Iteration];
-                DA.SetDataTree(0, out1.Topology.ToTree());
-                DA.SetDataTree(1, out1.Topology_Edge_Node.ToCTree());
+                DA.SetDataTree(0, out1.Topology.ToTree(out1.Path?.ToPath()));
+                DA.SetDataTree(1, out1.Topology_Edge_Node.ToCTree(out1.Path?.ToPath()));
                 DA.SetDataList(2, pointSet);
                 DA.SetDataList(3, out1.GetLines(pointSet));
                 return;
             }
 
 
-            // Without geometry only topology is output, and like the Boolean loop each pass
-            // overwrites the previous tree.
+            // Without geometry only topology is output, each network on its own path.
             foreach(var g in this.netBank){
-                DA.SetDataTree(0,  g.Topology.ToTree());
-                DA.SetDataTree(1,  g.Topology_Edge_Node.ToCTree());
+                DA.SetDataTree(0,  g.Topology.ToTree(g.Path.ToPath()));
+                DA.SetDataTree(1,  g.Topology_Edge_Node.ToCTree(g.Path.ToPath()));
             }
             
             
