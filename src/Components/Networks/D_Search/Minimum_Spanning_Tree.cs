@@ -122,9 +122,7 @@ namespace Heteroptera.Components.Networks.D_Search
                 ? net.CreateMST_Prim(points)
                 : net.CreateMST_Kruskal(points);
 
-            // The node-node tree is written without the input path, unlike the edge-node tree next
-            // to it.
-            DA.SetDataTree(0, mst.Topology.ToTree());
+            DA.SetDataTree(0, mst.Topology.ToTree(path));
 
             DA.SetDataTree(1, mst.Topology_Edge_Node.ToCTree(path));
             DA.SetDataList(2, mst.GetLines(points));
