@@ -52,8 +52,8 @@ namespace Heteroptera.Components.Networks.D_Search
 
             // Output trees keep the same depth/chain nesting for nodes and for connections, so
             // their branches correspond one to one.
-            GH_Structure<GH_Integer> SynthNodes = syntaxed.Select(a => a.Select(b => b.Nodes.ToList())).ToTree();
-            GH_Structure<GH_Integer> synthCons = cons.ToTree();
+            GH_Structure<GH_Integer> SynthNodes = syntaxed.Select(a => a.Select(b => b.Nodes.ToList())).ToTree(new GH_Path(DA.Iteration));
+            GH_Structure<GH_Integer> synthCons = cons.ToTree(new GH_Path(DA.Iteration));
             DA.SetDataTree(0, SynthNodes);
             DA.SetDataTree(1, synthCons);
         }

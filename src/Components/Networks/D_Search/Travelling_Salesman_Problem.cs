@@ -81,12 +81,12 @@ namespace Heteroptera.Components.Networks.D_Search
             DA.SetData(0, final);
             DA.SetData(1, final.Length);
 
-            // Each consecutive pair of the path becomes one connection branch {i}, so n path nodes
-            // give n-1 connections.
+            // Each consecutive pair of the path becomes one connection branch {iteration;i}, so n
+            // path nodes give n-1 connections.
             Grasshopper.DataTree<int> cosss = new Grasshopper.DataTree<int>();
             for (int i = 0; i < (path.Length - 1); i++)
             {
-                cosss.AddRange(new int[] { path[i], path[i + 1] }, new Grasshopper.Kernel.Data.GH_Path(i));
+                cosss.AddRange(new int[] { path[i], path[i + 1] }, new Grasshopper.Kernel.Data.GH_Path(DA.Iteration, i));
             }
             DA.SetDataList(2, path);
             DA.SetDataTree(3, cosss);
