@@ -115,7 +115,7 @@ public class Topology_Embody : Heteroptera_Component
         // Point branches are paired with index groups in order.
         ppLoop.MoveNext();
 
-        var noo = index.DataList(0).Count;
+        var noo = index.DataList(pathOne.First()).Count;
         if (noo < 2)
         {
           continue;
