@@ -742,14 +742,14 @@ namespace Heteroptera.Kernel.Topology
                         open.ExceptWith(chain.ToArray());
                         // A chain hash seen before at this size means the same cycle was found
                         // again, so two steps are undone to look for a different closure.
-                        if (hashes.Contains(chain.CHash))
+                        if (hashes.Contains(chain.GetHashCode()))
                         {
                             chain--;
                             chain--;
                         }
                         else
                         {
-                            hashes.Add(chain.CHash);
+                            hashes.Add(chain.GetHashCode());
                             try
                             {
                                 // A failure while building the cycle ends the whole search,
