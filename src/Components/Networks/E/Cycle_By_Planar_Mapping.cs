@@ -32,7 +32,8 @@ namespace Heteroptera.Components.Networks.E
             pManager.AddParameter(ParamTopo.Param_NN());
             pManager.AddPointParameter("Points", "P", "Topology nodes", GH_ParamAccess.tree);
             pManager.AddPlaneParameter("Base", "B", "Optional coordinate system or center used to find the regions. " +
-                "Omit this parameter to use the auto-fit plane or central point", GH_ParamAccess.item, Plane.WorldXY);
+                "Omit this parameter to use the auto-fit plane or central point", GH_ParamAccess.item);
+            pManager[2].Optional = true;
             pManager.AddIntegerParameter("Method", "M", "Calculation method:\n 0:  Planar " +
                 "\n 1:  Spherical " +
                 "2:  Terrain " +
@@ -94,14 +95,26 @@ namespace Heteroptera.Components.Networks.E
                 // from the cells.
                 int b = cycles.MaxIndex(i => i.Quantity);
                 var borderNodes = cycles[b];
+                var borderIds = borderNodes.Nodes;
+                var borderCons = borderNodes.TCons;
+                var borderPoly = borderNodes.ToPolyline(nodes);
                 if (bb)
                 {
                     // The list is copied first so that RemoveAt below does not change the
                     // collection returned by CoordinatedCycle.
                     cycles = cycles.ToList();
-                    // This reverses the boundary cycle, so its node and edge outputs run in the
-                    // opposite order.
-                    borderNodes.Reverse();
+                    // This reverses the boundary's outputs only, so its node and edge outputs run
+                    // in the opposite order while the network's cycle keeps its half-edges.
+                    Array.Reverse(borderIds);
+                    Array.Reverse(borderCons);
+                    borderPoly.Reverse();
+                }
+                else
+                {
+                    // The boundary leaves the network's cells: its half-edges border no cell and
+                    // the cells after it move down a number.
+                    borderNodes.Dispose();
+                    for (int i = b + 1; i < cycles.Count; i++) cycles[i].ID--;
                 }
                 cycles.RemoveAt(b);
                 var polys = cycles.Select(i => i.ToPolyline(nodes)).ToList();
@@ -113,9 +126,9 @@ namespace Heteroptera.Components.Networks.E
                 DA.SetDataList(jj++, polys, j);
                 DA.SetData(jj++, new CycleGoo(item), j);
                 DA.SetDataTree(jj++, cycles.ToTree(i => i.Nodes, bathc));
-                DA.SetDataList(jj++, borderNodes.Nodes, j);
-                DA.SetDataList(jj++, borderNodes.TCons, j);
-                DA.SetData(jj++, borderNodes.ToPolyline(nodes), j);
+                DA.SetDataList(jj++, borderIds, j);
+                DA.SetDataList(jj++, borderCons, j);
+                DA.SetData(jj++, borderPoly, j);
                 // NakedTcons are the edges that do not enclose any cell.
                 DA.SetDataList(jj++, item.NakedTcons.Select(i => i.ToLine(nodes)), j);
                 j++;
