@@ -197,10 +197,10 @@ namespace Heteroptera.Components.Networks.G_HyperTopology
                     Layers = statistics(INNs.Paths);
                     _Reset = false;
                 }
-                if (textTree.Any())
-                    tags = textTree.Branches.Select(b => b.Select(i => i.Value).ToList()).ToList();
-                else
-                    tags.Clear();
+                // The tags are stored only once they pass the checks below (until then there are
+                // none): the attributes draw one under each node.
+                var textTags = textTree.Any() ? textTree.Branches.Select(b => b.Select(i => i.Value).ToList()).ToList() : new List<List<string>>();
+                tags.Clear();
 
                 // An existing graph dictates the layer sizes, so points and tags must match it
                 // exactly. An empty graph instead takes its sizes from points, then tags, then the
@@ -212,9 +212,9 @@ namespace Heteroptera.Components.Networks.G_HyperTopology
                         AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "The number of back nodes does not match the structure.");
                         return;
                     }
-                    if (tags.Any() && !Layers.SequenceEqual(tags.Select(i=>i.Count)))
+                    if (textTags.Any() && !Layers.SequenceEqual(textTags.Select(i=>i.Count)))
                     {
-                        AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "The number of tags does not match the structure.\nTags: "+ (tags.Select(i=>i.Join("|")).Join("\n") + "\n\nLayers: " + Layers.JoinToString(" - ")));
+                        AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "The number of tags does not match the structure.\nTags: "+ (textTags.Select(i=>i.Join("|")).Join("\n") + "\n\nLayers: " + Layers.JoinToString(" - ")));
                         return;
                     }
                 }
@@ -222,8 +222,8 @@ namespace Heteroptera.Components.Networks.G_HyperTopology
                 {
                     if (havePointpool)
                         Layers = pointTree.Branches.Select(i => i.Count).ToList();
-                    else if (tags.Any())
-                        Layers = tags.Select(i => i.Count).ToList();
+                    else if (textTags.Any())
+                        Layers = textTags.Select(i => i.Count).ToList();
                     else
                     {
                         Layers.Clear();
@@ -233,6 +233,7 @@ namespace Heteroptera.Components.Networks.G_HyperTopology
                     // connections are applied only on the first graph built after loading.
                     G = new GraphNet(Layers, Consist);
                 }
+                tags = textTags;
             }
             DA.SetDataTree(0, G.GetPIT());
             DA.SetDataTree(1, G.GetCIT());
