@@ -91,6 +91,15 @@ public class Dual_Graph : Heteroptera_Component
         }
 
         DA.SetDataList(0, dualCurves);
+        // Each polygon's edges by vertex index: they link the vertices, and the polygons that
+        // share one are linked in the dual graph.
+        var edges = polygons.Select(polyline => polyline.GetSegments().Select(s => new TC(-1, Array.IndexOf(vertices, s.From), Array.IndexOf(vertices, s.To))).ToList()).ToList();
+        var links = edges.SelectMany((a, i) => Enumerable.Range(0, i).Where(j => a.Intersect(edges[j]).Any()).Select(j => new TC(-1, j, i))).ToList();
+        var path = DA.ParameterTargetPath(0);
+        DA.SetDataList(1, vertices);
+        DA.SetDataList(2, polygons.Select(polyline => polyline.CenterPoint()));
+        DA.SetDataTree(3, new GraphNet(edges.SelectMany(i => i).ToList(), vertices.Length).Topology.ToTree(path));
+        DA.SetDataTree(4, new GraphNet(links, polygons.Count).Topology.ToTree(path));
     }
 
     /// <inheritdoc />
