@@ -72,6 +72,10 @@ Heteroptera.Kernel.Params;
 
 using
 
+Heteroptera.Kernel.Topology;
+
+using
+
 Heteroptera.Properties;
 
 
@@ -148,11 +152,29 @@ Heteroptera.Components.Networks.E_DualTopology
 
 
 
-            // Only the region polylines are written out. The other results are computed but not
-            // set.
-            CalcRegions(Lns, out RegionTopologies, out RegionCurves, out UnqCrvs);
+            CalcRegions(Lns, out RegionTopologies, out RegionCurves, out UnqCrvs, out var Nodes, out var Edges, out var Boundary);
 
             DA.SetDataList(0, RegionCurves);
+
+            // The network of the split lines over the same nodes holds the cells as its cycles: each
+            // cell's halves run from one node to the next, so their heads are the cell's nodes.
+            var net = new GraphNet(Edges.Select(e => new TC(-1, e[0], e[1])).ToList(), Nodes.Count);
+            var halves = net.GetHalfSet(GraphNet.HalfSrotType.Basic, false).PC;
+            List<GraphNet.HalfCon> Chain(List<int> c) => c.Select((n, i) => halves[c[(i + c.Count - 1) % c.Count]].First(h => h.Head == n)).ToList();
+            net.CycleBank.AddRange(RegionTopologies.Select((c, i) => new GraphNet.TCycle(Chain(c), new GraphNet.TContinent()) { ID = i }));
+
+            DA.SetData(1, new CycleGoo(net));
+
+            DA.SetDataTree(2, RegionTopologies.ToTree(DA.ParameterTargetPath(0)));
+
+            DA.SetDataList(3, Boundary);
+
+            DA.SetDataList(4, Chain(Boundary).Select(h => h.Con));
+
+            if (Boundary.Any()) DA.SetData(5, new Polyline(Boundary.Append(Boundary[0]).Select(i => Nodes[i])));
+
+            // Single lines are those with no cell on either side.
+            DA.SetDataList(6, net.Topology_Edge_Node.Where(t => t.Half.Region == null && t.Half.Pair.Region == null).Select(t => t.ToLine(Nodes)));
 
         }
 
@@ -381,7 +403,7 @@ Heteroptera.Components.Networks.E_DualTopology
 
 
 
-        public void CalcRegions(List<Line> Cells, out List<List<int>> RegionTopologies, out List<Polyline> RegionCurves, out List<Line> UnqCrvs)
+        public void CalcRegions(List<Line> Cells, out List<List<int>> RegionTopologies, out List<Polyline> RegionCurves, out List<Line> UnqCrvs, out List<Point3d> Nodes, out List<List<int>> Edges, out List<int> Boundary)
 
         {
 
@@ -399,15 +421,19 @@ Heteroptera.Components.Networks.E_DualTopology
 
             ReDuPts.AddRange(UnqPtLsFrCr(ReDuCrs));
 
+            Nodes = ReDuPts;
+
 
 
             List<List<int>> edges = new List<List<int>>();
 
+            Edges = edges;
 
 
-            // Node indices are found by text match on points rounded to 5 decimals. Each line end
-            // must match an entry in ReDuPts.
-            List<string> xyzaPt = ReDuPts.Select(p => p.Round(5).ToString()).ToList();
+
+            // Node indices are found by text match on points rounded to 4 decimals, as ReDuPts was
+            // made. Each line end must match an entry in ReDuPts.
+            List<string> xyzaPt = ReDuPts.Select(p => p.Round(4).ToString()).ToList();
 
 
 
@@ -415,9 +441,9 @@ Heteroptera.Components.Networks.E_DualTopology
 
             {
 
-                string xyza = itm.From.Round(5).ToString();
+                string xyza = itm.From.Round(4).ToString();
 
-                string xyzb = itm.To.Round(5).ToString();
+                string xyzb = itm.To.Round(4).ToString();
 
 
 
@@ -578,6 +604,10 @@ Heteroptera.Components.Networks.E_DualTopology
 
             List<Polyline> RegionPs = new List<Polyline>();
 
+            Boundary = new List<int>();
+
+            double bCt = 0;
+
 
 
             foreach (List<int> itm in Regions1)
@@ -622,6 +652,17 @@ Heteroptera.Components.Networks.E_DualTopology
                     RegionPs.Add(new Polyline(RegionPts));
 
                     RegionTopologies.Add(itm);
+
+                }
+
+                // The largest face traced the other way round is the outer boundary.
+                else if (pCt > bCt)
+
+                {
+
+                    bCt = pCt;
+
+                    Boundary = itm;
 
                 }
 
