@@ -43,6 +43,18 @@ namespace Tests
         }
 
         [Fact]
+        public void AllocatorOutputsCarryTheirDataOnAndFollowAChangeUpstream()
+        {
+            var r = new Run("""
+                { "solutions": 2, "objects": [ { "id": "n", "type": "Number", "inputs": { "Number": {"each": [[1, 2, 3, 4, 5], [10, 20, 30, 40, 50]]} } },
+                  { "id": "c", "type": "Allocate By Key", "inputs": { "Key Tag": ["red", "blue", "red", "green", "blue"], "A": {"from": "n.Number"} } },
+                  { "id": "g", "type": "Generic Data", "inputs": { "Generic Data": {"from": "c.A"} } } ] }
+                """);
+            Assert.Equal(new[] { "20", "50" }, r.Values("g.Generic Data", "{0}"));
+            Assert.Equal(new[] { "10", "30" }, r.Values("g.Generic Data", "{2}"));
+        }
+
+        [Fact]
         public void AllocateByIndexSendsEveryInputTheSameWay()
         {
             var r = new Run("""{ "objects": [ { "id": "c", "type": "Allocate By Index", "insert": 1, "inputs": { "Index": [0, 2, 0, 1], "A": [10, 20, 30, 40], "B": ["p", "q", "r", "s"] } } ] }""");

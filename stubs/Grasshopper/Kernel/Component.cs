@@ -79,14 +79,20 @@ namespace Grasshopper.Kernel
             return Output.Remove(p);
         }
 
-        public void OnParametersChanged() => _owner.Attributes.ExpireLayout();
+        /// <summary>Adopts the parameters the component put into its lists itself, as registered ones are, and lays it out anew.</summary>
+        public void OnParametersChanged()
+        {
+            foreach (var p in Input.Where(p => ((GH_DocumentObject)p).Owner != _owner).ToList()) Register(p, Input, GH_ParamKind.input);
+            foreach (var p in Output.Where(p => ((GH_DocumentObject)p).Owner != _owner).ToList()) Register(p, Output, GH_ParamKind.output);
+            _owner.Attributes.ExpireLayout();
+        }
 
         private bool Register(IGH_Param p, List<IGH_Param> side, GH_ParamKind kind, int index = int.MaxValue)
         {
             var o = (GH_DocumentObject)p;
             o.Owner = _owner;
             if (p is IGH_ParamKindSetter k) k.SetKind(kind);
-            side.Insert(Math.Min(Math.Max(index, 0), side.Count), p);
+            if (!side.Contains(p)) side.Insert(Math.Min(Math.Max(index, 0), side.Count), p);
             p.Attributes = new GH_LinkedParamAttributes(p, _owner.Attributes);
             return true;
         }

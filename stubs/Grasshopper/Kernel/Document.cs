@@ -47,6 +47,7 @@ namespace Grasshopper.Kernel
             if (obj is GH_DocumentObject o) o.Document = this;
             if (obj.Attributes == null) obj.CreateAttributes();
             (obj as IGH_VariableParameterComponent)?.VariableParameterMaintenance();
+            (obj as IGH_Component)?.Params.OnParametersChanged();
             obj.Attributes.PerformLayout();
             _objects.Insert(Math.Min(Math.Max(index, 0), _objects.Count), obj);
             (obj as GH_DocumentObject)?.AddedToDocument(this);
