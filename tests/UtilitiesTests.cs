@@ -113,10 +113,11 @@ namespace Tests
             var r = new Run($$"""
                 { "document": [ {{P(1, 2, 3)}}, {"line": [[0, 0, 0], [1, 0, 0]]} ],
                   "objects": [ { "id": "s", "type": "Pick Object", "inputs": { "Live": false } }, { "id": "l", "type": "Pick Object", "inputs": { "Live": true } } ],
-                  "actions": [ {"select": [1]}, {"click": "s"}, {"select": [0]}, {"deselect": [1]} ] }
+                  "actions": [ {"select": [0]}, {"select": [1]}, {"click": "s"}, {"deselect": [1]} ] }
                 """);
             var doc = Rhino.RhinoDoc.ActiveDoc.Objects.ToList();
-            Assert.Equal(new[] { doc[1].Id.ToString() }, r.Values("s.GUID"));
+            Assert.Equal(new[] { doc[0].Id.ToString(), doc[1].Id.ToString() }, r.Values("s.GUID"));
+            // Live, each selection adds to the set: object 0 stays once 1 is deselected.
             Assert.Equal(new[] { doc[0].Id.ToString() }, r.Values("l.GUID"));
             Assert.Contains("l Message: Live!", r.Lines);
         }

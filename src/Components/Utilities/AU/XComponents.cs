@@ -147,9 +147,7 @@ namespace Heteroptera.Components.Utilities.AU
 
         private void OnSelect(object sender, Rhino.DocObjects.RhinoObjectSelectionEventArgs e)
         {
-            // A select event replaces the whole set with only the objects in that event, rather
-            // than adding to it.
-            Selected = new HashSet<Guid>(e.RhinoObjects.Select(i => i.Id));
+            Selected.UnionWith(e.RhinoObjects.Select(i => i.Id));
             if (IsLive)
                 ExpireSolution(true);
         }
