@@ -190,6 +190,7 @@ namespace Heteroptera
                         // Only valid names are resolved to a layer index.
                         if (!String.IsNullOrEmpty(LayerName) && Rhino.DocObjects.Layer.IsValidName(LayerName))
                             indexLayer = Tools_QuickBake.GetLayerindex(LayerName, doc);
+                        attObj.LayerIndex = indexLayer;
                         Guid GuiD = Baker(brobj, attObj, Rhino.Geometry.Transform.Translation(_v));
                         Mysubs.Add(GuiD);
                         // Items sharing a layer index are collected across all branches, so By
@@ -439,6 +440,7 @@ namespace Heteroptera
                             int indexLayer = 0;
                             if (!String.IsNullOrEmpty(LayerName) && Rhino.DocObjects.Layer.IsValidName(LayerName))
                                 indexLayer = Tools_QuickBake.GetLayerindex(LayerName, doc);
+                            attObj.LayerIndex = indexLayer;
                             Guid GuiD = Baker(brobj, attObj, Rhino.Geometry.Transform.Translation(_v));
                             Mysubs.Add(GuiD);
                             if (!layerguids.ContainsKey(indexLayer))

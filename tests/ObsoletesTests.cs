@@ -183,8 +183,8 @@ namespace Tests
         public void OldOvulatesBakeAStepOnTheirButtonOrEverySolutionWhenHolding()
         {
             var r = new Run($$"""
-                { "objects": [ { "id": "edge", "type": "cf5ce624-83ac-4913-b0f7-761f115a7d3a", "inputs": { "G": [{{P(0, 0)}}, {"circle": {"center": [1, 1, 0], "radius": 0.5} }], "R": {"rectangle": [0, 0, 3, 3]} } },
-                  { "id": "hold", "type": "36988c77-8e5e-496e-8611-d9d48dc414be", "inputs": { "G": [{{P(0, 0)}}], "R": {"rectangle": [0, 0, 3, 3]}, "C": 2 } } ],
+                { "objects": [ { "id": "edge", "type": "cf5ce624-83ac-4913-b0f7-761f115a7d3a", "inputs": { "G": [{{P(0, 0)}}, {"circle": {"center": [1, 1, 0], "radius": 0.5} }], "L": "L1", "R": {"rectangle": [0, 0, 3, 3]} } },
+                  { "id": "hold", "type": "36988c77-8e5e-496e-8611-d9d48dc414be", "inputs": { "G": [{{P(0, 0)}}], "L": "L2", "R": {"rectangle": [0, 0, 3, 3]}, "C": 2 } } ],
                   "solutions": 2, "actions": [ {"click": "edge"}, {"doc": true} ] }
                 """);
             // Held, each solution bakes the next cell; the button bakes once.
@@ -193,6 +193,9 @@ namespace Tests
             Assert.Equal(new[] { "{3, 0, 0}" }, r.Values("edge.Vector"));
             Assert.Contains(r.Lines, l => l.StartsWith("doc object") && l.Contains("'Gereration 001'"));
             Assert.Contains(r.Lines, l => l.StartsWith("doc object") && l.Contains("'Generation item #002'"));
+            // Each baked item goes on the layer its name gives.
+            Assert.Equal(2, r.Lines.Count(l => l.StartsWith("doc object") && l.Contains("layer=L1")));
+            Assert.Equal(2, r.Lines.Count(l => l.StartsWith("doc object") && l.Contains("layer=L2")));
             Assert.Contains("c Error: Use a Rectangle as boundary", One("36988c77-8e5e-496e-8611-d9d48dc414be", """{ "G": [{"point": [0, 0, 0]}], "C": 2 }""").Lines);
         }
 
