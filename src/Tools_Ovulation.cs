@@ -78,8 +78,8 @@ namespace Heteroptera
             ToolStripMenuItem grouper;
             GH_DocumentObject.Menu_AppendSeparator(menu);
             GH_DocumentObject.Menu_AppendItem(menu, "Group All", Menu_Clicked, true,
-                GetValue(Resources.GroupAll, false)).ToolTipText = "Group All objects including the frame and the text";
-            string S = GetValue("GroupBy", "None");
+                GetValue(Resources.GroupAll, true)).ToolTipText = "Group All objects including the frame and the text";
+            string S = GetValue("GroupBy", "Layer");
             grouper = GH_DocumentObject.Menu_AppendItem(menu, "Grouping:", Menu_Clicked, true, S != "None");
             grouper.ToolTipText = "Grouping the results in each step";
             ToolStripDropDown subMenu = grouper.DropDown;

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Net;
 using System.Text;
 using System.Threading;
+using System.Windows.Forms;
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Types;
 using Xunit;
@@ -333,6 +334,13 @@ namespace Tests
             Assert.EndsWith("{6, 0, 0}", points[1]);
             Assert.Contains(Doc(r, "object"), l => l.Contains("'Generation item #002'"));
             Assert.Contains("c.Number {0} [0] 2", r.Lines);
+            // By default it groups by layer and groups all, and its menu ticks both.
+            Assert.Contains("c Message: [ Group by Layer ]", r.Lines);
+            var menu = new ToolStripDropDown();
+            r.Definition.Objects["c"].AppendMenuItems(menu);
+            var items = menu.Items.OfType<ToolStripMenuItem>().ToList();
+            Assert.True(items.Single(i => i.Text == "Group All").Checked);
+            Assert.Equal("By Layer", items.Single(i => i.Text == "Grouping:").DropDownItems.OfType<ToolStripMenuItem>().Single(i => i.Checked).Text);
         }
 
         [Fact]
