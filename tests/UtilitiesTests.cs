@@ -228,7 +228,8 @@ namespace Tests
         public void CameraStoryRecordsKeyFramesAndReplaysThemAtT()
         {
             var file = Path.Combine(Temp("story"), "story.png");
-            var r = One("Cam Story", """{ "Time": 0.5 }""", actions: $$"""
+            // A frame held (Control 2) before a reset (Control 1) is cleared with it.
+            var r = One("Cam Story", """{ "Time": 0.5, "Control": {"each": [2, 1, 0]} }""", extra: "\"solutions\": 3,", actions: $$"""
                 [ {"camera": {"location": [0, 0, 10], "target": [0, 0, 0], "lens": 50} }, {"click": "c"},
                   {"camera": {"location": [10, 0, 10], "target": [10, 0, 0], "lens": 30} }, {"click": "c"},
                   {"menu": "c", "item": "Linear Change"}, {"doc": true}, {"render": "c", "file": "{{file}}"} ]

@@ -208,6 +208,11 @@ public class Camera_Story : GH_Component_With_ButtonCount
             }
         }
 
+        if (htag == 1)
+        {
+            OnDoubleClick();
+        }
+
         var rhVP = vs.ActiveView.ActiveViewport;
         if (hold)
         {
