@@ -247,13 +247,12 @@ namespace Tests
             var dir = Temp("capture");
             var r = One("Capture", $$"""{ "Path": "{{dir}}/shots", "Filename": "shot", "Ext": 0, "X-Size": 64, "Y-Size": 32 }""",
                 actions: """[ {"click": "c"}, {"click": "c"} ]""");
-            // The file name joins the path with a backslash, which is part of the name here.
-            foreach (var name in new[] { "shots\\shot000.png", "shots\\shot001.png" })
+            foreach (var name in new[] { "shots/shot000.png", "shots/shot001.png" })
                 using (var png = new Bitmap(Path.Combine(dir, name)))
                     Assert.Equal(new Size(64, 32), png.Size);
             Assert.StartsWith("shot001.png", r.Values("c.Filename")[0]);
             var svg = One("Capture", $$"""{ "Path": "{{dir}}/vector", "Filename": "v", "Ext": 6, "X-Size": 100 }""", actions: """[ {"click": "c"} ]""");
-            Assert.Contains("width=\"100\" height=\"75\"", File.ReadAllText(Path.Combine(dir, "vector\\v000.svg")));
+            Assert.Contains("width=\"100\" height=\"75\"", File.ReadAllText(Path.Combine(dir, "vector/v000.svg")));
         }
 
         [Fact]

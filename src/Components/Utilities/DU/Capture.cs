@@ -142,7 +142,7 @@ public class Capture : GH_Component_With_ButtonCount
 
         _filename += (!GetValue("CounterOff", false) ? Count.ToString("000") : "") + _tps[_type];
         _namebuf = _filename + "\n";
-        var p = _path + "\\" + _filename;
+        var p = _path + "/" + _filename;
         if (_type == 6)
         {
             var doc = ViewCapture.CaptureToSvg(new ViewCaptureSettings(view, size, 72));
