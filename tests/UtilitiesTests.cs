@@ -204,7 +204,7 @@ namespace Tests
                     {
                         var c = listener.GetContext();
                         var body = new StreamReader(c.Request.InputStream).ReadToEnd();
-                        var reply = Encoding.UTF8.GetBytes($"{c.Request.HttpMethod} {c.Request.Url.AbsolutePath} {body}");
+                        var reply = Encoding.UTF8.GetBytes($"{c.Request.HttpMethod} {c.Request.Url.PathAndQuery} {body}");
                         c.Response.OutputStream.Write(reply, 0, reply.Length);
                         c.Response.Close();
                     }
@@ -214,12 +214,13 @@ namespace Tests
             server.Start();
             try
             {
-                string Send(int type) => One("Http Request", $$"""{ "URL": "http://127.0.0.1:{{port}}/items", "Data": ["a:1"], "RequestType": {{type}} }""",
+                string Send(int type, string data = "a:1", string delimiter = ":") => One("Http Request", $$"""{ "URL": "http://127.0.0.1:{{port}}/items", "Data": ["{{data}}"], "Delimiter": "{{delimiter}}", "RequestType": {{type}} }""",
                     actions: """[ {"click": "c"}, {"wait": 5000} ]""").Values("c.Result")[0];
                 Assert.StartsWith("GET /items", Send(0));
                 Assert.Equal("POST /items {\"a\":\"1\"}", Send(1));
                 Assert.Equal("PUT /items {\"a\":\"1\"}", Send(2));
                 Assert.StartsWith("DELETE /items", Send(3));
+                Assert.Equal("GET /items/?city=Oslo ", Send(0, "city=Oslo", "="));
             }
             finally { listener.Stop(); }
         }

@@ -185,7 +185,7 @@ namespace Heteroptera.Kernel.Assets
         }
 
         public static async Task<string> Req (string endpoint, List<string> input,
-            string auth, ContentType ctype, ReqType rtype)
+            string auth, ContentType ctype, ReqType rtype, string delim = ":")
         {
             //data input
             StringContent? data_str = null;
@@ -229,11 +229,11 @@ namespace Heteroptera.Kernel.Assets
                         //keyそれぞれの値に分ける　天気系
                         try
                         {
-                            // Each entry must be "key:value". Anything after a second ':' is
-                            // dropped. A missing ':' or a repeated key throws, and that is
-                            // rethrown as the format error below.
+                            // Each entry must be "key:value", with the given delimiter for ':'.
+                            // Anything after a second delimiter is dropped. A missing delimiter or
+                            // a repeated key throws, and that is rethrown as the format error below.
                             var data = input
-                                .Select (i => i.Split (':'))
+                                .Select (i => i.Split (delim.ToCharArray ()))
                                 .ToDictionary (i => i[0], i => i[1]);
 
                             //クエリ文字列を組み合わせ

@@ -85,12 +85,11 @@ public class Http_Request : GH_Component_With_Button
         DA.GetData(0, ref url);
         DA.GetDataList(1, data);
         DA.GetData(2, ref delim);
-        delim.ToCharArray();
         state = STATE.waiting;
         Message = "...";
         Task.Run(async () =>
         {
-            var res = await Req(url, data, auth, (ContentType)coNmod, (ReqType)reQmod);
+            var res = await Req(url, data, auth, (ContentType)coNmod, (ReqType)reQmod, delim);
             Result = res;
             RhinoApp.InvokeOnUiThread( () =>
             {
