@@ -309,6 +309,7 @@ namespace Tests
             Assert.Contains("c preview: DrawLines 4 t1 #FF4682B4", preview.Lines);
             var baked = One("QHatch", $$"""{ "Curve": {{curves}}, "Bake": true, "Attribute": [{"colour": [0, 255, 0]}] }""", actions: """[ {"doc": true} ]""");
             Assert.Equal(2, Doc(baked, "object").Count(l => l.Contains("Hatch") && l.Contains("colour=0,255,0")));
+            Assert.Equal(new[] { "{0, 0, 0} {4, 2, 0}", "{9, -1, 0} {11, 1, 0}" }, Doc(baked, "object").Select(l => l.Substring(l.IndexOf('{'))));
             var open = One("QHatch", """{ "Curve": {"line": [[0, 0, 0], [1, 0, 0]]} }""");
             Assert.Contains("c Warning: Some Curves are not closed.", open.Lines);
         }

@@ -17,7 +17,10 @@ public static class Hatches
         public static Hatch[] Create(Curve curve, int hatchPatternIndex, double rotationRadians, double scale, double tolerance)
         {
             if (!curve.TryGetPlane(out var plane, tolerance)) return new Hatch[0];
-            var h = Hatch.Create(plane, curve, new Curve[0], hatchPatternIndex, rotationRadians, scale);
+            // Rhino3dm takes the boundary in the plane's own coordinates.
+            var local = curve.DuplicateCurve();
+            local.Transform(Transform.PlaneToPlane(plane, Plane.WorldXY));
+            var h = Hatch.Create(plane, local, new Curve[0], hatchPatternIndex, rotationRadians, scale);
             return h == null ? new Hatch[0] : new[] { h };
         }
 
