@@ -223,6 +223,9 @@ namespace Tests
             var box = ((GH_Brep)Goo<IGH_Goo>(anchor, "Fast_Sweep").Single()).Value.GetBoundingBox(true);
             Assert.Equal(10, box.Max.X - box.Min.X, 6);
             Assert.Equal(2, box.Max.Y - box.Min.Y, 6);
+            // A vertical rail has no horizontal at right angles to it; the section keeps world X.
+            double[] Size(Run r) { var b = Goo<GH_Brep>(r, "Fast_Sweep").Single().Value.GetBoundingBox(true); return new[] { b.Diagonal.X, b.Diagonal.Y, b.Diagonal.Z }.Select(x => Math.Round(x, 6)).ToArray(); }
+            Assert.Equal(new[] { 2.0, 4, 10 }, Size(One("Anchor Sweep", """{ "Rail": {"line": [[0, 0, 0], [0, 0, 10]]}, "Section": {"rectangle": [-1, -2, 1, 2]}, "Point": {"point": [0, 0, 0]} }""")));
             string Fast(string actions) => $$"""{ "objects": [ { "id": "c", "type": "Fast Sweep", "inputs": { "Rail": [{"line": [[0, 0, 0], [10, 0, 0]]}, {"line": [[0, 0, 0], [0, 5, 0]]}], "X": 2, "Y": 1 } } ], "actions": {{actions}} }""";
             // With tasks and without, each rail gets a sweep 2 wide and 1 high.
             foreach (var r in new[] { new Run(Fast("[]")), new Run(Fast("""[ {"menu": "c", "item": "Parallel Computing"} ]""")) })

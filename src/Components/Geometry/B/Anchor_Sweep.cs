@@ -136,8 +136,9 @@ namespace Heteroptera.Components.Geometry.B
 
                 // cross1 is horizontal and at right angles to the tangent, and cross2 is at right
                 // angles to both, so the frame's Y points up when seen along the rail. A vertical
-                // tangent makes cross1 zero.
+                // tangent makes cross1 zero, so world X is used in that case.
                 Vector3d cross1 = Vector3d.CrossProduct(tangent, Vector3d.ZAxis);
+                if (cross1.IsTiny()) { cross1 = Vector3d.XAxis; }
                 Vector3d cross2 = Vector3d.CrossProduct(cross1, tangent);
 
                 frame = new Plane(rail.PointAtStart, cross1, cross2);
