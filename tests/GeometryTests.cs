@@ -226,6 +226,7 @@ namespace Tests
             // A vertical rail has no horizontal at right angles to it; the section keeps world X.
             double[] Size(Run r) { var b = Goo<GH_Brep>(r, "Fast_Sweep").Single().Value.GetBoundingBox(true); return new[] { b.Diagonal.X, b.Diagonal.Y, b.Diagonal.Z }.Select(x => Math.Round(x, 6)).ToArray(); }
             Assert.Equal(new[] { 2.0, 4, 10 }, Size(One("Anchor Sweep", """{ "Rail": {"line": [[0, 0, 0], [0, 0, 10]]}, "Section": {"rectangle": [-1, -2, 1, 2]}, "Point": {"point": [0, 0, 0]} }""")));
+            Assert.Equal(new[] { 2.0, 4, 10 }, Size(One("Fast Sweep", """{ "Rail": {"line": [[0, 0, 0], [0, 0, 10]]}, "X": 2, "Y": 4 }""", actions: """[ {"menu": "c", "item": "Horizontal"} ]""")));
             string Fast(string actions) => $$"""{ "objects": [ { "id": "c", "type": "Fast Sweep", "inputs": { "Rail": [{"line": [[0, 0, 0], [10, 0, 0]]}, {"line": [[0, 0, 0], [0, 5, 0]]}], "X": 2, "Y": 1 } } ], "actions": {{actions}} }""";
             // With tasks and without, each rail gets a sweep 2 wide and 1 high.
             foreach (var r in new[] { new Run(Fast("[]")), new Run(Fast("""[ {"menu": "c", "item": "Parallel Computing"} ]""")) })

@@ -109,6 +109,7 @@ namespace Heteroptera.Components.Geometry.B
             {
                 Vector3d tangent = rail.TangentAtStart;
                 Vector3d cross1 = Vector3d.CrossProduct(tangent, Vector3d.ZAxis);
+                if (cross1.IsTiny()) { cross1 = Vector3d.XAxis; }
                 Vector3d cross2 = Vector3d.CrossProduct(cross1, tangent);
                 frame = new Plane(rail.PointAtStart, cross1, cross2);
             }
