@@ -245,6 +245,9 @@ namespace Tests
             var box = ((GH_Box)Goo<IGH_Goo>(r, "Box").Single()).Value;
             Assert.Equal(8, box.Volume, 6);
             Assert.StartsWith("O{2, 1, 0.5}", r.Values("c.Plane")[0]);
+            // Every box flat along a flat mesh has no volume; the one of least area fits it.
+            var flat = ((GH_Box)Goo<IGH_Goo>(One("Fit Box", """{ "Mesh": {"mesh": {"vertices": [[0, 0, 0], [4, 0, 0], [5, 2, 0], [1, 2, 0]], "faces": [[0, 1, 2, 3]]}} }"""), "Box").Single()).Value;
+            Assert.Equal(new[] { 0.0, 2, 5 }, new[] { flat.X.Length, flat.Y.Length, flat.Z.Length }.Select(x => Math.Round(x, 6)).OrderBy(x => x));
         }
 
         [Fact]

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using Grasshopper.Kernel;
+using Rhino;
 using Rhino.Geometry;
 using Heteroptera.Components.Vectors.A_Vectors;
 
@@ -116,6 +117,7 @@ namespace Heteroptera.Components.Geometry.B
 
             // === EVALUATE EACH CANDIDATE ORIENTATION (rotating calipers) ===
             double minVolume = double.MaxValue;
+            double minArea = double.MaxValue;
             Plane bestPlane = Plane.WorldXY;
             BoundingBox bestBbox = BoundingBox.Empty;
 
@@ -165,11 +167,15 @@ namespace Heteroptera.Components.Geometry.B
                     // Compute bounding box in this calibrated plane's coordinates
                     BoundingBox calBbox = pc.GetBoundingBox(calPlane);
                     double vol = calBbox.Volume;
+                    double area = calBbox.Area;
+                    bool volTie = Math.Abs(vol - minVolume) <= RhinoMath.ZeroTolerance;
 
-                    // A strict comparison keeps the first orientation found when volumes tie.
-                    if (vol < minVolume)
+                    // When volumes tie, the smaller surface area wins. A strict comparison keeps the
+                    // first orientation found when both tie.
+                    if ((vol < minVolume && !volTie) || (volTie && area < minArea))
                     {
                         minVolume = vol;
+                        minArea = area;
                         bestPlane = calPlane;
                         bestBbox = calBbox;
                     }
