@@ -95,6 +95,9 @@ namespace Tests
                 actions: $$"""[ {"preview": "c"}, {"render": "c", "file": "{{file}}"} ]""");
             // The curve's frame is its bounding box, so a straight diagonal maps x onto itself.
             Assert.Equal(new[] { 0, 0.25, 1 }, r.Numbers("c.Number").Select(x => Math.Round(x, 9)));
+            // A boundary away from the origin frames the numbers by its own corners.
+            var framed = One("Graph-Mapper +", """{ "Curve": {"curve": {"degree": 1, "points": [[2, 3, 0], [4, 4, 0]]}}, "Boundary": {"rectangle": [2, 3, 4, 5]}, "Numbers": [0, 0.5, 1] }""");
+            Assert.Equal(new[] { 0, 0.25, 0.5 }, framed.Numbers("c.Number").Select(x => Math.Round(x, 9)));
             Assert.Contains("c preview: DrawPolygon 5 #FFA52A2A", r.Lines);
             Assert.Contains("c preview: DrawLines 3 t1 #FFF5DEB3", r.Lines);
             // The graph is drawn in a box above the component, in brown.

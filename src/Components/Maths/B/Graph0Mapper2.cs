@@ -120,9 +120,9 @@ namespace Heteroptera.Components.Maths.B
             if (ssd.IsSingleton) ssd = ninterval;
 
             var le = curvei.Plane.Origin;
-            var le0 = le.X;
+            var le0 = le.X + curvei.X.T0;
             var le1 = curvei.X.Length + le0;
-            var le2 = le.Y;
+            var le2 = le.Y + curvei.Y.T0;
             var le3 = curvei.Y.Length + le2;
             var re = new Interval(le0, le1);
             var re2 = new Interval(le2, le3);
@@ -174,7 +174,7 @@ namespace Heteroptera.Components.Maths.B
             {
                 boundingplane.OriginX = x;
                 var curveIntersections = Intersection.CurvePlane(cw, boundingplane, length / 100);
-                if (curveIntersections.Count > 0)
+                if (curveIntersections != null && curveIntersections.Count > 0)
                 {
                     var pointee = curveIntersections[0].PointA;
                     plyList.Add(new Point2d(xd.NormalizedParameterAt(pointee.X),
