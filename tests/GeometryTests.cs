@@ -112,6 +112,9 @@ namespace Tests
             var bias = One("Incline Value", inputs).Numbers("c.Value");
             // On the curve through (0,0), (0.8,0.2), (1,1): x 0.25 is reached at s = 1/6, where y is 1/12.
             Assert.Equal(new[] { 0, 0.8333, 10 }, new[] { bias[0], Math.Round(bias[1], 4), bias[3] });
+            // A number outside the given interval meets no curve point and keeps its value.
+            var outside = One("Incline Value", """{ "X": [2.5, 20], "Bias Number": 0.2, "Interval": {"interval": [0, 10]} }""");
+            Assert.Equal(new[] { 0.8333, 20 }, outside.Numbers("c.Value").Select(x => Math.Round(x, 4)));
             var file = Path.Combine(Path.GetTempPath(), "incline.png").Replace("\\", "/");
             var sym = One("Incline Value", inputs, actions: $$"""[ {"menu": "c", "item": "Symmetrical"}, {"render": "c", "file": "{{file}}"} ]""");
             Assert.Equal(new[] { 0, 3.8849, 5, 10 }, sym.Numbers("c.Value").Select(x => Math.Round(x, 4)));

@@ -173,9 +173,9 @@ namespace Heteroptera.Components.Maths.B
                 var intersect = Intersection.CurvePlane(oaot, world, 0.01);
                 var t = 0d;
                 
-                    // Takes the first hit without checking the count, so an input outside the
-                    // curve's X range leaves the list empty and this indexing throws.
-                    t =  intersect[0].PointA.Y;
+                    // Takes the first hit; an input outside the curve's X range has no hit and
+                    // keeps its normalised value.
+                    t = intersect != null && intersect.Count > 0 ? intersect[0].PointA.Y : i;
 
                 if (interMethod)
                     t = 0.5 + (polaes[lp]? +1 : -1) * (t / 2);
