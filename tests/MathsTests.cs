@@ -51,6 +51,8 @@ namespace Tests
             var r = One("In-Common Numbers", """{ "Numbers": [4, 6, 10] }""");
             Assert.Equal(new[] { "2" }, r.Values("c.GCD"));
             Assert.Equal(new[] { "60" }, r.Values("c.LCM"));
+            // The product 50000 x 60000 exceeds the int range; the LCM itself does not.
+            Assert.Equal(new[] { "300000" }, One("In-Common Numbers", """{ "Numbers": [50000, 60000] }""").Values("c.LCM"));
             Assert.Empty(One("In-Common Numbers", """{ "Numbers": [4] }""").Values("c.GCD"));
         }
 

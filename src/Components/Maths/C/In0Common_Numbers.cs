@@ -82,9 +82,9 @@ namespace Heteroptera.Components.Maths.C
         private int GetLcm(int num1, int num2)
         {
             int gcd = GetGcd(num1, num2);
-            // The product is taken before dividing and in int, so large inputs can overflow; a
+            // Dividing before multiplying keeps the intermediate value no larger than the LCM; a
             // zero GCD only happens when both numbers are zero.
-            return gcd == 0 ? 0 : (num1 * num2) / gcd;
+            return gcd == 0 ? 0 : (num1 / gcd) * num2;
         }
 
 
