@@ -104,7 +104,7 @@ namespace Heteroptera.Components.Maths.C
                 // Whole lengths are added until the offset is non-negative so % returns a value in
                 // [0, num). Example: domain 0-1, n -0.3 gives 0.7.
                 case 0:
-                    while (num0 < 0.0 && num > 0.0) num0 += num;
+                    if (num0 < 0.0 && num > 0.0) num0 = num0 % num + num;
 
                     _locv = num0 % num + d.T0;
 
@@ -113,7 +113,7 @@ namespace Heteroptera.Components.Maths.C
                 // domain 0-1, n 1.3 gives 0.7.
                 case 1:
                 {
-                    while (num0 < 0.0 && num > 0.0) num0 += 2.0 * num;
+                    if (num0 < 0.0 && num > 0.0) num0 = num0 % (2.0 * num) + 2.0 * num;
 
                     var num2 = num0 % (2.0 * num);
                     _locv = num2 > num ? d.T1 - num2 + num : num2 + d.T0;
