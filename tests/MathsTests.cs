@@ -98,6 +98,9 @@ namespace Tests
             var inside = One("Interval Connection", """{ "A": {"interval": [1, 2]}, "B": {"interval": [0, 3]} }""");
             Assert.Equal(new[] { "True", "True", "True", "False" },
                 new[] { inside.Values("c.Connected")[0], inside.Values("c.Overlap")[0], inside.Values("c.Sub-domain")[0], inside.Values("c.Super-domain")[0] });
+            // A shares B's start and ends inside it.
+            var start = One("Interval Connection", """{ "A": {"interval": [0, 1]}, "B": {"interval": [0, 3]} }""");
+            Assert.Equal(new[] { "True", "False" }, new[] { start.Values("c.Sub-domain")[0], start.Values("c.Super-domain")[0] });
         }
 
         [Fact]

@@ -80,10 +80,14 @@ namespace Heteroptera.Components.Maths.D
                     ? IntervalConnectivity.IntervalConnectionType.Overlaped
                     : IntervalConnectivity.IntervalConnectionType.Juxtaposed;
 
-            // If the later-starting interval ends beyond the earlier one by more than tol, neither
-            // contains the other.
+            // If the later-starting interval ends beyond the earlier one by more than tol, only a
+            // shared start (within tol, so no swap happened) leaves A contained in B.
             if (b.T1 - a.T1 > tol)
             {
+                if (b.T0 - a.T0 <= tol)
+                {
+                    ic.subdomain = true;
+                }
                 return ic;
             }
 
