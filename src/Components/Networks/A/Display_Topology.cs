@@ -280,15 +280,15 @@ namespace Heteroptera.Components.Networks.A
             objIds.AddRange(_nodes.Select(p => doc.Objects.AddCircle(new Circle(p, Size / 2), circatt)));
             if (!_hastag) return;
             var textatt = new ObjectAttributes { LayerIndex = Layerindex("T-Tag", Color.DarkSlateGray, doc), };
-            // _locs[i] exists only for i below Nn, so this needs no more tags than nodes.
-            objIds.AddRange(_tags.Select((t, i) => doc.Objects.AddText(new Text3d(t, _locs[i], Size), textatt)));
+            // _locs[i] exists only for i below Nn, so only the first Nn tags are baked.
+            objIds.AddRange(_tags.Take(_locs.Count).Select((t, i) => doc.Objects.AddText(new Text3d(t, _locs[i], Size), textatt)));
         }
 
         private void TextBaker()
         {
             var doc = RhinoDoc.ActiveDoc;
             var textAtt = new ObjectAttributes { LayerIndex = Layerindex("T-Tag", Color.DarkSlateGray, doc) };
-            for (var i = 0; i < _tags.Count; i++)
+            for (var i = 0; i < Math.Min(_tags.Count, _locs.Count); i++)
             {
                 doc.Objects.AddText(new Text3d(_tags[i], _locs[i], Size), textAtt);
             }
@@ -311,7 +311,7 @@ namespace Heteroptera.Components.Networks.A
             }
 
             if (!_hastag) return;
-            for (var i = 0; i < _tags.Count; i++)
+            for (var i = 0; i < Math.Min(_tags.Count, _locs.Count); i++)
             {
                 args.Display.Draw3dText(_tags[i], Color.DarkSlateGray, _locs[i], Size, "Arial");
             }
