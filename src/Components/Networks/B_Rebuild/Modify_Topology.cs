@@ -136,7 +136,7 @@ namespace Heteroptera.Components.Networks.B_Rebuild{
                     }
                 }
 
-                NewTc=null;
+                _newTc=null;
             }
 
             // Sorting by A then B keeps the edge output order the same however the connections
