@@ -66,7 +66,7 @@ namespace Heteroptera.Components.Networks.B_Rebuild{
 
             var c= DA.GetDataList(3,curveSet);
 
-            if(this.netBank==null){
+            if(!this.hpt && !this.hct){
                 // Curve ends are matched to points within document tolerance; Finder may add
                 // unmatched ends to pointSet, which is why the list is passed by reference.
                 var g = c? new GraphNet(curveSet.Select(
@@ -77,9 +77,9 @@ namespace Heteroptera.Components.Networks.B_Rebuild{
 
 
             if(m||c){
-                // With points or curves, each iteration takes the network at its own index, so
-                // there must be a network for every iteration.
-                var out1 = this.netBank[DA.Iteration];
+                // With points or curves, each iteration takes the network at its own index, or
+                // the last network when there are fewer networks than iterations.
+                var out1 = this.netBank[Math.Min(DA.Iteration, this.netBank.Count-1)];
                 DA.SetDataTree(0, out1.Topology.ToTree(out1.Path?.ToPath()));
                 DA.SetDataTree(1, out1.Topology_Edge_Node.ToCTree(out1.Path?.ToPath()));
                 DA.SetDataList(2, pointSet);
