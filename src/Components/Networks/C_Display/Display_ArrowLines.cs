@@ -136,8 +136,8 @@ namespace Heteroptera.Components.Networks.C_Display
                 this.color = color;
                 Thickness = thickness;
                 // Arrow size follows the pack's average line length, so 0.7 on lines of length 1
-                // gives 0.21. Average throws on an empty list, so an empty line input fails here.
-                ArrowSize = arrowSize * 0.3 * this.Average(i => i.Length);
+                // gives 0.21. An empty line input gets an arrow size of 0 and draws nothing.
+                ArrowSize = Count == 0 ? 0 : arrowSize * 0.3 * this.Average(i => i.Length);
             }
         }
 
