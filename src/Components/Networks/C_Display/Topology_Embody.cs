@@ -113,7 +113,10 @@ public class Topology_Embody : Heteroptera_Component
       foreach (var pathOne in to)
       {
         // Point branches are paired with index groups in order.
-        ppLoop.MoveNext();
+        if (!ppLoop.MoveNext())
+        {
+          break;
+        }
 
         var noo = index.DataList(pathOne.First()).Count;
         if (noo < 2)
