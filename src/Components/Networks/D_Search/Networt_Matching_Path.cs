@@ -67,7 +67,12 @@ namespace Heteroptera.Components.Networks.D_Search
                 int a = last;
                 // Dist is 0 for neighbours whose curve parameter is not past the last one, so
                 // forward candidates sort last. When every candidate scores 0, Last() still picks
-                // one. A node with no neighbours makes Last() throw.
+                // one. A node with no neighbours ends the walk there.
+                if (nets[a].Count == 0)
+                {
+                    final.RemoveAt(final.Count - 1);
+                    break;
+                }
                 last = nets[a].OrderBy(item => Dist(pts[item], cv, min)).Last();
                 _ = nets[a].Remove(last);
                 // min becomes the curve parameter of the chosen node, so the next step only
