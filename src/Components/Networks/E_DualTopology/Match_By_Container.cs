@@ -235,7 +235,7 @@ namespace Heteroptera.Components.Networks.E_DualTopology
                     output = Match(GTB.ToMesh(), pp);
                     break;
                 case GH_Brep GBR:
-                    output = pp.Where(i => GBR.Value.IsPointInside(i.Location, tol, false)).ToArray();
+                    output = Match(GBR.Value, pp);
                     break;
                 case GH_GeometricGoo<Hatch> GH:
                     output = pp.Where(i => Match(face(GH.Value), i.Location)).ToArray();
