@@ -111,9 +111,9 @@ namespace Heteroptera.Components.Networks.G_HyperTopology
         }
         private List<Point3d> div(Curve c, int n, out List<Vector3d> vv)
         {
-            // A count of 1 gives zero spans, which DivideByCount does not accept, so the result is
-            // not checked here.
-            var tex = c.DivideByCount(n - 1, true);
+            // A count of 1 gives zero spans, which DivideByCount does not accept, so that case
+            // takes the curve start directly.
+            var tex = n > 1 ? c.DivideByCount(n - 1, true) : new[] { c.Domain.Min };
             vv = tex.Select(i => pez(c, i)).ToList();
 
             return tex.Select(c.PointAt).ToList();
