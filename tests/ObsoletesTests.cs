@@ -77,9 +77,9 @@ namespace Tests
             Assert.Equal(new[] { "{-0.4, 0, -0.4}", "{0.4, 0, -0.4}" }, r.Values("new.Vector"));
             Assert.Equal(r.Values("new.Vector"), r.Values("well.Vector"));
             Assert.Equal(r.Values("new.Result Plane"), r.Values("well.Result Plane"));
-            // The oldest pulls by distance over strength times its square: sqrt 2 / (2 * 0.8).
-            Assert.Equal(new[] { "{0.625, 0, 0.625}", "{-0.625, 0, 0.625}" }, r.Values("b.Vector"));
-            Assert.Equal(new[] { "{0, 0, 0.625}", "{0, 0, 0.625}" }, r.Values("b.Normal"));
+            // The oldest pulls by strength times distance over its square: 0.8 * sqrt 2 / 2.
+            Assert.Equal(new[] { "{0.4, 0, 0.4}", "{-0.4, 0, 0.4}" }, r.Values("b.Vector"));
+            Assert.Equal(new[] { "{0, 0, 0.4}", "{0, 0, 0.4}" }, r.Values("b.Normal"));
             // The next pushes by the inverse square, times 0.8 and a fixed 20.
             Assert.Equal(new[] { "{-8, 0, -8}", "{10, 0, -8}" }, r.Values("g.Result Points"));
         }
@@ -89,7 +89,7 @@ namespace Tests
         {
             var r = One("Bulger OBSOLETE", $"{{ \"Base\": [{Pl(0)}, {Pl(2)}], \"Attractors\": [{P(1, 0, 1)}] }}", """[ {"menu": "c", "item": "Flat Bulge"} ]""");
             Assert.Contains("c Message: Planar", r.Lines);
-            Assert.Equal(new[] { "{0.625, 0, 0}", "{-0.625, 0, 0}" }, r.Values("c.Vector"));
+            Assert.Equal(new[] { "{0.4, 0, 0}", "{-0.4, 0, 0}" }, r.Values("c.Vector"));
         }
 
         [Fact]

@@ -84,10 +84,10 @@ namespace Heteroptera.Components.OBSOLETES
             return targets.Zip(ss, (t, s) =>
             {
                 Vector3d v = t - p.Origin;
-                // Divides by squared distance times strength, so a larger strength weakens the
-                // pull: with the attractor 2 units away and s = 0.8, |v| = 2 / (4 * 0.8) = 0.625.
+                // Scales by strength over squared distance, so a larger strength strengthens the
+                // pull: with the attractor 2 units away and s = 0.8, |v| = 0.8 * 2 / 4 = 0.4.
                 // An attractor at the origin divides by zero.
-                v /= v.SquareLength * s;
+                v *= s / v.SquareLength;
                 return v;
             }).Aggregate((a, b) => a + b);
         }
