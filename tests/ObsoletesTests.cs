@@ -72,7 +72,8 @@ namespace Tests
                 { "objects": [ { "id": "new", "type": "Bulge", "inputs": { "Plane": [{{Pl(0)}}, {{Pl(2)}}], "Source": [{{P(1, 0, 1)}}] } },
                   { "id": "well", "type": "Geometry Bulger OBSOLETE AS WELL", "inputs": { "Base": [{{Pl(0)}}, {{Pl(2)}}], "Attractors": [{{P(1, 0, 1)}}] } },
                   { "id": "b", "type": "Bulger OBSOLETE", "inputs": { "Base": [{{Pl(0)}}, {{Pl(2)}}], "Attractors": [{{P(1, 0, 1)}}] } },
-                  { "id": "g", "type": "GeometryBulger OBSOLETE", "inputs": { "Particle": [{{P(0, 0)}}, {{P(2, 0)}}], "Bulger": [{{P(1, 0, 1)}}] } } ] }
+                  { "id": "g", "type": "GeometryBulger OBSOLETE", "inputs": { "Particle": [{{P(0, 0)}}, {{P(2, 0)}}], "Bulger": [{{P(1, 0, 1)}}] } },
+                  { "id": "g2", "type": "GeometryBulger OBSOLETE", "inputs": { "Particle": [{{P(0, 0)}}], "Bulger": [{{P(1, 0, 1)}}, {{P(1, 0, 1)}}] } } ] }
                 """);
             Assert.Equal(new[] { "{-0.4, 0, -0.4}", "{0.4, 0, -0.4}" }, r.Values("new.Vector"));
             Assert.Equal(r.Values("new.Vector"), r.Values("well.Vector"));
@@ -82,6 +83,8 @@ namespace Tests
             Assert.Equal(new[] { "{0, 0, 0.4}", "{0, 0, 0.4}" }, r.Values("b.Normal"));
             // The next pushes by the inverse square, times 0.8 and a fixed 20.
             Assert.Equal(new[] { "{-8, 0, -8}", "{10, 0, -8}" }, r.Values("g.Result Points"));
+            // Two attractors at one place push twice as hard.
+            Assert.Equal(new[] { "{-16, 0, -16}" }, r.Values("g2.Result Points"));
         }
 
         [Fact]

@@ -74,8 +74,8 @@ namespace Heteroptera.Components.OBSOLETES
                 strengths.Add(strengths.Last());
             }
 
-            // The dictionary is keyed by point, so two identical attractors throw on insert.
-            var dictionary = bulger.Select((p, i) => new { p, i }).ToDictionary(x => x.p, x => strengths[x.i]);
+            // Each attractor is paired with its strength, so identical attractors each contribute.
+            var dictionary = bulger.Select((p, i) => new KeyValuePair<Point3d, double>(p, strengths[i])).ToList();
 
             Vector3d sumvector = new Vector3d(0, 0, 0);
 
