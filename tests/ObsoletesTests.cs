@@ -103,6 +103,14 @@ namespace Tests
             Assert.Equal(r.Values("new.Points"), r.Values("old.Points"));
             Assert.Equal(r.Values("new.U"), r.Values("old.U"));
             Assert.Equal(r.Values("new.V"), r.Values("old.V"));
+            // Fit Size keeps one cell where the size outgrows the rectangle.
+            var fit = new Run("""
+                { "objects": [ { "id": "old", "type": "GeometryGrid OBSOLETE", "inputs": { "Rectangle": {"rectangle": [0, 0, 2, 1]}, "Size": 5 } },
+                  { "id": "new", "type": "Grid In Rectangle", "inputs": { "Rectangle": {"rectangle": [0, 0, 2, 1]}, "Size": 5 } } ],
+                  "actions": [ {"menu": "old", "item": "Fit Size"}, {"menu": "new", "item": "Fit Size"} ] }
+                """);
+            Assert.Equal(new[] { "{0, 0, 0}", "{2, 0, 0}", "{0, 1, 0}", "{2, 1, 0}" }, fit.Values("old.Points"));
+            Assert.Equal(fit.Values("new.Points"), fit.Values("old.Points"));
         }
 
         [Fact]

@@ -112,9 +112,9 @@ namespace Heteroptera.Components.OBSOLETES
             }
             Message = IsFit ? "Fit Size" : "Exact Size";
             // Cell counts are rounded. A width of 10 with s = 3 gives 3 cells. An s larger than
-            // twice the width gives 0 cells, and dx below becomes infinity.
-            var num1 = (int)Math.Round(rc.Width / s);
-            var num2 = (int)Math.Round(rc.Height / s);
+            // twice the width gives 0 cells in exact mode, while fit mode keeps at least 1 cell.
+            var num1 = Math.Max((int)Math.Round(rc.Width / s), IsFit ? 1 : 0);
+            var num2 = Math.Max((int)Math.Round(rc.Height / s), IsFit ? 1 : 0);
             var dx = rc.Width / num1;
             var dy = rc.Height / num2;
             var X = rc.X.Min;

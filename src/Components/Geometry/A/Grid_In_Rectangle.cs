@@ -108,8 +108,8 @@ namespace Heteroptera.Components.Geometry.A
                 Message = IsFit ? "Fit Size" : "Exact Size";
                 // Cell counts are rounded, so the real spacing may differ from the requested size.
                 // For width 10 and size 3, siu = 3, which gives a corrected spacing of 3.333.
-                var siu = (int)Math.Round(rect.Width / size);
-                var siv = (int)Math.Round(rect.Height / vsize);
+                var siu = Math.Max((int)Math.Round(rect.Width / size), IsFit ? 1 : 0);
+                var siv = Math.Max((int)Math.Round(rect.Height / vsize), IsFit ? 1 : 0);
                 var corsiu = rect.Width / siu;
                 var corsiv = rect.Height / siv;
                 var x0 = rect.X.Min;
