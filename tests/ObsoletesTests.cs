@@ -63,6 +63,16 @@ namespace Tests
             Assert.Equal(r.Values("new.Index Tree"), r.Values("also.Index Tree"));
             var uneven = new Run("""{ "objects": [ { "id": "c", "type": "ValueAllocator OBSOLETE also", "insert": 1, "inputs": { "Value": [0.1, 0.9], "A": ["w", "x", "y"] } } ] }""");
             Assert.Contains("c Error: Couldn't match data with the places because the number of data items and the number of places are different", uneven.Lines);
+            // Preserving the structure pairs branch with branch, so branches of other lengths are refused.
+            const string values = """{ "Number": 2, "Value": {"{0}": [0.1, 0.9], "{1}": [0.4, 0.6]}, """, data = """{"{0}": ["w"], "{1}": ["x", "y", "z"]} }""";
+            var branches = new Run($$"""
+                { "objects": [ { "id": "old", "type": "ValueAllocator OBSOLETE", "inputs": {{values}} "Data": {{data}} },
+                  { "id": "also", "type": "ValueAllocator OBSOLETE also", "insert": 1, "inputs": {{values}} "A": {{data}} },
+                  { "id": "new", "type": "Allocate By Value", "inputs": {{values}} "A": {{data}} } ],
+                  "actions": [ {"menu": "old", "item": "Preserve structure"}, {"menu": "also", "item": "Preserve structure"}, {"menu": "new", "item": "Preserve structure"} ] }
+                """);
+            foreach (var line in new[] { "old Error", "also Error", "new Warning" })
+                Assert.Contains(line + ": Couldn't match data with the values because the branches of data and values are different", branches.Lines);
         }
 
         [Fact]

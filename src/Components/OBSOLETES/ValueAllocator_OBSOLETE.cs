@@ -132,6 +132,11 @@ namespace Heteroptera.Components.OBSOLETES
                 else
                 {
                     var v = GetValue("bybranch",true);
+                    if (Data.Branches.Count != Value.Branches.Count || Data.Branches.Where((b, k) => b.Count != Value.Branches[k].Count).Any())
+                    {
+                        AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Couldn't match data with the values because the branches of data and values are different");
+                        return;
+                    }
 
                     for (int i = 0; i < Data.Branches.Count; i++)
                     {

@@ -165,6 +165,11 @@ Right-click on branch allocator icon and choose ""Preserve structure"" if you wa
                 AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Couldn't match data with the places because the number of data items and the number of places are different");
                 return;
             }
+            if (testbranch && datas.Any(t => t.Branches.Count != values.Branches.Count || t.Branches.Where((b, k) => b.Count != values.Branches[k].Count).Any()))
+            {
+                AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Couldn't match data with the values because the branches of data and values are different");
+                return;
+            }
 
             var VDoubles = values.FlattenData().Select(u => u.Value).ToList();
             // The overall ranges come from the minimum and maximum of all values, and Min() throws

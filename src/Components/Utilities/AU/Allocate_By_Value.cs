@@ -135,6 +135,11 @@ namespace Heteroptera.Components.Utilities.AU
                 AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "Couldn't match data with the places because the number of data items and the number of places are different");
                 return;
             }
+            if (width && nonEmptyInputIndex.Any(j => dt[j].Branches.Count != numArray.Branches.Count || dt[j].Branches.Where((b, k) => b.Count != numArray.Branches[k].Count).Any()))
+            {
+                AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "Couldn't match data with the values because the branches of data and values are different");
+                return;
+            }
 
             var num = numArray.FlattenData().Select(u => u.Value).ToList();
 
