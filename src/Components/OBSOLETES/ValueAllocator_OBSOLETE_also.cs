@@ -58,9 +58,7 @@ Right-click on branch allocator icon and choose ""Preserve structure"" if you wa
         public IGH_Param CreateParameter(GH_ParameterSide side, int index)
         {
             Param_GenericObject GenericObject = Allocate_By_Index.Neopar(index - 1);
-            Params.RegisterInputParam(GenericObject, index);
             Params.RegisterOutputParam(Allocate_By_Index.Neopar(index - 1), index);
-            ExpireSolution(true);
             return GenericObject;
         }
 
@@ -257,7 +255,8 @@ Right-click on branch allocator icon and choose ""Preserve structure"" if you wa
             // solving so the component always has something to sort.
             if (Params.Output.Count < 3)
             {
-                CreateParameter(GH_ParameterSide.Input, Params.Input.Count);
+                int newIndex = Params.Input.Count;
+                Params.RegisterInputParam(CreateParameter(GH_ParameterSide.Input, newIndex), newIndex);
                 Params.OnParametersChanged();
                 VariableParameterMaintenance();
             }
