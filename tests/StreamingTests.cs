@@ -27,6 +27,8 @@ namespace Tests
             Assert.Equal(new[] { 6.0 }, r.Numbers("b.Result"));
             Assert.Equal(new[] { "3" }, r.Values("g.Data"));
             Assert.Equal(new[] { "False" }, r.Values("g.IsNew?"));
+            // A null item passes nothing, without an error.
+            Assert.DoesNotContain(new Run("""{ "solutions": 2, "objects": [ { "id": "g", "type": "Event Gate", "inputs": { "Data": {"each": [1.0, [null]]} } } ] }""").Lines, l => l.StartsWith("g Error"));
         }
 
         [Fact]

@@ -41,7 +41,7 @@ public class Event_Gate : Heteroptera_Component
     protected override void SolveInstance(IGH_DataAccess DA)
     {
         IGH_Goo d = null;
-        DA.GetData(0, ref d);
+        if (!DA.GetData(0, ref d) || d == null) return;
 
         // A first value or a change of type always counts as new.
         if (last == null || last.TypeName != d.TypeName)
