@@ -157,6 +157,10 @@ namespace Tests
             Assert.Equal(new[] { "6", "8" }, r.Values("c.Data", "{0;1}"));
             // {1;0} was dropped with its source branch and started anew.
             Assert.Equal(new[] { "0.5" }, r.Values("c.Data", "{1;0}"));
+
+            // An item gone from its branch drops its history.
+            var shorter = new Run("""{ "solutions": 2, "objects": [ { "id": "c", "type": "Capacitor", "inputs": { "Capacity": 2, "Data": {"each": [[1.0, 2.0], [3.0]]} } } ] }""");
+            Assert.Equal(new[] { "{0;0}" }, shorter.Paths("c.Data"));
         }
 
         [Fact]

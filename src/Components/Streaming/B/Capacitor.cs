@@ -107,8 +107,8 @@ public class Capacitor : GH_Component_DoubleClick_Aware
             var index = deb.Indices.Last();
 
             // Keeps a buffer branch only while its source branch still exists and its item index
-            // is within the branch length.
-            if (treed.PathExists(pat) && index <= treed.get_DataList(pat).Count)
+            // is within the branch length; with "Empty" off an empty input keeps the whole history.
+            if (treed.DataCount == 0 || treed.PathExists(pat) && index < treed.get_DataList(pat).Count)
                 continue;
 
             _c.RemovePath(deb);
