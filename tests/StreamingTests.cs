@@ -193,6 +193,13 @@ namespace Tests
             // Counter: 0, 0 (no drop), reset to 0, 0 (no drop), 1.
             Assert.Equal(new[] { "20" }, r.Values("o.Drop"));
             Assert.Contains("o Message: Loop", r.Lines);
+
+            // A first solve without a drop gives the first item, and so does the first drop after a reset.
+            var first = new Run("""
+                { "solutions": 3, "objects": [
+                  { "id": "o", "type": "OilCan", "inputs": { "Data List": [10, 20, 30], "Reset": {"each": [false, true, false]}, "Drop": {"each": [false, true]} } } ] }
+                """);
+            Assert.Equal(new[] { "10" }, first.Values("o.Drop"));
         }
 
         [Fact]

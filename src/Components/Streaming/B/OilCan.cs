@@ -69,12 +69,12 @@ public class OilCan : Heteroptera_Component
 
         if (reset)
         {
-            // Reset sets the counter to 0 but outputs nothing on that solution.
-            _cpon = 0;
+            // Reset sets the counter back to -1 but outputs nothing on that solution.
+            _cpon = -1;
         }
         else
         {
-            if (drop)
+            if (drop || _cpon < 0)
                 _cpon++;
 
             switch (mode)
