@@ -73,8 +73,8 @@ public class Tap_Buffer : GH_Component_DoubleClick_Aware
 
         var targetavailable = da.GetData(3, ref tar);
 
-        // Adds one so the count stops only after the target value itself has been output.
-        tar += 1;
+        // Steps one past the target in the counting direction so the count stops only after the target value itself has been output.
+        tar += incremnetswitch ? 1 : -1;
 
         // Keeps counting when no target is given, or while the count has not reached the target
         // from the counting direction: upward below it, downward above it.
@@ -99,9 +99,13 @@ public class Tap_Buffer : GH_Component_DoubleClick_Aware
                 }
 
                 
-                // Decrementing stops at zero.
+                // Decrementing stops at zero, and so does the flow toward a target, which the count
+                // cannot step past there.
                 if (NumberHolder < 0)
+                {
                     NumberHolder = 0;
+                    solslv &= !targetavailable;
+                }
             }
         }
         
