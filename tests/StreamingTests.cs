@@ -316,6 +316,14 @@ namespace Tests
             // Output lags a move. Heights: 4 - 0.5 * 4^0.5 = 3, then 3 - 0.5 * 3^0.5.
             Assert.Equal(new[] { "{3, 1, 2.1339745962}", "{2, 4, 2.1339745962}" }, r.Values("m.Points"));
             Assert.Equal(new[] { "2" }, r.Values("m.Number"));
+
+            // A point already on the mesh just moves along it.
+            var on = new Run("""
+                { "solutions": 3, "objects": [
+                  { "id": "m", "type": "Mesh Traveler", "inputs": { "Point": {"point": [1, 1, 0]}, "Vectors": {"vector": [1, 0, 0]}, "Reset": {"each": [true, false]},
+                    "Mesh": {"mesh": {"vertices": [[0, 0, 0], [10, 0, 0], [10, 10, 0], [0, 10, 0]], "faces": [[0, 1, 2, 3]] } } } } ] }
+                """);
+            Assert.Equal(new[] { "{2, 1, 0}" }, on.Values("m.Points"));
         }
 
         [Fact]

@@ -67,7 +67,7 @@ namespace Heteroptera.Components.Streaming.D
 
             if (reset)
             {
-                _hp = initialPoints;
+                _hp = new List<Point3d>(initialPoints);
                 _counter = 0;
                 return;
             }
@@ -88,8 +88,8 @@ namespace Heteroptera.Components.Streaming.D
                 var rec = new Vector3d(para - preP);
                 // Scaling the pull by length^(sensitivity-1) makes its size length^sensitivity;
                 // with sensitivity 0.5, a gap of 4 gives a pull of 2 before fetter. A zero gap
-                // gives NaN.
-                rec /= Math.Pow(rec.Length, 1 - sensitivity);
+                // gives no pull.
+                if (rec.Length > 0) rec /= Math.Pow(rec.Length, 1 - sensitivity);
                 rec *= fetter;
                 preP += rec;
 
