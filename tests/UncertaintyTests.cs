@@ -217,6 +217,9 @@ namespace Tests
                   { "id": "h", {{gauss}} 7, "Number": 3 } }, { "id": "s", {{gauss}} 3, "Number": 1000 } } ] }
                 """);
             Assert.Equal(r.Numbers("g.Random").Select(x => 10 + 2 * x), r.Numbers("h.Random"), Near);
+            // An odd count leaves no deviate over for the next solve.
+            var again = new Run("""{ "solutions": 2, "objects": [ { "id": "g", "type": "Gaussian Random", "inputs": { "Number": {"each": [1, 3]}, "Seed": 7 } } ] }""");
+            Assert.Equal(r.Values("g.Random"), again.Values("g.Random"));
             var s = r.Numbers("s.Random");
             Assert.InRange(s.Average(), 9.8, 10.2);
             Assert.InRange(Math.Sqrt(s.Average(x => (x - 10) * (x - 10))), 1.9, 2.1);

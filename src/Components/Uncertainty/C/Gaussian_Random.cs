@@ -76,6 +76,7 @@ namespace Heteroptera.Components.Uncertainty.C
             double xx = 0; double yy = 0;
             DA.GetData(1, ref xx); DA.GetData(2, ref yy);
             _rnd = new Random(seeeed);
+            _hasDeviate = false;
             List<double> rndd = new List<double>();
             // A negative count is treated as its absolute value, and the seed is then replaced by
             // an unseeded generator.
