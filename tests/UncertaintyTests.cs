@@ -346,7 +346,8 @@ namespace Tests
             var r = new Run($$"""
                 { "objects": [
                   { "id": "b", {{src}} "Points": [ {"point": [0, 0, 0]}, {"point": [1, 0, 0]}, {"point": [9, 0, 0]}, {"point": [10, 0, 0]} ] } },
-                  { "id": "a", {{src}} "Points": [ {"point": [0, 0, 0]}, {"point": [10, 0, 0]} ], "Ambient": 100 } } ],
+                  { "id": "a", {{src}} "Points": [ {"point": [0, 0, 0]}, {"point": [10, 0, 0]} ], "Ambient": 100 } },
+                  { "id": "s", "type": "Biased Distribution", "inputs": { "Source": [ {"point": [0, 0, 0]} ], "Points": [ {"point": [1, 0, 0]} ] } } ],
                   "actions": [ { "preview": "b" }, { "preview": "a" } ] }
                 """);
             Assert.Equal(new[] { "{0, 0, 0}", "{1, 0, 0}" }, r.Values("b.Biased Points", "{0;0}"));
@@ -359,6 +360,8 @@ namespace Tests
             Assert.Equal(new[] { "{0, 0, 0}", "{10, 0, 0}" }, r.Values("a.Ambient Points"));
             Assert.Empty(r.Values("a.Biased Points"));
             Assert.Equal(new[] { "a preview: DrawPoints 2 RoundSimple r2 #FF696969" }, r.Lines.Where(l => l.StartsWith("a preview")));
+            // One source and no ambient weigh 0 each; the point still goes to the source.
+            Assert.Equal(new[] { "0" }, r.Values("s.Index"));
         }
 
         [Fact]

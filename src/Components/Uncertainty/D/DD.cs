@@ -131,6 +131,7 @@ namespace Heteroptera.Components.Uncertainty.D
         {
             double sum = 0.0;
             List<double> cumul = chances.Select(i => sum += i).ToList();
+            if (!(cumul.Last() > 0)) return 0;
             double randomValue = (this._rnd.NextDouble() * cumul.Last());
             return cumul.FindIndex(i => randomValue < i);
         }
@@ -227,7 +228,7 @@ namespace Heteroptera.Components.Uncertainty.D
 
             double max = v.Max();           
             var possibility = v.Select(rr => this.Poss(rr, r, l,max)).ToList();
-            var possiblepoints = source.Where((n, i) => possibility[i]).ToList();
+            var possiblepoints = source.Where((n, i) => i < possibility.Count && possibility[i]).ToList();
           
             da.SetDataList(0, possiblepoints);
             da.SetDataList(1, possibility);
