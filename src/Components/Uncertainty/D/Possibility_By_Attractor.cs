@@ -38,7 +38,7 @@ namespace Heteroptera.Components.Uncertainty.D
             pManager.AddNumberParameter("Possibility", "P", "Possibility value for existence likelihood (0~1)", GH_ParamAccess.item, 0.3);
             pManager.AddIntegerParameter("Seed", "S", "Seed Number for randomization", GH_ParamAccess.item);
 
-            pManager[1].DataMapping = GH_DataMapping.Graft;
+            pManager[1].DataMapping = GH_DataMapping.None;
             pManager[4].Optional = true;
         }
 
