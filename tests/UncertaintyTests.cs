@@ -111,6 +111,11 @@ namespace Tests
             for (var i = 0; i < 3; i++) old.Next();
             var fresh = new Random(old.Next());
             Assert.Equal(Enumerable.Range(0, 3).Select(_ => fresh.Next().ToString()), r.Values("h.Random"));
+
+            // The new seed is saved and read back.
+            var file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "seed.ghx").Replace("\\", "/");
+            var reopened = new Run($$"""{ "objects": [ { "id": "g", {{seed}} }, { "id": "h", {{seed}} } ], "actions": [ { "doubleclick": "h" }, {"save": "{{file}}"}, {"open": "{{file}}"} ] }""");
+            Assert.Equal(r.Values("h.Random"), reopened.Values("h.Random"));
         }
 
         [Fact]

@@ -27,10 +27,12 @@ namespace Heteroptera.Components.Uncertainty
         protected override void BeforeSolveInstance()
         {
             base.BeforeSolveInstance();
-            PointF p = Attributes.Pivot;
-            // Recomputes the seed from position each solution without recreating the generator, so
-            // the saved value follows the component when moved.
-            _seed = (int)(p.X * 43f) ^ (int)(p.Y * 651f);
+            // Creates the position-based generator only if none exists yet, so the saved seed
+            // always matches the generator.
+            if (_rnd == null)
+            {
+                ReBase();
+            }
         }
         protected void ReBase()
         {
@@ -81,9 +83,11 @@ namespace Heteroptera.Components.Uncertainty
         public override void AddedToDocument(GH_Document document)
         {
             base.AddedToDocument(document);
-            // Runs after Read for loaded documents, so the stored seed is replaced by the
-            // position-based one.
-            ReBase();
+            // Runs after Read for loaded documents; a seed restored by Read is kept.
+            if (_rnd == null)
+            {
+                ReBase();
+            }
         }
 
         protected int Next()
