@@ -63,6 +63,9 @@ namespace Tests
             Assert.Equal(new[] { "A", "B" }, a.Select(p => p.NickName));
             Assert.Equal(new[] { "10", "30", "p", "r" }, r.Values("c.Data", "{0}"));
             Assert.Equal(new[] { "20", "q" }, r.Values("c.Data", "{2}"));
+            // Preserving the structure, items beyond the indices are left out.
+            var sub = One("Allocate By Index", """{ "Index": [0, 2], "A": [10, 20, 30] }""", """{ "addbranch": true }""");
+            Assert.Equal(new[] { "20" }, sub.Values("c.Data", "{0;2}"));
         }
 
         [Fact]

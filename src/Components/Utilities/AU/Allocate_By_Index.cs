@@ -113,7 +113,7 @@ namespace Heteroptera.Components.Utilities.AU
                     int j = 0;
                     // Item j of each input gets index j appended to its own path: an item in {0;1}
                     // with index 5 goes to {0;1;5}. j restarts per input, so every input uses the
-                    // same indices and needs at least as many indices as items.
+                    // same indices, and items beyond the index count are left out.
                     if (add_branch)
                     {
                         for (int b = 0; b < dt[i].Branches.Count; b++)
@@ -121,6 +121,8 @@ namespace Heteroptera.Components.Utilities.AU
                             List<IGH_Goo> branch = dt[i].Branches[b];
                             foreach (var t in branch)
                             {
+                                if (j >= mData.Count)
+                                    break;
                                 GH_Path path = dt[i].Paths[b].AppendElement(mData[j++]);
 
                                 mStr.Append(t, path);
