@@ -75,6 +75,9 @@ namespace Tests
             Assert.Equal(new[] { "0.1 To 0.5", "0.5 To 0.9" }, r.Values("c.Intervals"));
             Assert.Equal(new[] { 0.0, 1, 0, 1 }, r.Numbers("c.Index Tree"));
             Assert.Equal(new[] { "x", "z" }, r.Values("c.Data", "{1}"));
+            // Per-branch ranges pass over an empty branch.
+            var gap = One("Allocate By Value", """{ "Number": 2, "Value": {"{0}": [0.1, 0.9], "{1}": []}, "A": {"{0}": ["w", "x"], "{1}": []} }""", """{ "addbranch": true }""");
+            Assert.Equal(new[] { "x" }, gap.Values("c.Data", "{0;1}"));
         }
 
         [Fact]

@@ -144,7 +144,7 @@ namespace Heteroptera.Components.OBSOLETES
                         lss = Value.Branches[i].Select(j => j.Value).ToList();
                         // With "Overall", the intervals from all values are reused for every
                         // branch. With "Separately", each branch is split over its own range.
-                        if (v)
+                        if (v && lss.Count > 0)
                             dom_s = Subdiv(n, lss.Min(), lss.Max());
                         for (int j = 0; j < lstsub.Count; j++)
                         {

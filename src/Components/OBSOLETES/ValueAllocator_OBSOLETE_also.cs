@@ -183,7 +183,7 @@ Right-click on branch allocator icon and choose ""Preserve structure"" if you wa
 
                     var path = values.Paths[i];
                     VDoubles = values.Branches[i].Select(u => u.Value).ToList();
-                    if (SubBranching)
+                    if (SubBranching && VDoubles.Count > 0)
                     {
                         // In separate mode each branch gets its own ranges from its own minimum
                         // and maximum, and its index list keeps the branch's path.

@@ -153,7 +153,7 @@ namespace Heteroptera.Components.Utilities.AU
                 {
                     var path = numArray.Paths[i];
                     num = numArray.Branches[i].Select(u => u.Value).ToList();
-                    if (clusterBased)
+                    if (clusterBased && num.Count > 0)
                     {
                         // In clustered mode each branch gets its own ranges from its own minimum
                         // and maximum, so the same value can land at different indices in
