@@ -43,8 +43,6 @@ namespace Heteroptera.Components.Utilities.AU
             // The nickname is the current count, which is the new output's index when it is added
             // at the end.
             obj.NickName = Params.Output.Count.ToString();
-            Params.RegisterOutputParam(obj, indexCr);
-            ExpireSolution(true);
             return obj;
         }
 
@@ -74,8 +72,8 @@ namespace Heteroptera.Components.Utilities.AU
         {
             RecordUndoEvent("Synch output");
 
-            // Finds the largest pattern index. Outputs are cut down to that count, so index k
-            // keeps outputs 0 through k-1.
+            // Finds the largest pattern index. Outputs are cut down to that count plus one, so index k
+            // keeps outputs 0 through k.
             var indexTree = Params.Input[1].VolatileData.AllData(true).ToList();
             var indexList = new List<int>();
 
@@ -86,7 +84,7 @@ namespace Heteroptera.Components.Utilities.AU
             }
             
             // Max() throws when the pattern input holds no data.
-            int target = indexList.Max();
+            int target = indexList.Max() + 1;
             if (target == Params.Output.Count) return;
             
             while(Params.Output.Count > target )
@@ -123,7 +121,7 @@ namespace Heteroptera.Components.Utilities.AU
             {
                 while (Params.Output.Count < mmax)
                 {   
-                    CreateParameter(GH_ParameterSide.Output, Params.Output.Count);
+                    Params.RegisterOutputParam(CreateParameter(GH_ParameterSide.Output, Params.Output.Count), Params.Output.Count);
                 }
                 Params.OnParametersChanged();                        
                 VariableParameterMaintenance();
