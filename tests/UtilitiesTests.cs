@@ -132,10 +132,11 @@ namespace Tests
         [Fact]
         public void GraphMapperControllerSetsTheFrameAndCurveOfItsMappers()
         {
+            // A source that is no graph mapper is passed over.
             var r = new Run("""
                 { "objects": [ { "id": "n", "type": "Number", "inputs": { "Number": [0, 5, 10] } },
                   { "id": "m", "type": "Graph Mapper", "inputs": { "Graph Mapper": {"from": "n.Number"} } },
-                  { "id": "c", "type": "GraphMapper Controller", "inputs": { "<Graph Mapper": {"from": "m.Graph Mapper"}, "Input Range": {"interval": [0, 10]},
+                  { "id": "c", "type": "GraphMapper Controller", "inputs": { "<Graph Mapper": [{"from": "m.Graph Mapper"}, {"from": "n.Number"}], "Input Range": {"interval": [0, 10]},
                     "Output Range": {"interval": [0, 100]}, "Decimal": {"curve": {"degree": 2, "points": [[2, 1, 0], [6, 1, 0], [6, 3, 0]]}} } } ] }
                 """);
             // The curve is fitted into the unit square: it stays low, then rises at the end.

@@ -46,8 +46,8 @@ namespace Heteroptera.Components.Utilities.BU
         }
         protected override void BeforeSolveInstance()
         {
-            // Every source must be a GH_GraphMapper, since Cast throws on any other source.
-            _k = Params.Input[0].Sources.Cast<GH_GraphMapper>().ToArray();
+            // Only sources that are GH_GraphMapper are controlled; any other source is skipped.
+            _k = Params.Input[0].Sources.OfType<GH_GraphMapper>().ToArray();
         }
         protected override void SolveInstance(IGH_DataAccess DA)
         {
