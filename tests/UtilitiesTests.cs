@@ -183,6 +183,13 @@ namespace Tests
             Assert.NotEqual(global.Values("e.Lace"), inner.Values("e.Lace"));
             Assert.Equal(new[] { "Hello there" }, inner.Values("d.Lace"));
             Assert.Contains("d Message: Internal\nDecryption", string.Join("\n", inner.Lines));
+            // Signature mode carries the encryptor's signature; the password alone decrypts it, on any machine.
+            var signed = new Run(Pair(2));
+            Assert.Equal(new[] { "Hello there" }, signed.Values("d.Lace"));
+            var mac = Heteroptera.Kernel.Assets.MacAdaptor.Create();
+            mac.Value = "0A0B0C0D0E0F";
+            try { Assert.Equal(new[] { "Hello there" }, One("Encrypt / Decrypt", $$"""{ "Lace": "{{signed.Values("e.Lace")[0]}}", "Password": "pw" }""", """{ "referenceAll": 2, "toto": false }""").Values("c.Lace")); }
+            finally { mac.Reset(); }
             var wrong = new Run(Pair(0).Replace("\"Password\": \"pw\" }, \"values\": { \"referenceAll\": 0, \"toto\": false", "\"Password\": \"other\" }, \"values\": { \"referenceAll\": 0, \"toto\": false"));
             Assert.Contains("d Remark: NOT MATCHED KEY !!!", wrong.Lines);
             // A Persian key turns the text for left-to-right display instead.

@@ -134,7 +134,7 @@ public class Encrypt1Decrypt : Heteroptera_Component
                         key = Encrypt(MacAdaptor.Create().SafeValue, key);
                         break;
                     case 2:
-                        tx = Encrypt(MacAdaptor.Create().SafeValue, tx);
+                        tx = Encrypt(MacAdaptor.Create().SafeValue, "Hello World") + "\n" + tx;
                         break;
                 }
 
@@ -150,7 +150,7 @@ public class Encrypt1Decrypt : Heteroptera_Component
                 var decryptedText = Decrypt(tx, key);
                 if (mnty == 2)
                 {
-                    decryptedText = Encrypt(Decrypt(decryptedText, "Hello World"), "mac");
+                    decryptedText = decryptedText.Substring(decryptedText.IndexOf('\n') + 1);
                 }
 
                 da.SetData(0, decryptedText);
