@@ -24,7 +24,7 @@ public class Http_Request : GH_Component_With_Button
     private static string[] ConTypes = HeteropteraExtensions.GetNames<ContentType>();
     string Result = "";
 
-    static STATE state;
+    STATE state;
 
     public Http_Request()
         : base("Http_Request", "Restful API Request",
