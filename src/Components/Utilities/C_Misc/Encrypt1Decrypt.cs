@@ -112,7 +112,7 @@ namespace Heteroptera.Components.Utilities.C_Misc
                             passwordForEncryptOrDecrypt = Encrypt(MacAdaptor.Create().SafeValue, passwordForEncryptOrDecrypt);
                             break;
                         case 2:
-                            stringToBeEncryptOrDecrypt = Encrypt(MacAdaptor.Create().SafeValue, stringToBeEncryptOrDecrypt);
+                            stringToBeEncryptOrDecrypt = Encrypt(MacAdaptor.Create().SafeValue, "Hello World") + "\n" + stringToBeEncryptOrDecrypt;
                             break;
                     }
                     da.SetData(0, Encrypt(stringToBeEncryptOrDecrypt, passwordForEncryptOrDecrypt));
@@ -127,7 +127,7 @@ namespace Heteroptera.Components.Utilities.C_Misc
                     }
                     var decypt = Decrypt(stringToBeEncryptOrDecrypt, passwordForEncryptOrDecrypt);
                     if (reference == 2)
-                        decypt = Encrypt(Decrypt(decypt, "Hello World"), "mac");
+                        decypt = decypt.Substring(decypt.IndexOf('\n') + 1);
                     da.SetData(0, decypt);
                 }
             }
@@ -169,7 +169,10 @@ namespace Heteroptera.Components.Utilities.C_Misc
                             using (var cryptoStream = new CryptoStream(memoryStream, decryptor, CryptoStreamMode.Read)
                                 ) {
                                 var plainTextBytes = new byte[cipherTextBytes.Length];
-                                var decryptedByteCount = cryptoStream.Read(plainTextBytes, 0, plainTextBytes.Length);
+                                var decryptedByteCount = 0;
+                                int read;
+                                while ((read = cryptoStream.Read(plainTextBytes, decryptedByteCount, plainTextBytes.Length - decryptedByteCount)) > 0)
+                                    decryptedByteCount += read;
                                 return Encoding.UTF8.GetString(plainTextBytes, 0, decryptedByteCount);
                             }
                         }
