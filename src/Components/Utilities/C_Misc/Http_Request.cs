@@ -32,7 +32,7 @@ namespace Heteroptera.Components.Utilities.C_Misc {
 
         protected override void RegisterOutputParams(GH_OutputParamManager pManager) { pManager.Register_StringParam("Result", "R", "", GH_ParamAccess.item); }
 
-        private static bool Requesting = false;
+        private bool Requesting = false;
         private string[] ReqTypes = new string[] {};
         private string Result = "";
 
