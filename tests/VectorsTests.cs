@@ -57,6 +57,9 @@ namespace Tests
             Assert.InRange(v[1], 0.28, 0.30);
             Assert.Contains("a Message: List", r.Lines);
             Assert.Equal(3, r.Lines.Count(l => l.StartsWith("a preview: DrawPoint 1 ControlPoint")));
+            // A point on an attractor scores highest and leaves the others their range.
+            var on = new Run($$"""{ "objects": [ { "id": "a", "type": "Attractor", "inputs": { "Points": [{{P(0, 0)}}, {{P(5, 0)}}, {{P(10, 0)}}], "Attractors": [{{P(0, 0)}}] } } ] }""").Numbers("a.Value");
+            Assert.Equal(new[] { 1.0, 0 }, new[] { on[0], on[2] });
         }
 
         [Fact]

@@ -119,6 +119,12 @@ namespace Heteroptera.Components.Vectors.A_Vectors {
             }
 
             var dp = values.AllData();
+            var finite = dp.Where(v => !double.IsInfinity(v)).ToList();
+            var cap = finite.Any() ? finite.Max() : 1.0;
+            foreach (var br in values.Branches)
+                for (var i = 0; i < br.Count; i++)
+                    if (double.IsInfinity(br[i])) br[i] = cap;
+            dp = values.AllData();
             // Min and Max throw on an empty sequence, so an empty points tree fails here.
             var min = dp.Min();
             var max = dp.Max();
