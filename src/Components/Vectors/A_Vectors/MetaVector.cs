@@ -84,9 +84,9 @@ namespace Heteroptera.Components.Vectors.A_Vectors
         }
 
         /// <summary>
-        /// IsValid throws when Value is null, although ToString allows for it.
+        /// IsValid reports false when Value is null, as ToString allows for it.
         /// </summary>
-        public override bool IsValid => this.Value.Elements.Length != 0;
+        public override bool IsValid => this.Value != null && this.Value.Elements.Length != 0;
         public override string TypeName => Resources.gn_MetaV;
 
         public override string TypeDescription => $"{Resources.gn_MetaV} constraint";
@@ -211,14 +211,14 @@ namespace Heteroptera.Components.Vectors.A_Vectors
         {
             values = new List<GH_MetaVector>();
             // Each round collects one meta-vector. An empty round, including a cancelled one, ends
-            // the whole prompt, and the result is still reported as success.
+            // the whole prompt, and success is reported only if at least one meta-vector was collected.
             while (true)
             {
                 var l = (GetVectors() ?? new List<Grasshopper.Kernel.Types.GH_Vector>()).Select(i => i.Value).ToList();
                 if (!l.Any()) break;
                 values.Add(new GH_MetaVector(new MetaVector(l)));
             }
-            return GH_GetterResult.success;
+            return values.Count > 0 ? GH_GetterResult.success : GH_GetterResult.cancel;
         }
 
         static List<Grasshopper.Kernel.Types.GH_Vector> GetVectors()
@@ -262,10 +262,11 @@ namespace Heteroptera.Components.Vectors.A_Vectors
                             }
                         case Rhino.Input.GetResult.Point:
                             {
-                                // m_line comes from the last mouse move, so a point typed without
-                                // moving the mouse can add a stale or default line.
-                                output.Add(new Grasshopper.Kernel.Types.GH_Vector(g.m_line.Direction));
-                                pre.AddVector(g.m_line);
+                                // The line is built from the picked point, so typed coordinates
+                                // are used as given.
+                                var line = new Line(g.m_base, g.Point());
+                                output.Add(new Grasshopper.Kernel.Types.GH_Vector(line.Direction));
+                                pre.AddVector(line);
                                 pre.Redraw();
                                 break;
                             }
