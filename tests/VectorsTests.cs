@@ -118,13 +118,15 @@ namespace Tests
         [Fact]
         public void PlaneByLineTakesTheLineAsTheNamedAxis()
         {
-            string Plane(string id, int axis) => $$"""{ "id": "{{id}}", "type": "Plane By Line", "inputs": { "Line": {"line": [[1, 1, 0], [3, 1, 0]]}, "Axis": {{axis}} } }""";
-            var r = new Run($$"""{ "objects": [ {{Plane("x", 0)}}, {{Plane("y", 1)}}, {{Plane("z", 2)}}, {{Plane("n", 5)}} ] }""");
+            string Plane(string id, int axis, string to = "3, 1, 0") => $$"""{ "id": "{{id}}", "type": "Plane By Line", "inputs": { "Line": {"line": [[1, 1, 0], [{{to}}]]}, "Axis": {{axis}} } }""";
+            var r = new Run($$"""{ "objects": [ {{Plane("x", 0)}}, {{Plane("y", 1)}}, {{Plane("z", 2)}}, {{Plane("n", 5)}}, {{Plane("v", 0, "1, 1, 2")}} ] }""");
             Assert.Equal(new[] { "O{1, 1, 0} Z{0, 0, 1}" }, r.Values("x.Plane"));
             Assert.Equal(new[] { "O{1, 1, 0} Z{0, 0, 1}" }, r.Values("y.Plane"));
             Assert.Equal(new[] { "O{1, 1, 0} Z{1, 0, 0}" }, r.Values("z.Plane"));
             Assert.Equal(new[] { "O{1, 1, 0} Z{-1, 0, 0}" }, r.Values("n.Plane"));
             Assert.Contains("n Message: -Z", r.Lines);
+            // A vertical line still makes a plane, facing world X.
+            Assert.Equal(new[] { "O{1, 1, 0} Z{1, 0, 0}" }, r.Values("v.Plane"));
         }
 
         [Fact]

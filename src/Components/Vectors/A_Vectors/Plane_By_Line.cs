@@ -42,9 +42,10 @@ namespace Heteroptera.Components.Vectors.A_Vectors
             // The line direction becomes the named axis. The partner axis is horizontal,
             // perpendicular to both world Z and the line.
             Vector3d y = line.To - line.From;
-            // A vertical line gives a zero cross product, and the two-axis plane constructors then
-            // cannot form a valid plane.
+            // A vertical line gives a zero cross product with world Z, so world X is used in its
+            // place for that case.
             Vector3d z = Vector3d.CrossProduct(Vector3d.ZAxis,y);
+            if (z.IsTiny()) z = Vector3d.CrossProduct(Vector3d.XAxis, y);
             var p = new Plane();
             switch (mode)
             {
