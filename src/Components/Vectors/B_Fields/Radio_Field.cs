@@ -40,7 +40,7 @@ namespace Heteroptera.Components.Vectors.B_Fields
 
 
             pManager.HideParameter(0);
-            pManager.HideParameter(5);
+            pManager.HideParameter(1);
 
             // Attenuation and span may be left unconnected.
             pManager [2].Optional = true;
