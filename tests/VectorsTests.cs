@@ -172,7 +172,7 @@ namespace Tests
             var r = new Run($$"""
                 { "objects": [
                   { "id": "e", "type": "Eponential Effective Vectors", "inputs": { "Points": {{P(0, 0)}}, "Attractors": [{{P(1, 0)}}, {{P(0, 4)}}], "Radius": 2 } },
-                  { "id": "g", "type": "Gaussian Effective Vectors", "inputs": { "Points": {{P(0, 0)}}, "Attractors": [{{P(1, 0)}}, {{P(0, 3)}}], "Distance": 4 } } ] }
+                  { "id": "g", "type": "Gaussian Effective Vectors", "inputs": { "Points": {{P(0, 0)}}, "Attractors": [{{P(1, 0)}}, {{P(0, 3)}}, {{P(0, 0)}}], "Distance": 4 } } ] }
                 """);
             // 1 / d^2 along each offset.
             Assert.Equal(new[] { "{1, 0, 0}", "{0, 0.0625, 0}" }, r.Values("e.Vectors"));
@@ -182,6 +182,8 @@ namespace Tests
             var g = r.Values("g.Vector").Select(Vec).ToArray();
             Equal(new[] { Math.Exp(-0.25), 0, 0 }, g[0]);
             Equal(new[] { 0, Math.Exp(-2.25), 0 }, g[1]);
+            // An attractor on the base point gives no direction.
+            Equal(new[] { 0.0, 0, 0 }, g[2]);
         }
 
         [Fact]

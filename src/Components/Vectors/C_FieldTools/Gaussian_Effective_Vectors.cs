@@ -70,8 +70,8 @@ namespace Heteroptera.Components.Vectors.C_FieldTools
 
 
             // Weight is exp(-(2r/D)^2) applied to the unit direction, e.g. r = D/2 gives exp(-1),
-            // about 0.37; an attractor on the base point makes r zero.
-            hc = vectors.Select(i=> Math.Exp(-Math.Pow(2*i.Length/distance, 2)) / i.Length * i).ToList();
+            // about 0.37; an attractor on the base point gives no direction, so a zero vector.
+            hc = vectors.Select(i=> i.Length == 0 ? Vector3d.Zero : Math.Exp(-Math.Pow(2*i.Length/distance, 2)) / i.Length * i).ToList();
             double max = hc.Average(i => i.Length);
 
             DA.SetDataList(0,hc);
