@@ -105,7 +105,7 @@ namespace Heteroptera.Components.Vectors.C_FieldTools
         {
             var P = x.Points;
             for (int i = 0; i < P.Count; i++)
-                P.SetPoint(i, handle(P[i].Location));
+                P.SetPoint(i, handle(P[i].Location), P[i].Weight);
         }
         void handle(NurbsSurface x)
         {
@@ -114,7 +114,7 @@ namespace Heteroptera.Components.Vectors.C_FieldTools
                 for (int j = 0; j < P.CountV; j++)
                 {
                     P.GetPoint(i, j, out Point3d pp);
-                    P.SetPoint(i, j, handle(pp));
+                    P.SetPoint(i, j, handle(pp), P.GetWeight(i, j));
                 }
         }
         void handle(Mesh x)
