@@ -39,7 +39,7 @@ namespace Heteroptera.Kernel.FieldBasis {
             writer.SetDouble("Distance", Distance);
             writer.SetDouble("Charge", Charge);
             writer.SetDouble("Angle", RotationAngle);
-            return true;
+            return base.Write(writer);
         }
 
         public override bool Read(GH_IReader reader) {
@@ -52,7 +52,7 @@ namespace Heteroptera.Kernel.FieldBasis {
             Distance = reader.GetDouble("Distance");
             Charge = reader.GetDouble("Charge");
             RotationAngle = reader.GetDouble("Angle");
-            return true;
+            return base.Read(reader);
         }
 
         Field_Along() { }
@@ -166,7 +166,7 @@ namespace Heteroptera.Kernel.FieldBasis {
 
             writer.SetDouble("Distance", Distance);
             writer.SetDouble("Charge", Charge);
-            return true;
+            return base.Write(writer);
         }
 
         public override bool Read(GH_IReader reader) {
@@ -176,7 +176,7 @@ namespace Heteroptera.Kernel.FieldBasis {
 
             Distance = reader.GetDouble("Distance");
             Charge = reader.GetDouble("Charge");
-            return true;
+            return base.Read(reader);
         }
 
         public override IGH_FieldElement Duplicate() {
@@ -238,7 +238,7 @@ namespace Heteroptera.Kernel.FieldBasis {
             writer.SetDouble("Distance", Distance);
             writer.SetDouble("Charge", Charge);
             writer.SetDouble("Angle", RotationAngle);
-            return true;
+            return base.Write(writer);
         }
 
         public override bool Read(GH_IReader reader) {
@@ -249,7 +249,7 @@ namespace Heteroptera.Kernel.FieldBasis {
             Distance = reader.GetDouble("Distance");
             Charge = reader.GetDouble("Charge");
             RotationAngle = reader.GetDouble("Angle");
-            return true;
+            return base.Read(reader);
         }
 
         public override IGH_FieldElement Duplicate() {
