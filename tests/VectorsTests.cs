@@ -436,7 +436,12 @@ namespace Tests
 
             var align = new Field_Align(x, new Line(0, 0, 0, 0, 2, 0), 1, true);
             Run(align);
-            Assert.Equal(new[] { new Vector3d(0.1, 0.1, 0), new Vector3d(-0.1, -0.1, 0) }, align.Move.Select(v => new Vector3d(Math.Round(v.X, 9), Math.Round(v.Y, 9), 0)));
+            // The edge turns to run from its first end to its second along the field.
+            Assert.Equal(new[] { new Vector3d(-0.1, 0.1, 0), new Vector3d(0.1, -0.1, 0) }, align.Move.Select(v => new Vector3d(Math.Round(v.X, 9), Math.Round(v.Y, 9), 0)));
+            // Without direction an edge leaning against the field turns to the nearer, reversed way.
+            var axis = new Field_Align(x, new Line(0, 0, 0, -3, 4, 0), 1, false);
+            Run(axis);
+            Assert.Equal(new[] { new Vector3d(0.1, 0.2, 0), new Vector3d(-0.1, -0.2, 0) }, axis.Move.Select(v => new Vector3d(Math.Round(v.X, 9), Math.Round(v.Y, 9), 0)));
 
             var angle = new Angle(0, new Line(0, 0, 0, 1, 0, 0), Vector3d.ZAxis, 0, 1);
             Run(angle);

@@ -27,10 +27,10 @@ namespace Heteroptera.Kernel.Goals {
             // turns. A zero field vector divides by zero.
             Vector3d halfTarget = (aTOb.Length / 2 / v.Length) * v;
             var mid = a + (aTOb / 2);
-            // Each end moves a tenth of the way toward mid ± halfTarget. Point a goes toward +v
-            // and b toward -v.
-            source[0] = (((mid + halfTarget) - a)) / 10;
-            source[1] = (((mid - halfTarget) - b)) / 10;
+            // Each end moves a tenth of the way toward mid ± halfTarget. Point a goes toward -v
+            // and b toward +v.
+            source[0] = (((mid - halfTarget) - a)) / 10;
+            source[1] = (((mid + halfTarget) - b)) / 10;
         }
 
         /// <summary>
@@ -41,12 +41,12 @@ namespace Heteroptera.Kernel.Goals {
         /// <param name="a">a Point need to be push</param>
         /// <param name="b">a Point need to be push</param>
         public static void AlignerAxis(Vector3d[] source, Vector3d v, Point3d a, Point3d b) {
-            // Swaps the ends when the edge points against v, so it takes the nearer of the two
+            // Reverses v when the edge points against it, so it takes the nearer of the two
             // directions instead of flipping.
             if ((b - a) * v > 0) {
                 Aligner(source, v, a, b);
             } else {
-                Aligner(source, v, b, a);
+                Aligner(source, -v, a, b);
             }
         }
 
