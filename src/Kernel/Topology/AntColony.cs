@@ -149,13 +149,13 @@ namespace Heteroptera.Kernel.Topology
                 double distance = CalculatePathDistance (path);
                 for (int i = 0; i < path.Length - 1; i++)
                 {
-                    // DeltaValue accumulates and is never reset, so each later path re-adds every
-                    // earlier deposit to Value.
+                    // DeltaValue holds this path's deposit and is cleared once it is added to Value.
                     GetEdge (path[i], path[i + 1]).DeltaValue += (q / distance);
                 }
                 Stack.ForEach (i =>
                 {
                     i.Value += i.DeltaValue;
+                    i.DeltaValue = 0;
                 });
 
             }
@@ -179,14 +179,13 @@ namespace Heteroptera.Kernel.Topology
             double sumProbabilities = chance.Sum (i => i.Chance);
             chance.ForEach (i => i.Chance = i.Chance / sumProbabilities);
             double r = 0;
+            double pick = rn.NextDouble ();
 
             for (int i = 0; i < chance.Count; i++)
             {
                 r += chance[i].Chance;
-                // A fresh random number is drawn at every step rather than once, which biases
-                // selection toward the early candidates. It can also return null, which discards
-                // the ant.
-                if (rn.NextDouble () <= r)
+                // One random number is drawn per selection and compared with the running sum.
+                if (pick <= r)
                     return unvisitedCities[i];
             }  // 转换概率
             return null;
