@@ -163,8 +163,8 @@ public class CurveNet:GraphNet
 					// makes the wrap piece start at T0. For example, with domain [0,10], last 8
 					// and first 2: dl = -2, sediff = 4, and the piece [0,4] covers 2 + 2 units.
 					var d1 = C1.Domain; var dl = pre.param - d1.Length;
-					var sediff = sec.param - dl;
-					C1.ChangeClosedCurveSeam(dl);
+					var sediff = d1.T0 + sec.param - dl;
+					C1.ChangeClosedCurveSeam(pre.param);
 					C1.Domain = d1;
 					SegmentBank.Add(C1.ToNurbsCurve(new Interval(d1.T0, sediff)));
 					conBank.Add(TC);
