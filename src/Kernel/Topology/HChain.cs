@@ -109,6 +109,7 @@ namespace Heteroptera.Kernel.Topology
             _halfChain.Add(a);
             Ahead = a;
             Declining = false;
+            hash = -1;
             return true;
         }
 
@@ -144,6 +145,7 @@ namespace Heteroptera.Kernel.Topology
             a.IndexChain.Remove(l.Index);
             a.Ahead = a.Count == 0 ? null : a._halfChain.Last();
             a.Declining = true;
+            a.hash = -1;
             return a;
         }
 
@@ -216,8 +218,8 @@ namespace Heteroptera.Kernel.Topology
         }
 
         /// <summary>
-        /// -1 marks "not yet computed". Add, Clear and -- do not reset it, so CHash may be stale
-        /// after a change.
+        /// -1 marks "not yet computed". Add and -- reset it; Clear does not, so CHash may be stale
+        /// after Clear.
         /// </summary>
         private int hash = -1;
 
