@@ -96,17 +96,19 @@ namespace Heteroptera.Kernel.UI
                 var rect = Bounds;
                 if (_imagefile != "")
                 {
-                    var bmp = Image.FromFile(_imagefile);
-                    rect.Inflate(-_offset, -_offset);
-                    // Keeps the image aspect ratio inside the inset frame by shrinking the side
-                    // that overflows.
-                    var ratio = (float)bmp.Height / bmp.Width;
-                    var norH = rect.Width * ratio;
-                    if (norH < rect.Height)
-                        rect.Inflate(0, (norH - rect.Height) / 2);
-                    else
-                        rect.Inflate((rect.Height / ratio - rect.Width) / 2, 0);
-                    graphics.DrawImage(bmp, rect);
+                    using (var bmp = Image.FromFile(_imagefile))
+                    {
+                        rect.Inflate(-_offset, -_offset);
+                        // Keeps the image aspect ratio inside the inset frame by shrinking the side
+                        // that overflows.
+                        var ratio = (float)bmp.Height / bmp.Width;
+                        var norH = rect.Width * ratio;
+                        if (norH < rect.Height)
+                            rect.Inflate(0, (norH - rect.Height) / 2);
+                        else
+                            rect.Inflate((rect.Height / ratio - rect.Width) / 2, 0);
+                        graphics.DrawImage(bmp, rect);
+                    }
                 }
             }
 
