@@ -33,14 +33,13 @@ namespace Heteroptera.Kernel.UI
                     Owner.Params.Output.Where(i =>
                     {
                         var volatileData = i.VolatileData;
-                        // Flattening puts all items into branch 0, so only the first item of the
+                        // Items are read across all branches in order, so only the first item of the
                         // whole output is shown.
-                        volatileData.Flatten();
                         // Skips outputs that have no first item or whose first item is null.
-                        return !volatileData.IsEmpty && volatileData.get_Branch(0).Count > 0 && volatileData.get_Branch(0)[0] != null;
+                        return !volatileData.IsEmpty && volatileData.AllData(false).FirstOrDefault() != null;
                     }).Select(i =>
                     {
-                        return i.Name + ": " + i.VolatileData.StructureProxy[0][0]?.ToString();
+                        return i.Name + ": " + i.VolatileData.AllData(false).FirstOrDefault()?.ToString();
                     }));
             graphics.DrawString(text, FontServer.smallerAdjusted, Brushes.Maroon, new PointF(Bounds.X, Bounds.Y + Bounds.Height + 10));
         }
