@@ -26,10 +26,10 @@ namespace Heteroptera.Kernel.UI
         private int LastIndex;
         private RectangleF _circlebound;
         private int _nn;
-        private List<PointF> _nodes;
-        private List<RectangleF> _nodrects;
+        private List<PointF> _nodes = new();
+        private List<RectangleF> _nodrects = new();
         private float _o;
-        private List<SizeF> _offsets;
+        private List<SizeF> _offsets = new();
         private RectangleF _resetbound;
         private bool Waiting;
         private int ClickIndex;
@@ -82,7 +82,7 @@ namespace Heteroptera.Kernel.UI
                 z += d;
             }
 
-            // With fewer than two nodes the node lists keep their previous contents, or stay null
+            // With fewer than two nodes the node lists keep their previous contents, or stay empty
             // if never built.
             if (this._nn < 2)
             {
