@@ -298,6 +298,10 @@ namespace Tests
                 new[] { Math.Abs(c.PointAtStart.X), Math.Abs(c.PointAtStart.Y), c.PointAtStart.Z }, new Near(1e-6)));
             var near = One("Geometric Shadow", """{ "Emitter": {"point": [0, 0, 0]}, "Objects": [{"box": [[-1, -1, 1], [1, 1, 3]]}] }""", actions: """[ {"click": "c"} ]""");
             Assert.Contains("c Warning: Camera point must not be close to the screen !!!", near.Lines);
+            // Automate is saved with the file and still computes once opened.
+            var file = Path.Combine(Path.GetTempPath(), "shadow.ghx").Replace("\\", "/");
+            var live = One("Geometric Shadow", inputs, actions: $$"""[ {"menu": "c", "item": "Automate!!"}, {"save": "{{file}}"}, {"open": "{{file}}"} ]""");
+            Assert.Equal(4, live.Values("c.Shadow Boundary").Length);
         }
 
         [Fact]

@@ -56,9 +56,10 @@ namespace Heteroptera.Kernel.UI
 
         public override bool Read(GH_IReader reader)
         {
-            // Loads the live state before base.Read.
+            // Loads the live state after base.Read.
+            bool result = base.Read(reader);
             _islive = GetValue(locker, false);
-            return base.Read(reader);
+            return result;
         }
 
         public override void OnDoubleClick()
