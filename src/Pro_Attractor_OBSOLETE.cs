@@ -111,7 +111,7 @@ namespace Heteroptera
                 nums.Add(score);
             }
 
-            // The output is normalized, but the preview colours below use the raw scores.
+            // Normalize works in place, so the preview colours below use the normalized scores too.
             DA.SetDataList(0, nums.Normalize());
             // Colours and points are appended in the same order, so cols[i] always matches
             // points[i] when drawing.
