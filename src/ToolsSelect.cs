@@ -62,9 +62,8 @@ namespace Heteroptera
 
         private void OnSelect(object sender, RhinoObjectSelectionEventArgs e)
         {
-            // Each select event replaces the whole set with that event's objects, instead of
-            // adding them to it.
-            Selected = new HashSet<Guid>(e.RhinoObjects.Select(i => i.Id));
+            // Each select event adds that event's objects to the set.
+            Selected.UnionWith(e.RhinoObjects.Select(i => i.Id));
             if (islive) ExpireSolution(true);
         }
 
@@ -85,9 +84,15 @@ namespace Heteroptera
         public override void RemovedFromDocument(GH_Document document) => RemoveHandlers();
 
         /// <summary>
-        /// Any context change unhooks the handlers. Only AddedToDocument or Read hooks them again.
+        /// Loading, opening or unlocking the document hooks the handlers again. Any other context change unhooks them.
         /// </summary>
-        public override void DocumentContextChanged(GH_Document document, GH_DocumentContext context) => RemoveHandlers();
+        public override void DocumentContextChanged(GH_Document document, GH_DocumentContext context)
+        {
+            if (context == GH_DocumentContext.Loaded || context == GH_DocumentContext.Open || context == GH_DocumentContext.Unlock)
+                AddHandlers();
+            else
+                RemoveHandlers();
+        }
 
         protected override void AppendAdditionalComponentMenuItems(ToolStripDropDown menu)
         {

@@ -171,7 +171,10 @@ namespace Heteroptera.Components.Utilities.AU
 
         public override void DocumentContextChanged(GH_Document document, GH_DocumentContext context)
         {
-            RemoveHandlers();
+            if (context == GH_DocumentContext.Loaded || context == GH_DocumentContext.Open || context == GH_DocumentContext.Unlock)
+                AddHandlers();
+            else
+                RemoveHandlers();
         }
 
         protected override void RegisterInputParams(GH_InputParamManager pManager)
