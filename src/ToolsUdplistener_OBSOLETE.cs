@@ -135,7 +135,8 @@ namespace Heteroptera
         private void Keydown(GH_MenuTextBox sender, KeyEventArgs e)
         {
             if (e.KeyCode != Keys.Return) return;
-            Port = Convert.ToInt32(sender.Text);
+            int newPort;
+            if (int.TryParse(sender.Text, out newPort)) Port = newPort;
 
             ExpireSolution(true);
         }
@@ -269,9 +270,9 @@ namespace Heteroptera
         private double Dob(string s)
         {
             double value;
-            // Text that cannot be parsed becomes NaN instead of throwing. Parsing follows the
-            // current culture's decimal separator.
-            return double.TryParse(s, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.CurrentCulture, out value) ? value : double.NaN;
+            // Text that cannot be parsed becomes NaN instead of throwing. Parsing uses the
+            // invariant culture, so the decimal separator is always a dot.
+            return double.TryParse(s, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out value) ? value : double.NaN;
         }
         #region UDP
 

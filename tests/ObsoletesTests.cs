@@ -237,8 +237,11 @@ namespace Tests
                 }
             }) { IsBackground = true };
             sender.Start();
+            var culture = Thread.CurrentThread.CurrentCulture;
             try
             {
+                // The phone sends dots whatever the culture of the machine that listens.
+                Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
                 // Scheduled every 20 ms, it reads what has arrived since.
                 var r = new Run("""{ "objects": [ { "id": "c", "type": "Android UDP listener", "values": { "bitrate": 20 } } ] }""");
                 Assert.Equal(new[] { "{0, 0, 9.8}" }, r.Values("c.Local Z by Gravity"));
@@ -246,7 +249,7 @@ namespace Tests
                 Assert.Equal(Math.Pow(1000, 0.3) / 20, r.Numbers("c.Light")[0], 9);
                 Assert.Equal(new[] { "{0.25, 0.25, 0}", "{0.5, 0.5, 0}" }, r.Values("c.Touching Points"));
             }
-            finally { Volatile.Write(ref sending, false); }
+            finally { Volatile.Write(ref sending, false); Thread.CurrentThread.CurrentCulture = culture; }
         }
 
         [Fact]
