@@ -98,8 +98,14 @@ namespace Heteroptera
             DA.GetData(1, ref pat);
             DA.GetData(3, ref scale);
             DA.GetData(2, ref rotate);
-            // Single requires exactly one hatch from the curve and throws otherwise.
-            var h       = Hatch.Create(curve, pat, rotate, scale, Doc.ModelAbsoluteTolerance).Single();
+            // The curve must give exactly one hatch; otherwise the iteration gives a warning.
+            var hs      = Hatch.Create(curve, pat, rotate, scale, Doc.ModelAbsoluteTolerance);
+            if (hs == null || hs.Length != 1)
+            {
+               AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "Some Curves could not be hatched.");
+               return;
+            }
+            var h       = hs[0];
 
             DA.GetData("Bake", ref doBake);
             if (!doBake && !Activated)

@@ -326,6 +326,8 @@ namespace Tests
             Assert.Equal(new[] { "{0, 0, 0} {4, 2, 0}", "{9, -1, 0} {11, 1, 0}" }, Doc(baked, "object").Select(l => l.Substring(l.IndexOf('{'))));
             var open = One("QHatch", """{ "Curve": {"line": [[0, 0, 0], [1, 0, 0]]} }""");
             Assert.Contains("c Warning: Some Curves are not closed.", open.Lines);
+            var bent = One("QHatch", """{ "Curve": {"polyline": [[0, 0, 0], [1, 0, 0], [1, 1, 1], [0, 1, 0], [0, 0, 0]]} }""");
+            Assert.Contains("c Warning: Some Curves could not be hatched.", bent.Lines);
         }
 
         [Fact]
