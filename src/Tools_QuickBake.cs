@@ -148,6 +148,7 @@ namespace Heteroptera
                 // Clearing per iteration makes each branch's group hold only that branch's
                 // objects.
                 if (mod == 2) guids.Clear();
+                var iterGuids = new List<Guid>();
                 foreach (var no in inp)
                 {
                     var guid    = new Guid();
@@ -156,10 +157,11 @@ namespace Heteroptera
                     if (inp2Valid) objatt = objatts[j];
                     no.BakeGeometry(doc, objatt, ref guid);
                     guids.Add(guid);
+                    iterGuids.Add(guid);
                     if (mod == 3) doc.Groups.AddToGroup(seq[j], guid);
                 }
 
-                DA.SetDataList(0, guids);
+                DA.SetDataList(0, iterGuids);
                 if (mod == 2) doc.Groups.Add(guids);
                 if (mod > 3) doc.Groups.AddToGroup(grix, guids);
              }

@@ -305,6 +305,8 @@ namespace Tests
             var branch = One("QB", Bake(2), """{ "referenceAll": 2 }""", """[ {"doc": true} ]""");
             Assert.Equal(new[] { "doc object 0 Point name=first layer=Default colour=layer groups=0 {0, 0, 0}", "doc object 1 LineCurve name= layer=Parts colour=layer groups=0 {0, 0, 0} {0, 3, 0}" }, Doc(branch, "object"));
             Assert.Equal(2, branch.Values("c.GUID").Length);
+            // Each branch outputs only the ids it baked.
+            Assert.Single(One("QB", $$"""{ "Geometry": {"{0}": [{{P(0, 0)}}], "{1}": [{{P(1, 0)}}]}, "Bake": true }""").Values("c.GUID", "{1}"));
             var none = One("QB", Bake(0), actions: """[ {"doc": true} ]""");
             Assert.Empty(Doc(none, "group"));
             // Temporary bakes replace what the last solution baked.
