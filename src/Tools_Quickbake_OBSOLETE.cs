@@ -22,9 +22,9 @@ namespace Heteroptera
     public class Tools_Quickbake_OBSOLETE : Hetero_Component_With_Button
     {
         /// <summary>
-        /// The document is captured once, when the component is constructed.
+        /// The document is captured at construction and refreshed before each solution.
         /// </summary>
-        private readonly RhinoDoc doc = RhinoDoc.ActiveDoc;
+        private RhinoDoc doc = RhinoDoc.ActiveDoc;
         private readonly List<string> MESS = new List<string> {"No Group", "Temporary Bake", "Group Branch", "Group Each History", "Group All Histories", "Group Each Step"};
         private int grix;
         private int mod;
@@ -78,6 +78,7 @@ namespace Heteroptera
             // reset.
             if (mod == 1)
                 guids.ForEach(g => doc.Objects.Delete(g, true));
+            doc = RhinoDoc.ActiveDoc;
             guids = new List<Guid>();
         }
 
@@ -180,6 +181,7 @@ namespace Heteroptera
                 var j = -1;
                 // Clearing per iteration keeps each branch's group limited to that branch.
                 if (mod == 2) guids.Clear();
+                var start = guids.Count;
                 foreach (var no in inp)
                 {
                     var guid = new Guid();
@@ -191,7 +193,7 @@ namespace Heteroptera
                     if (mod == 3) doc.Groups.AddToGroup(seq[j], guid);
                 }
 
-                DA.SetDataList(0, guids);
+                DA.SetDataList(0, guids.GetRange(start, guids.Count - start));
                 if (mod == 2) doc.Groups.Add(guids);
                 if (mod > 3) doc.Groups.AddToGroup(grix, guids);
             }

@@ -196,6 +196,7 @@ namespace Tests
             Assert.Equal(new[] { "doc object 0 Point name= layer=first colour=layer groups= {0, 0, 0}", "doc object 1 LineCurve name= layer=Default colour=255,0,0 groups= {0, 0, 0} {0, 3, 0}" },
                 r.Lines.Where(l => l.StartsWith("doc object")));
             Assert.Equal(2, r.Values("c.GUID").Length);
+            Assert.Single(One("ae8dcb23-e72d-413b-8129-44cca17ec0fa", """{ "G": {"{0}": [{"point": [0, 0, 0]}], "{1}": [{"point": [1, 0, 0]}]}, "B": true }""").Values("c.GUID", "{1}"));
             var c = (Heteroptera.Hetero_Component_With_Button)r.Definition.Objects["c"];
             Assert.Equal(("Utilities", "Bake!"), (c.SubCategory, c.ButName));
         }
