@@ -115,7 +115,7 @@ namespace Heteroptera
       var cpl = o.Points;
 
       for (var index = 0; index < pc; index++)
-        o.Points.SetPoint(index, Call(v.Select(i => i.Points[index].Location)));
+        o.Points.SetPoint(index, Call(v.Select(i => i.Points[index].Location)), cpl[index].Weight);
       return o;
     }
 

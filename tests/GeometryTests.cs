@@ -68,12 +68,21 @@ namespace Tests
                 { "objects": [ { "id": "c", "type": "Weighted Average +", "inputs": { "Weights": [1, 1],
                   "Input": [{"mesh": {"vertices": [[0, 0, 0], [1, 0, 0], [1, 1, 0]], "faces": [[0, 1, 2]]}}, {"mesh": {"vertices": [[0, 0, 2], [1, 0, 2], [1, 1, 4]], "faces": [[0, 1, 2]]}}] } },
                   { "id": "s", "type": "Interpolate +", "inputs": { "Parameter": 0.5,
-                  "Data": [{"surface": [[0, 0, 0], [1, 0, 0], [1, 1, 0], [0, 1, 0]]}, {"surface": [[0, 0, 2], [1, 0, 2], [1, 1, 2], [0, 1, 2]]}] }, "values": { "MODE": 1 } } ] }
+                  "Data": [{"surface": [[0, 0, 0], [1, 0, 0], [1, 1, 0], [0, 1, 0]]}, {"surface": [[0, 0, 2], [1, 0, 2], [1, 1, 2], [0, 1, 2]]}] }, "values": { "MODE": 1 } },
+                  { "id": "k", "type": "Curve", "inputs": { "Curve": [{"circle": {"center": [0, 0, 0], "radius": 1}}, {"circle": {"center": [0, 0, 2], "radius": 1}}] } },
+                  { "id": "w", "type": "Weighted Average +", "inputs": { "Input": {"from": "k.Curve"}, "Weights": [1, 1] } },
+                  { "id": "i", "type": "Interpolate +", "inputs": { "Data": {"from": "k.Curve"}, "Parameter": 0.5 }, "values": { "MODE": 1 } } ] }
                 """);
             var mesh = Goo<GH_Mesh>(r, "Arithmetic mean").Single().Value;
             Assert.Equal(new[] { 1.0, 1, 2 }, mesh.Vertices.Select(p => (double)p.Z));
             var surface = (Brep)((IGH_Component)r.Definition.Objects["s"]).Params.Output[0].VolatileData.AllData(true).Cast<GH_Surface>().Single().Value;
             Assert.Equal(1, surface.GetBoundingBox(true).Center.Z, 9);
+            // Circles keep their control point weights, so their blend is a circle too.
+            foreach (var id in new[] { "w", "i" })
+            {
+                var circle = ((IGH_Component)r.Definition.Objects[id]).Params.Output[0].VolatileData.AllData(true).Cast<GH_Curve>().Single().Value;
+                Assert.Equal(1, new Point3d(0, 0, 1).DistanceTo(circle.PointAt(circle.Domain.ParameterAt(0.125))), 9);
+            }
         }
 
         [Fact]

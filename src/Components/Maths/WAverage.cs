@@ -157,7 +157,7 @@ namespace Heteroptera.Components.Maths
 			var c = v.First().DuplicateCurve().ToNurbsCurve();
 			var l = c.Points.Count;
 			var pl = c.Points;
-			for (int index = 0; index < l; index++) pl.SetPoint(index, Call(v.Select(i => i.Points[index].Location)));
+			for (int index = 0; index < l; index++) pl.SetPoint(index, Call(v.Select(i => i.Points[index].Location)), pl[index].Weight);
 			return c;
 		}
 		public NurbsSurface Call(IEnumerable<NurbsSurface> vs)

@@ -190,7 +190,7 @@ internal class Hetropolate : Interpolator
         var O = v.First().DuplicateCurve().ToNurbsCurve();
         var l = O.Points.Count;
         for (int i = 0; i < l; i++)
-            O.Points.SetPoint(i,Call(v.Select(u=>u.Points[i].Location)));
+            O.Points.SetPoint(i,Call(v.Select(u=>u.Points[i].Location)),O.Points[i].Weight);
         return O;
     }
 
