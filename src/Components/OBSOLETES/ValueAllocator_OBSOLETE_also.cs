@@ -255,8 +255,7 @@ Right-click on branch allocator icon and choose ""Preserve structure"" if you wa
             // solving so the component always has something to sort.
             if (Params.Output.Count < 3)
             {
-                int newIndex = Params.Input.Count;
-                Params.RegisterInputParam(CreateParameter(GH_ParameterSide.Input, newIndex), newIndex);
+                Params.RegisterInputParam(CreateParameter(GH_ParameterSide.Input, Params.Input.Count), Params.Input.Count);
                 Params.OnParametersChanged();
                 VariableParameterMaintenance();
             }

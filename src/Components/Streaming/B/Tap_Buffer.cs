@@ -73,7 +73,8 @@ public class Tap_Buffer : GH_Component_DoubleClick_Aware
 
         var targetavailable = da.GetData(3, ref tar);
 
-        // Steps one past the target in the counting direction so the count stops only after the target value itself has been output.
+        // Steps one past the target in the counting direction so the count stops only after the
+        // target value itself has been output.
         tar += incremnetswitch ? 1 : -1;
 
         // Keeps counting when no target is given, or while the count has not reached the target
