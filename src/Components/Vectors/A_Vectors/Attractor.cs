@@ -118,13 +118,11 @@ namespace Heteroptera.Components.Vectors.A_Vectors {
                 values.AddRange(iok1, item);
             }
 
-            var dp = values.AllData();
-            var finite = dp.Where(v => !double.IsInfinity(v)).ToList();
-            var cap = finite.Any() ? finite.Max() : 1.0;
+            var cap = values.AllData().Where(v => !double.IsInfinity(v)).DefaultIfEmpty(1.0).Max();
             foreach (var br in values.Branches)
                 for (var i = 0; i < br.Count; i++)
                     if (double.IsInfinity(br[i])) br[i] = cap;
-            dp = values.AllData();
+            var dp = values.AllData();
             // Min and Max throw on an empty sequence, so an empty points tree fails here.
             var min = dp.Min();
             var max = dp.Max();
