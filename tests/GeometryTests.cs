@@ -196,6 +196,10 @@ namespace Tests
             var chained = One("Group By Axis", """{ "Lines": [{"line": [[0, 0, 0], [1, 0, 0]]}, {"line": [[0.5, 0, 0], [2, 0, 0]]}, {"line": [[0, 3, 0], [1, 3, 0]]}], "Tolerance": 0.1, "Overlapping": true }""");
             Assert.Equal(new[] { 0.0, 1 }, chained.Numbers("c.Indices", "{0;0;0}"));
             Assert.Equal(new[] { 2.0 }, chained.Numbers("c.Indices", "{0;1;0}"));
+            // Lines 0 and 1 meet only through line 2, which overlaps both: one chain, written once.
+            var bridged = One("Group By Axis", """{ "Lines": [{"line": [[0, 0, 0], [1, 0, 0]]}, {"line": [[2, 0, 0], [3, 0, 0]]}, {"line": [[0.5, 0, 0], [2.5, 0, 0]]}], "Overlapping": true }""");
+            Assert.Equal(new[] { "{0;0;0}" }, bridged.Paths("c.Indices"));
+            Assert.Equal(new[] { 0.0, 1, 2 }, bridged.Numbers("c.Indices"));
         }
 
         [Fact]

@@ -53,6 +53,7 @@ namespace Heteroptera.Components.Geometry.A
                 for (int i = 0; i < groups.Count; i++)
                 {
                     var gp = groups[i];
+                    var first = gttt.Count;
                     for (int j = 0; j < gp.Count; j++)
                     {
                         var ray = gp[j];
@@ -67,19 +68,23 @@ namespace Heteroptera.Components.Geometry.A
                         for (int m = j + 1; m < gp.Count; m++)
                         {
                             var rays = gp[m];
-                            if (ray.Intelab(rays))
+                            if (ray.Intelab(rays) && rays.parent != ray.parent)
                             {
-                                // A later ray that overlaps takes this ray's set. It is appended
-                                // again each time another ray overlaps it, so one index can appear
-                                // more than once, and a ray can move to a newer set.
-                                rays.parent = ray.parent;
-                                lisp.Add(rays);
+                                // A later ray that overlaps joins this ray's set, bringing along
+                                // the set it is already in, so each chain of overlaps ends in one set.
+                                var joined = rays.parent == -1 ? new List<Ray>() { rays } : gttt[rays.parent];
+                                joined.ForEach(u => u.parent = ray.parent);
+                                lisp.AddRange(joined);
+                                joined.Clear();
                             }
                         }
-                        // A branch is written for every j, so one set can be output under several
-                        // paths as it grows.
-                        var ptth = pth.AppendElement(i).AppendElement(j);
-                        var inxs = lisp.Select(u => u.index).ToList();
+                    }
+                    // Each set of this axis is written once, in index order, as {i;0}, {i;1}...
+                    var sets = gttt.Skip(first).Where(s => s.Count > 0).ToList();
+                    for (int k = 0; k < sets.Count; k++)
+                    {
+                        var ptth = pth.AppendElement(i).AppendElement(k);
+                        var inxs = sets[k].Select(u => u.index).OrderBy(u => u).ToList();
                         indt.AddRange(inxs, ptth);
                         tree.AddRange(inxs.Select(u => ll[u]), ptth);
                     }
