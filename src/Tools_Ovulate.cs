@@ -268,7 +268,7 @@ namespace Heteroptera
             var t = g.GetType().ToString();
             var o = t.Split('_')[1];
             // Only the first eight names are searched, so a "Mesh" goo is found by falling through
-            // to i == 8. Any other kind also ends at 8.
+            // to i == 8. Any other kind also ends at 8 and bakes as whatever bake-aware goo it is.
             while (i < 8)
             {
                 if (o == types[i]) break;
@@ -283,7 +283,7 @@ namespace Heteroptera
             else if (i == 5) (g as GH_Surface).BakeGeometry(doc, attrib, ref id);
             else if (i == 6) (g as GH_Box).BakeGeometry(doc, attrib, ref id);
             else if (i == 7) (g as GH_Brep).BakeGeometry(doc, attrib, ref id);
-            else if (i == 8) (g as GH_Mesh).BakeGeometry(doc, attrib, ref id);
+            else if (i == 8) (g as IGH_BakeAwareData)?.BakeGeometry(doc, attrib, out id);
             // The last argument deletes the original, so the object stays under the same id after
             // the move.
             doc.Objects.Transform(id, transform, true); return id;
@@ -513,7 +513,7 @@ namespace Heteroptera
             else if (i == 5) (g as GH_Surface).BakeGeometry(doc, attrib, ref id);
             else if (i == 6) (g as GH_Box).BakeGeometry(doc, attrib, ref id);
             else if (i == 7) (g as GH_Brep).BakeGeometry(doc, attrib, ref id);
-            else if (i == 8) (g as GH_Mesh).BakeGeometry(doc, attrib, ref id);
+            else if (i == 8) (g as IGH_BakeAwareData)?.BakeGeometry(doc, attrib, out id);
             // Moves the baked object to its grid cell under the same id.
             doc.Objects.Transform(id, transform, true); return id;
         }

@@ -496,7 +496,7 @@ namespace Heteroptera
             else if (i == 5) (g as GH_Surface).BakeGeometry(thedoc, attrib, out id);
             else if (i == 6) (g as GH_Box).BakeGeometry(thedoc, attrib, out id);
             else if (i == 7) (g as GH_Brep).BakeGeometry(thedoc, attrib, out id);
-            else if (i == 8) (g as GH_Mesh).BakeGeometry(thedoc, attrib, out id);
+            else if (i == 8) (g as IGH_BakeAwareData)?.BakeGeometry(thedoc, attrib, out id);
 
             // Moving after baking keeps the input geometry unchanged.
             thedoc.Objects.Transform(id, transform, true);

@@ -205,11 +205,11 @@ namespace Tests
         public void OldOvulatesBakeAStepOnTheirButtonOrEverySolutionWhenHolding()
         {
             var r = new Run($$"""
-                { "objects": [ { "id": "edge", "type": "cf5ce624-83ac-4913-b0f7-761f115a7d3a", "inputs": { "G": [{{P(0, 0)}}, {"circle": {"center": [1, 1, 0], "radius": 0.5} }], "L": "L1", "R": {"rectangle": [0, 0, 3, 3]} } },
-                  { "id": "hold", "type": "36988c77-8e5e-496e-8611-d9d48dc414be", "inputs": { "G": [{{P(0, 0)}}], "L": "L2", "R": {"rectangle": [0, 0, 3, 3]}, "C": 2 } } ],
+                { "objects": [ { "id": "edge", "type": "cf5ce624-83ac-4913-b0f7-761f115a7d3a", "inputs": { "G": [{{P(0, 0)}}, {"circle": {"center": [1, 1, 0], "radius": 0.5} }, {{Pl(0)}}], "L": "L1", "R": {"rectangle": [0, 0, 3, 3]} } },
+                  { "id": "hold", "type": "36988c77-8e5e-496e-8611-d9d48dc414be", "inputs": { "G": [{{P(0, 0)}}, {{Pl(0)}}], "L": "L2", "R": {"rectangle": [0, 0, 3, 3]}, "C": 2 } } ],
                   "solutions": 2, "actions": [ {"click": "edge"}, {"doc": true} ] }
                 """);
-            // Held, each solution bakes the next cell; the button bakes once.
+            // Held, each solution bakes the next cell; the button bakes once. A plane bakes nothing.
             Assert.Equal(new[] { 2.0 }, r.Numbers("hold.Number"));
             Assert.Equal(new[] { 1.0 }, r.Numbers("edge.Number"));
             Assert.Equal(new[] { "{3, 0, 0}" }, r.Values("edge.Vector"));

@@ -344,10 +344,11 @@ namespace Tests
         public void OvulationBakesEachStepIntoTheNextGridCell()
         {
             var r = new Run($$"""
-                { "solutions": 2, "objects": [ { "id": "c", "type": "Ovulate", "inputs": { "Geometry": [{{P(0, 0)}}, {"circle": {"center": [1, 1, 0], "radius": 0.5} }],
+                { "solutions": 2, "objects": [ { "id": "c", "type": "Ovulate", "inputs": { "Geometry": [{{P(0, 0)}}, {"circle": {"center": [1, 1, 0], "radius": 0.5} }, {{XY}}],
                   "Boundary": {"rectangle": [0, 0, 3, 3]}, "Bake": true } } ], "actions": [ {"doc": true} ] }
                 """);
-            // Two steps: the second sits one cell (3 wide) to the right of the first.
+            // Two steps: the second sits one cell (3 wide) to the right of the first. The plane is
+            // no document geometry: it bakes nothing and stops nothing.
             var points = Doc(r, "object").Where(l => l.Contains(" Point ")).ToArray();
             Assert.Equal(2, points.Length);
             Assert.EndsWith("{3, 0, 0}", points[0]);
