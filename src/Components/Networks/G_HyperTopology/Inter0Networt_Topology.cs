@@ -262,8 +262,8 @@ namespace Heteroptera.Components.Networks.G_HyperTopology
             double width = totalLayer < 3 ? rec.Width : rec.Width / (totalLayer - 1);
             var tree = new DataTree<Point3d>();
             // The vertical step comes from the largest layer, so every non-stretched layer uses
-            // the same spacing. If the largest layer has size 1 this divides by zero.
-            var maxHeightDis = rec.Height / (Layers.Max() - 1);
+            // the same spacing; with no layer above one node there is no step.
+            var maxHeightDis = Layers.Any(l => l > 1) ? rec.Height / (Layers.Max() - 1) : 0;
             bool UD = GetValue("UD", false);
             for (int c = 0; c < totalLayer; c++)
             {
