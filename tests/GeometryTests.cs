@@ -220,6 +220,10 @@ namespace Tests
             Assert.StartsWith("O{0.5, 0.5, 0.05}", each.Values("c.Plane")[0]);
             var all = One("Planarize Curve", curves, actions: """[ {"menu": "c", "item": "For All"} ]""");
             Assert.Equal("Curve {0, 0, 0.05} {1, 1, 0.05}", all.Values("c.Planar curve")[1]);
+            // A line fits no plane of its own points: it stays as it is, on a plane through it.
+            var line = One("Planarize Curve", """{ "Curve": [{"line": [[0, 0, 0], [1, 0, 1]]}] }""");
+            Assert.Equal(new[] { "Curve {0, 0, 0} {1, 0, 1}" }, line.Values("c.Planar curve"));
+            Assert.StartsWith("O{0.5, 0, 0.5}", line.Values("c.Plane")[0]);
         }
 
         [Fact]

@@ -125,9 +125,10 @@ namespace Heteroptera.Components.Geometry.A
                     }
 
                     double dev = 0;
-                    // The fit result is not checked, so with too few or collinear points the
-                    // projection uses whatever plane FitPlaneToPoints left in pln.
+                    // Too few points (a line) fit no plane; the first curve's own plane, any
+                    // plane through it for a line, is taken instead.
                     var gotplane = Plane.FitPlaneToPoints(pts, out pln, out dev);
+                    if (!pln.IsValid) crvs[0].TryGetPlane(out pln);
                     var transform = Transform.PlanarProjection(pln);
                     foreach (var item in crvs)
                     {
@@ -155,6 +156,7 @@ namespace Heteroptera.Components.Geometry.A
 
                         double dev = 0;
                         var gotplane = Plane.FitPlaneToPoints(pts, out pln, out dev);
+                        if (!pln.IsValid) item.TryGetPlane(out pln);
                         var transform = Transform.PlanarProjection(pln);
 
                         var crv = item.DuplicateCurve();
