@@ -104,13 +104,16 @@ namespace Heteroptera
                     // throws on S[0] here.
                     if (sc < ns) sc++;
                     // A distance of zero gives 1/0 = infinity, so a coincident point makes the
-                    // score infinite or zero.
+                    // score infinite or zero; an infinite one is capped below.
                     score *= Math.Pow(den, 1 / i);
                 }
 
                 nums.Add(score);
             }
 
+            // A point on an attractor takes the highest finite score, as in Attractor.
+            var cap = nums.Where(v => !double.IsInfinity(v)).DefaultIfEmpty(1.0).Max();
+            nums = nums.Select(v => double.IsInfinity(v) ? cap : v).ToList();
             // Normalize works in place, so the preview colours below use the normalized scores too.
             DA.SetDataList(0, nums.Normalize());
             // Colours and points are appended in the same order, so cols[i] always matches

@@ -169,6 +169,11 @@ namespace Tests
             var r = Pair("Pro Attractor OBSOLETE", inputs, "Bionic Attractor", inputs);
             Assert.Equal(new[] { 1, 0.277514087177922, 0 }, r.Numbers("old.Value"));
             Assert.Equal(r.Numbers("new.Value"), r.Numbers("old.Value"));
+            // A point on the attractor scores highest and leaves the others their range.
+            const string on = """{ "A": [{"point": [0, 0, 0]}], "P": [{"point": [0, 0, 0]}, {"point": [1, 0, 0]}, {"point": [2, 0, 0]}, {"point": [4, 0, 0]}], "S": [0.5], "C": 1 }""";
+            var onPair = Pair("Pro Attractor OBSOLETE", on, "Bionic Attractor", on);
+            Assert.Equal(new[] { 1, 1, 0.277514087177922, 0 }, onPair.Numbers("old.Value"));
+            Assert.Equal(onPair.Numbers("new.Value"), onPair.Numbers("old.Value"));
         }
 
         [Fact]

@@ -76,16 +76,18 @@ namespace Heteroptera.Components.Vectors.A_Vectors {
                         ani += 1;
                     // A point that coincides with an attractor gives 1/0 = infinity, so the factor
                     // goes to 0, 1 or infinity depending on whether the strength is below, at or
-                    // above 1.
+                    // above 1; an infinite score is capped below.
                     tpp *= Math.Pow(strength, (1 / lx));
                 }
 
                 values.Add(tpp);
             }
 
+            // A point on an attractor takes the highest finite score, as in Attractor.
+            var cap = values.Where(v => !double.IsInfinity(v)).DefaultIfEmpty(1.0).Max();
             // Normalization is over the whole list only, so the output is relative to the current
             // set of points.
-            var normalized = Heterotools.Normalize(values);
+            var normalized = Heterotools.Normalize(values.Select(v => double.IsInfinity(v) ? cap : v).ToList());
             DA.SetDataList(0, normalized);
             cols.AddRange(normalized.Select(i => gradient.ColourAt(1 - i)));
 
