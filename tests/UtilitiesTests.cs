@@ -112,6 +112,18 @@ namespace Tests
                 """);
             // Rows sit 26 apart below the title; a second click on a row unpicks it.
             Assert.Equal(new[] { 30.0 }, r.Numbers("p.Pick Item"));
+            // A pick past item 255 is kept when saved: at the foot of its scroll bar a list of 300
+            // shows 280 to 299, and the last row is picked.
+            var dir = Temp("pick");
+            string Picks(string actions) => $$"""
+                { "objects": [ { "id": "n", "type": "Number", "inputs": { "Number": [{{string.Join(", ", Enumerable.Range(0, 300))}}] } },
+                  { "id": "p", "type": "Pick Item", "inputs": { "Pick Item": {"from": "n.Number"} } } ], "actions": {{actions}} }
+                """;
+            var bar = new Run(Picks("[]")).Definition.Objects["p"].Attributes;
+            bar.PerformLayout();
+            var x = (int)(bar.Bounds.Right - bar.Pivot.X) - 17;
+            var far = new Run(Picks($$"""[ {"click": "p", "x": {{x}}, "y": 545}, {"click": "p", "x": 20, "y": 540}, {"save": "{{dir}}/p.ghx"}, {"open": "{{dir}}/p.ghx"} ]"""));
+            Assert.Equal(new[] { 299.0 }, far.Numbers("p.Pick Item"));
         }
 
         [Fact]

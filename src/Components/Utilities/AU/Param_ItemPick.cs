@@ -314,8 +314,11 @@ namespace Heteroptera.Components.Utilities.AU
 
         public override bool Read(GH_IO.Serialization.GH_IReader reader)
         {
-            // Format is repeated [branch, count, item × count], one byte each, matching Write.
-            var checks = reader.GetByteArray("nodes");
+            // Format is repeated [branch, count, item × count], a number each, matching Write;
+            // older files hold them as bytes under "nodes".
+            var checks = reader.ItemExists("picks")
+                ? reader.GetDoubleArray("picks").Select(d => (int)d).ToArray()
+                : reader.GetByteArray("nodes").Select(b => (int)b).ToArray();
             int cursor = 0;
             CheckedBank = new Dictionary<int, List<int>>();
             while (cursor < checks.Length)
@@ -336,16 +339,15 @@ namespace Heteroptera.Components.Utilities.AU
 
         public override bool Write(GH_IO.Serialization.GH_IWriter writer)
         {
-            List<byte> nodes = new List<byte>();
+            List<double> nodes = new List<double>();
             foreach (var i in CheckedBank.Where(k => k.Value.Count > 0))
             {
-                // Each value is cast to a byte, so indices above 255 wrap on save.
-                nodes.Add((byte)i.Key);
-                nodes.Add((byte)i.Value.Count);
-                nodes.AddRange(i.Value.Select(i => (byte)i));
+                nodes.Add(i.Key);
+                nodes.Add(i.Value.Count);
+                nodes.AddRange(i.Value.Select(i => (double)i));
             }
 
-            writer.SetByteArray("nodes", nodes.ToArray());
+            writer.SetDoubleArray("picks", nodes.ToArray());
             return base.Write(writer);
         }
 
