@@ -157,7 +157,6 @@ namespace Heteroptera.Kernel.Topology
             if (a.InterNodes != null)
             {
                 InterNodes = a.InterNodes;
-                return;
             }
 
             Topology = a.Topology;
