@@ -1582,15 +1582,15 @@ namespace Heteroptera.Kernel.Topology
             }
 
             /// <summary>
-            /// Two cycles are equal when their node sets hash the same. Two cycles over the same
-            /// nodes therefore count as equal whatever their order or direction.
+            /// Two cycles are equal when they run over the same set of nodes, whatever their order
+            /// or direction.
             /// </summary>
             public bool Equals(TCycle a)
             {
-                return this.GetHashCode() == a.GetHashCode();
+                return NodeSet.SetEquals(a.NodeSet);
             }
 
-            public override int GetHashCode() => NodeSet.GetHashCode();
+            public override int GetHashCode() => HashSet<int>.CreateSetComparer().GetHashCode(NodeSet);
 
             public TContinent Continent;
             public int ID;
