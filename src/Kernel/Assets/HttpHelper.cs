@@ -311,11 +311,14 @@ namespace Heteroptera.Kernel.Assets
 
                 Action<HttpWebResponse> response_act = (r) =>
                 {
-                    // If the request failed with no response, r is null here and this call throws
-                    // on the thread-pool thread, so postdone is never called.
-                    var remoteStream = r.GetResponseStream ();
+                    // A request that failed with no response (no host, a timeout) gets "KMZ", as
+                    // Req gives for a failed send.
+                    var remoteStream = r?.GetResponseStream ();
                     if (remoteStream == null)
-                        throw new InvalidOperationException ();
+                    {
+                        postdone ("KMZ");
+                        return;
+                    }
 
                     var i = "";
                     using (var reader = new StreamReader (remoteStream!))
@@ -344,9 +347,12 @@ namespace Heteroptera.Kernel.Assets
                 Action<HttpWebResponse> response_act = (r) =>
                 {
                     var i = "";
-                    var remoteStream = r.GetResponseStream ();
+                    var remoteStream = r?.GetResponseStream ();
                     if (remoteStream == null)
-                        throw new InvalidOperationException ();
+                    {
+                        postdone ("KMZ");
+                        return;
+                    }
                     using (var reader = new StreamReader (remoteStream!))
                         i = reader.ReadToEnd ();
 
