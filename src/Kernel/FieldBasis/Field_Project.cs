@@ -138,10 +138,7 @@ namespace Heteroptera.Kernel.FieldBasis
             return Cloner(new Field_Project_MetaVector(IsAbsolute));
         }
 
-        /// <summary>
-        /// Same Guid as Field_Project_Field, so the two cannot be told apart by ElementGuid.
-        /// </summary>
-        public override Guid ElementGuid { get; } = new Guid("{950F1DD4-4828-4C27-8880-8FEC2D7BC755}");
+        public override Guid ElementGuid { get; } = new Guid("{3907D109-C304-4BF2-B57E-EB13085C6D88}");
     }
     public class Field_Project_Plane : Field_Project_Manifold<Plane>
     {
