@@ -166,23 +166,22 @@ namespace Heteroptera
                 {
                     List<Guid> Mysubs = new List<Guid>();
                     IdsList.Add(Mysubs);
-                    I++;
+                    I++; d = 0;
                     List<string> TextLayers = new List<string>();
                     // Branches beyond the end of the layer-name tree reuse its last branch. The
                     // fallback "Ovulation" entry added above guarantees at least one branch, so
                     // Last() has something to return.
                     TextLayers = stringize_list(I < Acount ? Texts.Branches[I] : Texts.Branches.Last<List<GH_String>>());
                     int LOL = TextLayers.Count;
-                    // This throws if the chosen name branch is empty. That can happen when the
-                    // tree has data in other branches but not in this one.
-                    string last = TextLayers.Last<string>();
+                    // An empty name branch (the tree has data in other branches only) gives no
+                    // name, so its items go under key 0 below.
+                    string last = TextLayers.LastOrDefault<string>();
                     List<object> Branch = new List<object>(Lang);
                     foreach (object brobj in Branch)
                     {
-                        // d is never reset between branches. Layer names are therefore picked by a
-                        // running item index across the whole tree, not by the index inside the
-                        // current branch. Once d passes the end of this branch's name list, the
-                        // last name is reused.
+                        // d restarts with each branch, so layer names are picked by the index
+                        // inside the current branch. Once d passes the end of this branch's name
+                        // list, the last name is reused.
                         string LayerName = d < LOL ? TextLayers[d] : last;
                         Rhino.DocObjects.ObjectAttributes attObj = new Rhino.DocObjects.ObjectAttributes();
                         int indexLayer = 0;
@@ -425,16 +424,16 @@ namespace Heteroptera
                     {
                         List<Guid> Mysubs = new List<Guid>();
                         IdsList.Add(Mysubs);
-                        I++;
+                        I++; d = 0;
                         List<string> TextLayers = new List<string>();
                         TextLayers = stringize_list(I < Acount ? Texts.Branches[I] : Texts.Branches.Last<List<GH_String>>());
                         int LOL = TextLayers.Count;
-                        string last = TextLayers.Last<string>();
+                        string last = TextLayers.LastOrDefault<string>();
                         List<object> Branch = new List<object>(Lang);
                         foreach (object brobj in Branch)
                         {
-                            // d runs across the whole tree, not within each branch. Once past this
-                            // branch's list, the last name is reused.
+                            // d restarts with each branch. Once past this branch's list, the last
+                            // name is reused.
                             string LayerName = d < LOL ? TextLayers[d] : last;
                             Rhino.DocObjects.ObjectAttributes attObj = new Rhino.DocObjects.ObjectAttributes();
                             int indexLayer = 0;
