@@ -291,6 +291,15 @@ namespace Tests
             Assert.Equal(new[] { 0.0, 9 }, r.Numbers("g.Smooth"));
             Assert.Equal(new[] { "0", "0", "0", "0", "0", "0", "0" }, r.Values("d.Data", "{0;0}"));
             Assert.Equal(new[] { "0", "0", "0", "0", "0", "9", "9" }, r.Values("d.Data", "{0;1}"));
+
+            // A Range of 1 (or 0, taken as 1) replaces an outlier with the one value its window holds.
+            var one = new Run("""
+                { "solutions": 3, "objects": [
+                  { "id": "g", "type": "Glitch Reduction", "inputs": { "Range": 1, "Number": {"each": [[0], [0], [9]]} } },
+                  { "id": "h", "type": "Glitch Reduction", "inputs": { "Range": 0, "Number": {"each": [[0], [0], [9]]} } } ] }
+                """);
+            Assert.Equal(new[] { "0" }, one.Values("g.De-glitched"));
+            Assert.Equal(new[] { "0" }, one.Values("h.De-glitched"));
         }
 
         [Fact]
@@ -350,6 +359,8 @@ namespace Tests
                     [{"vector": [1, 0, 0]}, {"vector": [0, 1, 0]}], [{"vector": [1, 0, 0]}, {"vector": [0, 1, 0]}], [{"vector": [0, 0, 1]}]]} } } ] }
                 """);
             Assert.Equal(new[] { "{2, 0, 1}" }, r.Values("v.Result"));
+            // A double-click before any vectors came empties a stack that is still empty.
+            Assert.Empty(new Run("""{ "objects": [ { "id": "v", "type": "Vector Buffer" } ], "actions": [ {"doubleclick": "v"} ] }""").Values("v.Result"));
         }
 
         [Fact]

@@ -43,6 +43,7 @@ namespace Heteroptera.Components.Streaming.C
             var cur_s = new List<double>();
             da.GetDataList(0, cur_s);
             da.GetData(1, ref _c);
+            _c = Math.Max(_c, 1);
             da.GetData(2, ref tol);
 
             // When the input list shrinks, the oldest windows are removed from the front and this
@@ -92,9 +93,9 @@ namespace Heteroptera.Components.Streaming.C
                     else
                     {
                         _err[i]++;
-                        // Otherwise the outlier is replaced by the second-newest window value;
-                        // this requires Range of at least 2.
-                        cur = _set[i].ElementAt(_c - 2);
+                        // Otherwise the outlier is replaced by the second-newest window value,
+                        // or by the only one when Range is 1.
+                        cur = _set[i].ElementAt(Math.Max(_c - 2, 0));
                     }
                 }
                 else

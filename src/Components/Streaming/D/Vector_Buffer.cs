@@ -11,7 +11,7 @@ namespace Heteroptera.Components.Streaming.D
     /// </summary>
     public class Vector_Buffer : GH_Component_DoubleClick_Aware
     {
-        private List<Vector3d> _buffV;
+        private List<Vector3d> _buffV = new List<Vector3d>();
 
         public Vector_Buffer()
             : base("", "Once recalled, it adds the input vector to the previous stack of input vectors"){}
