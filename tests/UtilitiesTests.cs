@@ -247,6 +247,9 @@ namespace Tests
                 Assert.Equal("PUT /items {\"a\":\"1\"}", Send(2));
                 Assert.StartsWith("DELETE /items", Send(3));
                 Assert.Equal("GET /items/?city=Oslo ", Send(0, "city=Oslo", "="));
+                // A value with '&' stays one field; an entry with no delimiter answers with the format error.
+                Assert.Equal("GET /items/?city=Oslo+%26+Bergen ", Send(0, "city:Oslo & Bergen"));
+                Assert.Equal("Data-Format Error !!!", Send(1, "novalue"));
             }
             finally { listener.Stop(); }
         }

@@ -68,9 +68,9 @@ namespace Heteroptera.Kernel.Assets
         //Post方式請求Url - GetResponse
         public static string Post (string endpoint, Dictionary<string, string> data)
         {
-            // Keys and values are joined without URL-encoding, so a value containing '&' or '='
-            // changes the form fields the server sees. An empty dictionary sends an empty body.
-            var data_string = string.Join ("&", data.Select (i => $"{i.Key}={i.Value}"));
+            // Keys and values are URL-encoded, so a value containing '&' or '=' stays one field.
+            // An empty dictionary sends an empty body.
+            var data_string = string.Join ("&", data.Select (i => $"{WebUtility.UrlEncode (i.Key)}={WebUtility.UrlEncode (i.Value)}"));
             try
             {
                 var bs = Encoding.UTF8.GetBytes (data_string);
@@ -106,7 +106,7 @@ namespace Heteroptera.Kernel.Assets
 
         public static async Task<string> PostAsync (string endpoint, Dictionary<string, string> data)
         {
-            var data_string = string.Join ("&", data.Select (i => $"{i.Key}={i.Value}"));
+            var data_string = string.Join ("&", data.Select (i => $"{WebUtility.UrlEncode (i.Key)}={WebUtility.UrlEncode (i.Value)}"));
             try
             {
                 var bs = Encoding.UTF8.GetBytes (data_string);
@@ -177,9 +177,8 @@ namespace Heteroptera.Kernel.Assets
             Req (endpoint, input, auth, ctype, rtype)
                 .ContinueWith (t =>
                 {
-                    // If Req throws, t.Result rethrows inside the continuation and callBack never
-                    // runs.
-                    var r = t.Result;
+                    // If Req throws (a malformed Key_Value entry), callBack gets the error's text.
+                    var r = t.IsFaulted ? t.Exception.InnerException.Message : t.Result;
                     if (r != null) callBack (r);
                 });
         }
@@ -239,7 +238,7 @@ namespace Heteroptera.Kernel.Assets
                             //クエリ文字列を組み合わせ
                             if (rtype == ReqType.GET)
                             {
-                                var q_contents = string.Join ("&", data.Select (i => $"{i.Key}={i.Value}"));
+                                var q_contents = string.Join ("&", data.Select (i => $"{WebUtility.UrlEncode (i.Key)}={WebUtility.UrlEncode (i.Value)}"));
                                 // The query is appended to the caller's endpoint. Example:
                                 // endpoint "/api" with entries a:1 and b:2 gives "/api/?a=1&b=2".
                                 endpoint += "/?" + q_contents;
@@ -298,7 +297,7 @@ namespace Heteroptera.Kernel.Assets
         /// </summary>
         public static void Post (string endpoint, Dictionary<string, string> data, Action<string> postdone)
         {
-            var data_string = string.Join ("&", data.Select (i => $"{i.Key}={i.Value}"));
+            var data_string = string.Join ("&", data.Select (i => $"{WebUtility.UrlEncode (i.Key)}={WebUtility.UrlEncode (i.Value)}"));
             try
             {
                 var postData = Encoding.UTF8.GetBytes (data_string);

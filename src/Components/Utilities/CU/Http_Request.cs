@@ -89,7 +89,8 @@ public class Http_Request : GH_Component_With_Button
         Message = "...";
         Task.Run(async () =>
         {
-            var res = await Req(url, data, auth, (ContentType)coNmod, (ReqType)reQmod, delim);
+            var res = await Req(url, data, auth, (ContentType)coNmod, (ReqType)reQmod, delim)
+                .ContinueWith(t => t.IsFaulted ? t.Exception.InnerException.Message : t.Result);
             Result = res;
             RhinoApp.InvokeOnUiThread( () =>
             {
