@@ -1027,16 +1027,24 @@ namespace Heteroptera.Kernel.Topology
         public static Random rnd = new Random();
 
         /// <summary>
-        /// This returns random results, which deliberately breaks comparison consistency in order
-        /// to shuffle a sort. Equal items compare as 0.
+        /// Shuffles a sort: each item draws a random key when first compared, so the order is
+        /// random but stays consistent for the whole sort. Equal items compare as 0.
         /// </summary>
         public class Shuffle<T> : IComparer<T>
         {
+            readonly Dictionary<T, int> keys = new Dictionary<T, int>();
+
             public int Compare(T x, T y)
             {
                 if (!x.Equals(y))
-                    return rnd.Next(-1, 2);
+                    return Key(x).CompareTo(Key(y));
                 return 0;
+            }
+
+            int Key(T t)
+            {
+                if (!keys.TryGetValue(t, out var k)) keys[t] = k = rnd.Next();
+                return k;
             }
         }
 
